@@ -1,0 +1,2 @@
+public class ui_win_menu : ui_win_base {
+}

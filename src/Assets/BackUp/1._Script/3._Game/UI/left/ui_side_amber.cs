@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ui_side_amber : MonoBehaviour
+{
+    public GameObject Panel;
+
+    private void Awake()
+    {
+        Refresher.UI.AddListener(Refresh_UI);
+    }
+
+
+    private void Refresh_UI()
+    {
+        if (player.ins.currency.amber.num == 0 && data.ins.setting.amber_need_rank > player.ins.character.base_rank) Panel.SetActive(false);
+        else Panel.SetActive(true);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class addon_tapjoy : MonoBehaviour
+{
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class data_relic
+{
+    public data_relic() {
+    }
+
+    public List<data_relic_element> list { get; private set; }
+
+    public void LoadAll()
+    {
+        Object[] list = Resources.LoadAll("SO/relic", typeof(data_relic_element)); ;
+        this.list = list.Cast<data_relic_element>().ToList();
+    }
+}
