@@ -1,0 +1,379 @@
+// Stand-in for the Unity engine (UnityEngine): vectors, rotations, colours, rectangles, Mathf, Random.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector2
+    {
+        public float x, y;
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public static Vector2 zero => new Vector2(0, 0);
+        public static Vector2 one => new Vector2(1, 1);
+        public static Vector2 up => new Vector2(0, 1);
+        public static Vector2 down => new Vector2(0, -1);
+        public static Vector2 left => new Vector2(-1, 0);
+        public static Vector2 right => new Vector2(1, 0);
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+        public float sqrMagnitude => x * x + y * y;
+        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
+        public void Set(float nx, float ny) { x = nx; y = ny; }
+        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => a + (b - a) * t;
+        public static Vector2 MoveTowards(Vector2 cur, Vector2 target, float maxDelta)
+        {
+            var d = target - cur; float m = d.magnitude;
+            return m <= maxDelta || m == 0 ? target : cur + d / m * maxDelta;
+        }
+        public static float Angle(Vector2 from, Vector2 to)
+        {
+            float den = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            return den < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / den, -1, 1)) * Mathf.Rad2Deg;
+        }
+        public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
+        public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
+        public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+        public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
+        public override int GetHashCode() => HashCode.Combine(x, y);
+        public override string ToString() => $"({x:F1}, {y:F1})";
+    }
+
+    [Serializable]
+    public struct Vector3
+    {
+        public float x, y, z;
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+        public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
+        public static Vector3 up => new Vector3(0, 1, 0);
+        public static Vector3 down => new Vector3(0, -1, 0);
+        public static Vector3 left => new Vector3(-1, 0, 0);
+        public static Vector3 right => new Vector3(1, 0, 0);
+        public static Vector3 forward => new Vector3(0, 0, 1);
+        public static Vector3 back => new Vector3(0, 0, -1);
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        public void Normalize() => this = normalized;
+        public float this[int i]
+        {
+            get => i == 0 ? x : i == 1 ? y : z;
+            set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
+        }
+        public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => Lerp(a, b, t);
+        public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
+        {
+            var d = target - cur; float m = d.magnitude;
+            return m <= maxDelta || m == 0 ? target : cur + d / m * maxDelta;
+        }
+        public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 velocity, float smoothTime)
+        {
+            float t = Mathf.Clamp01(Time.deltaTime / Math.Max(0.0001f, smoothTime));
+            var next = Lerp(cur, target, t);
+            velocity = Time.deltaTime > 0 ? (next - cur) / Time.deltaTime : zero;
+            return next;
+        }
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float den = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            return den < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / den, -1, 1)) * Mathf.Rad2Deg;
+        }
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
+        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
+        public static Vector3 ClampMagnitude(Vector3 v, float max) => v.magnitude > max ? v.normalized * max : v;
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+        public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
+        public override int GetHashCode() => HashCode.Combine(x, y, z);
+        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+    }
+
+    [Serializable]
+    public struct Vector4
+    {
+        public float x, y, z, w;
+        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public static Vector4 zero => new Vector4(0, 0, 0, 0);
+    }
+
+    [Serializable]
+    public struct Quaternion
+    {
+        public float x, y, z, w;
+        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+            a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+            a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            var u = new Vector3(q.x, q.y, q.z);
+            var t = 2f * Vector3.Cross(u, v);
+            return v + q.w * t + Vector3.Cross(u, t);
+        }
+        public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(Dot(a, b)) > 0.999999f;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+        public override bool Equals(object o) => o is Quaternion q && this == q;
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+
+        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return n == 0 ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            axis = axis.normalized;
+            float h = angle * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin(h);
+            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
+        }
+        /// <summary>Unity's order: z, then x, then y.</summary>
+        public static Quaternion Euler(float x, float y, float z)
+            => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                var f = this * Vector3.forward; var u = this * Vector3.up;
+                float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1)) * Mathf.Rad2Deg;
+                float ey = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
+                var noZ = Euler(ex, ey, 0);
+                var u0 = noZ * Vector3.up;
+                var f0 = noZ * Vector3.forward;
+                float ez = (float)Math.Atan2(Vector3.Dot(Vector3.Cross(u0, u), f0), Vector3.Dot(u0, u)) * Mathf.Rad2Deg;
+                return new Vector3(Mathf.Repeat(ex, 360), Mathf.Repeat(ey, 360), Mathf.Repeat(ez, 360));
+            }
+            set => this = Euler(value);
+        }
+        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        {
+            if (forward == Vector3.zero) return identity;
+            forward = forward.normalized;
+            float pitch = (float)Math.Asin(Mathf.Clamp(-forward.y, -1, 1)) * Mathf.Rad2Deg;
+            float yaw = (float)Math.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;
+            return Euler(pitch, yaw, 0);
+        }
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Lerp(a, b, t);
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+            var q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
+            float n = (float)Math.Sqrt(Dot(q, q));
+            return n == 0 ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
+        {
+            float angle = Angle(from, to);
+            return angle == 0 ? to : Lerp(from, to, Math.Min(1f, maxDegrees / angle));
+        }
+        public static float Angle(Quaternion a, Quaternion b) => (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
+    }
+
+    [Serializable]
+    public struct Color
+    {
+        public float r, g, b, a;
+        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color black => new Color(0, 0, 0, 1);
+        public static Color clear => new Color(0, 0, 0, 0);
+        public static Color red => new Color(1, 0, 0, 1);
+        public static Color green => new Color(0, 1, 0, 1);
+        public static Color blue => new Color(0, 0, 1, 1);
+        public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
+        public static Color grey => gray;
+        public static Color cyan => new Color(0, 1, 1, 1);
+        public static Color magenta => new Color(1, 0, 1, 1);
+        public static Color Lerp(Color x, Color y, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+        }
+        public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
+        public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
+        public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
+        public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
+        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
+        public static bool operator !=(Color x, Color y) => !(x == y);
+        public override bool Equals(object o) => o is Color c && this == c;
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+    }
+
+    [Serializable]
+    public struct Color32
+    {
+        public byte r, g, b, a;
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public static implicit operator Color32(Color c)
+            => new Color32((byte)Mathf.Clamp(Mathf.RoundToInt(c.r * 255), 0, 255), (byte)Mathf.Clamp(Mathf.RoundToInt(c.g * 255), 0, 255),
+                           (byte)Mathf.Clamp(Mathf.RoundToInt(c.b * 255), 0, 255), (byte)Mathf.Clamp(Mathf.RoundToInt(c.a * 255), 0, 255));
+    }
+
+    [Serializable]
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+        public float xMin { get => x; set { width += x - value; x = value; } }
+        public float yMin { get => y; set { height += y - value; y = value; } }
+        public float xMax { get => x + width; set => width = value - x; }
+        public float yMax { get => y + height; set => height = value - y; }
+        public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+        public Vector2 size => new Vector2(width, height);
+        public Vector2 position => new Vector2(x, y);
+        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+        public bool Contains(Vector3 p) => Contains((Vector2)p);
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, extents;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+        public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+    }
+
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float NegativeInfinity = float.NegativeInfinity;
+        public const float Epsilon = float.Epsilon;
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Tan(float f) => (float)Math.Tan(f);
+        public static float Asin(float f) => (float)Math.Asin(f);
+        public static float Acos(float f) => (float)Math.Acos(f);
+        public static float Atan(float f) => (float)Math.Atan(f);
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Sqrt(float f) => (float)Math.Sqrt(f);
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int f) => Math.Abs(f);
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static float Min(params float[] v) { float m = v[0]; foreach (var x in v) if (x < m) m = x; return m; }
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static int Min(params int[] v) { int m = v[0]; foreach (var x in v) if (x < m) m = x; return m; }
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static float Max(params float[] v) { float m = v[0]; foreach (var x in v) if (x > m) m = x; return m; }
+        public static int Max(int a, int b) => a > b ? a : b;
+        public static int Max(params int[] v) { int m = v[0]; foreach (var x in v) if (x > m) m = x; return m; }
+        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+        public static float Exp(float p) => (float)Math.Exp(p);
+        public static float Log(float f) => (float)Math.Log(f);
+        public static float Log(float f, float p) => (float)Math.Log(f, p);
+        public static float Log10(float f) => (float)Math.Log10(f);
+        public static float Ceil(float f) => (float)Math.Ceiling(f);
+        public static float Floor(float f) => (float)Math.Floor(f);
+        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+        public static float Clamp01(float v) => Clamp(v, 0f, 1f);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+        public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float d = Repeat(b - a, 360);
+            if (d > 180) d -= 360;
+            return a + d * Clamp01(t);
+        }
+        public static float MoveTowards(float cur, float target, float maxDelta)
+            => Math.Abs(target - cur) <= maxDelta ? target : cur + Math.Sign(target - cur) * maxDelta;
+        public static float SmoothStep(float from, float to, float t)
+        {
+            t = Clamp01(t);
+            t = -2f * t * t * t + 3f * t * t;
+            return to * t + from * (1f - t);
+        }
+        public static float SmoothDamp(float cur, float target, ref float velocity, float smoothTime)
+        {
+            float t = Clamp01(Time.deltaTime / Math.Max(0.0001f, smoothTime));
+            float next = Lerp(cur, target, t);
+            velocity = Time.deltaTime > 0 ? (next - cur) / Time.deltaTime : 0;
+            return next;
+        }
+        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
+        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
+        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+        public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); return d > 180f ? d - 360f : d; }
+        public static float PerlinNoise(float x, float y)
+        {
+            double v = Math.Sin(x * 12.9898 + y * 78.233) * 43758.5453;
+            return (float)(v - Math.Floor(v));
+        }
+        public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
+    }
+
+    /// <summary>Unity's Random, seedable with InitState.</summary>
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+        public static void InitState(int seed) => rng = new System.Random(seed);
+        public static float value => (float)rng.NextDouble();
+        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 v;
+                do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                Vector2 v;
+                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
+        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
+    }
+}
