@@ -102,7 +102,10 @@ namespace UnityEngine
             return types[name] = t;
         }
 
-        /// <summary>An asset named in a data file: a ScriptableObject from its file, anything else a placeholder.</summary>
+        /// <summary>An asset by its name alone, as a data file or the inspector names it: a ScriptableObject from
+        /// its file wherever it is under Resources/, anything else a placeholder.</summary>
+        public static Object LoadNamed(string name, Type type) => Named(name, type);
+
         static Object Named(string name, Type type)
         {
             if (string.IsNullOrEmpty(name)) return null;
