@@ -1,12 +1,14 @@
 // Stand-in for the Unity engine's player loop: the MonoBehaviour life cycle in Unity's order
 // (Awake/OnEnable on activation, Start before the first Update, Update, coroutines, Invoke,
-// LateUpdate, deferred Destroy), frames at a fixed step, and Instantiate as a copy.
+// LateUpdate, deferred Destroy), frames at a fixed step, Instantiate as a copy, and answers that the
+// stand-ins post to the main thread (network, ad loads) delivered at the start of a frame.
 // The host and the tests drive it: Loop.BeginLoad/EndLoad around building a scene, Loop.Frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -20,6 +22,7 @@ namespace UnityEngine
         static readonly HashSet<GameObject> scene_set = new HashSet<GameObject>();
         static readonly List<(Object obj, float time)> destroy_queue = new List<(Object, float)>();
         static readonly List<Invocation> invokes = new List<Invocation>();
+        static readonly List<(Task task, Action action)> posted = new List<(Task, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         /// <summary>Exceptions thrown by the game's scripts (Unity logs them and goes on).</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
@@ -97,6 +100,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance(step);
+            RunPosted();
             var all = Behaviours().ToList();
             foreach (var mb in all)
                 if (mb.awoken && !mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
@@ -119,6 +123,23 @@ namespace UnityEngine
             foreach (var d in destroy_queue.ToList())
                 if (d.time <= Time.time) { destroy_queue.Remove(d); DestroyNow(d.obj); }
             Input.EndFrame();
+        }
+
+        /// <summary>Runs an action on the main thread at the start of the next frame, once the task (if any) has
+        /// finished. The stand-ins' network answers come this way: a frame waits for the requests made before it,
+        /// so an answer always arrives in the next frame (a fast, deterministic network).</summary>
+        public static void Post(Action action, Task task = null) { lock (posted) posted.Add((task, action)); }
+
+        static void RunPosted()
+        {
+            List<(Task task, Action action)> due;
+            lock (posted) { due = posted.ToList(); posted.Clear(); }
+            foreach (var (task, action) in due)
+            {
+                try { task?.Wait(); } catch (AggregateException) { }
+                try { action(); }
+                catch (Exception e) { Report(e); }
+            }
         }
 
         public static void Frames(int n) { for (int i = 0; i < n && !quitting; i++) Frame(); }
@@ -243,6 +264,7 @@ namespace UnityEngine
         {
             foreach (var go in scene.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             scene.Clear(); scene_set.Clear(); destroy_queue.Clear(); invokes.Clear(); exceptions.Clear();
+            lock (posted) posted.Clear();
             quitting = false; loading = false;
             Time.Reset();
             Input.Reset();
