@@ -84,7 +84,7 @@ public class prefab_place_special_000 : MonoBehaviour
 
         sound.ins.Play_Sfx("sfx_fx_event");
 
-        int score = (int)((Mathf.Abs(target) % 360) / (360 / scores.Length));
+        int score = (int)((Mathf.Abs(target) % 360) / (360f / scores.Length));
         double num = scores[score] * (1f + myPlace.craft_lv * (myPlace.craft as data_craft_element_special).mult);
 
         ui.ins.alert.alert("alert_currency_get",false, data.ins.currecny.mastery.toStringFormat(num, true));

@@ -171,6 +171,7 @@ public class cutscene_event_01 : MonoBehaviour
             float speed =
                 ((targetSpeed - currentSpeed) * percentage) + currentSpeed;
             setMonumentParticleSpeed(speed);
+            if (percentage >= 1) break;
             yield return null;
         }
     }

@@ -67,6 +67,7 @@ public class Stardust_Mover : SimplePool_element<Vector3> {
 
 	void check_to_destroy() {
 		if (transform.position.y < y_destroy) {
+            isActive = false;
             StartCoroutine(IE_Destroy());
         }
 	}
