@@ -320,7 +320,7 @@ public class game_fish : MonoBehaviour
 					player.ins.currency.trace.Add(1 * player.ins.status.trace_mult, anim.ins.fish.prefab.pos_rod.position);
 					if (player.ins.currency.trace.num > 0)
 					{
-						player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_legend_000"));
+						player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_legend_000", true));
 					}
 					
 					if (player.ins.currency.trace.num >= player.ins.currency.trace.element.max)
@@ -356,10 +356,10 @@ public class game_fish : MonoBehaviour
 				// item
 				if (fish.reward_item != null)
 				{
-					player.ins.inven.Add(fish.reward_item, anim.ins.fish.prefab.pos_rod.position);
+					player.ins.inven.Add(fish.reward_item, anim.ins.fish.prefab.pos_rod.position, true);
 				}
 
-				player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000"));
+				player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000", true));
 			}
 			else
 			{
@@ -546,7 +546,7 @@ public class game_fish : MonoBehaviour
 				// item
 				if (fish.reward_item != null)
 				{
-					player.ins.inven.Add(fish.reward_item, anim.ins.fish.prefab.pos_rod.position);
+					player.ins.inven.Add(fish.reward_item, anim.ins.fish.prefab.pos_rod.position, true);
 				}
 
 				// trace
@@ -557,7 +557,7 @@ public class game_fish : MonoBehaviour
 					
 					if (player.ins.currency.trace.num > 0)
 					{
-						player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_legend_000"));
+						player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_legend_000", true));
 					}
 					
 					if (player.ins.currency.trace.num >= player.ins.currency.trace.element.max)
@@ -598,7 +598,7 @@ public class game_fish : MonoBehaviour
 
 				player.ins.fish.Add_fish(fish, lv, true);
 
-				player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_main_000"));
+				player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_main_000", true));
 				player.ins.quest_group.tryInitialize();
 				
 				if (Random.Range(0, 20) < 1)

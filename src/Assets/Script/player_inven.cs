@@ -85,7 +85,7 @@ public class player_inven : MonoBehaviour {
 			} else {
 				ui.ins.alert.alert("alert_no_charge", true);
 			}
-		} else if (place_now != null && place_now.type == data_place.Type.store) {
+		} else if (place_now != null && place_now.type == data_place.Type.harbor) {
 			if (item.locked) {
 				ui.ins.alert.alert("alert_inven_islocked", true);
 				return;

@@ -84,7 +84,7 @@ public class ui_win_autoMove : ui_win_base
             return;
         }
 
-        if(!player.ins.currency.autosell.Can_Add())
+        if(!player.ins.currency.autosell.Can_Add(1))
         {
             ui.ins.alert.alert("alert_max_currency");
             return;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 //물고리 정보
 public class player_fish : MonoBehaviour {
@@ -16,7 +17,7 @@ public class player_fish : MonoBehaviour {
 	//정보
 	public Dictionary<data_fish_element, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> dic {
 		get {
-			if (player.ins.dimension.dimension_state == Dimension_Type.Base)
+			if (player.ins.dimension.is_base_dimension(true))
 			{
 				return dic_base;
 			}
@@ -64,7 +65,7 @@ public class player_fish : MonoBehaviour {
 	//최고기록
 	public int bestRecord {
 		get {
-			if (player.ins.dimension.dimension_state == Dimension_Type.Base )
+			if (player.ins.dimension.is_base_dimension(true) )
 			{
 				return (int)bestRecord_base;
 			}
@@ -74,7 +75,7 @@ public class player_fish : MonoBehaviour {
 			}	
 		}
 		private set {
-			if (player.ins.dimension.dimension_state == Dimension_Type.Base)
+			if (player.ins.dimension.is_base_dimension(true))
 			{
 				bestRecord_base = value;
 			}
@@ -215,7 +216,7 @@ public class player_fish : MonoBehaviour {
 
 	//물고기 자동 표집여부
 	public bool Auto_Success(data_fish_element fish, int lv) {
-		if(fish.type == data_fish.Type.normal && (int)player.ins.mastery.dic["mastery_auto"] < 1) return false;
+		if(fish.type == data_fish.Type.nor && (int)player.ins.mastery.dic["mastery_auto"] < 1) return false;
 		if(fish.type == data_fish.Type.rare && (int)player.ins.mastery.dic["mastery_auto"] < 4) return false;
 		if(fish.type == data_fish.Type.boss && (int)player.ins.mastery.dic["mastery_auto"] < 5) return false;
 

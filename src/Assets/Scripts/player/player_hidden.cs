@@ -22,7 +22,7 @@ public class player_hidden : MonoBehaviour {
 		if(player.ins.json["hidden"]["elements"] != null) {
 			int count = player.ins.json["hidden"]["elements"].Count;
 			for(int i=0; i<count; i++) {
-				data_hidden_element temp_element = data.ins.hidden.Get_element(player.ins.json["hidden"]["elements"][i].Value);
+				data_hidden_element temp_element = data.ins.hidden.Get_element(player.ins.json["hidden"]["elements"][i].Value, false);
 				if(temp_element != null) elements.Add(temp_element);
 			}
 		}

@@ -21,7 +21,7 @@ public class player_iap : MonoBehaviour {
 		if(player.ins.json["iap"]["purchased"] != null) {
 			int count = player.ins.json["iap"]["purchased"].Count;
 			for(int i=0; i<count; i++) {
-				data_iap_element iap_data = data.ins.iap.Get_element(player.ins.json["iap"]["purchased"][i]["item_code"].Value);
+				data_iap_element iap_data = data.ins.iap.Get_element(player.ins.json["iap"]["purchased"][i]["item_code"].Value, false);
 				player_iap_element temp = new player_iap_element(iap_data, player.ins.json["iap"]["purchased"][i]["rewarded"].AsBool);
 				purchased.Add(temp);
 			}

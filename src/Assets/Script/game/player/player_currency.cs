@@ -193,7 +193,7 @@ public class player_currency_element
     {
         Add(num, null, false);
     }
-    public void Add(double num, Vector3? effect_pos, bool isWorldPos)
+    public void Add(double num, Vector3? effect_pos, bool isWorldPos = true)
     {
         if (this.element.check_currency_unlocked() == false)
             return;

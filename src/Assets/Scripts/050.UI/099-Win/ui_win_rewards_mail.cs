@@ -44,6 +44,6 @@ public class ui_win_rewards_mail_cell : SimplePool_element<player_mail_element> 
         text_date.text = Data.time.ToString("M/d, yyyy");
     }
     public void Click() {
-        player.ins.mail.Use(Data, transform.position);
+        player.ins.mail.Use(Data, transform.position, false);
     }
 }

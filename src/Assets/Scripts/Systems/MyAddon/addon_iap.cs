@@ -128,7 +128,7 @@ public class addon_iap : MonoBehaviour, IStoreListener
         if (product.reward != null && product.reward.Count > 0 && product.isPurchasable)
         {
             player.ins.currency.Adds_Mail(product.reward, Vector3.zero, true, stringFormat.get_language("mail_shop_overflow"));
-            player.ins.iap.purchased.Add(new player_iap_element(product)); //구매한 아이템 리스트
+            player.ins.iap.purchased.Add(new player_iap_element(product, true)); //구매한 아이템 리스트
         }
 
         if (action_success != null)

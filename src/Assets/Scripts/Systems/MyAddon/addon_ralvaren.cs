@@ -364,7 +364,7 @@ public class addon_ralvaren : MonoBehaviour
                             pair.Add(new CurNumPair(data.ins.currecny.Get_Dic(key), json_res["item"][key].AsInt));
                     }
                     if (pair.Count > 0)
-                        player.ins.currency.Adds(pair, Vector3.zero);
+                        player.ins.currency.Adds(pair, Vector3.zero, true);
 
                     addon.ins.ralvaren.Cloud_Save_Warn();
                 }

@@ -287,7 +287,7 @@ public class player_skin : MonoBehaviour
 			if (!dic [element.type].Contains (element)) {
 				dic [element.type].Add (element);
 				rank.Add (element, element.rank_max);
-				ui.Effect (element, Vector3.zero);
+				ui.Effect (element, Vector3.zero, true);
 
 				isFinish = false;
 			}

@@ -47,6 +47,6 @@ public class ui_win_skin_cell : SimplePool_element<data_skin_element> {
     }
 
     public void OnClick () {
-        ui.ins.popup.Add_Skin(Data);
+        ui.ins.popup.Add_Skin(Data, ui_popup_skin.State.none);
     }
 }

@@ -33,6 +33,6 @@ public class ui_quest_cell : MonoBehaviour
     public void OnClick()
     {
         if (quest == null) return;
-        ui.ins.popup.Add_Quest(quest);
+        ui.ins.popup.Add_Quest(quest, ui_popup.State.none);
     }
 }

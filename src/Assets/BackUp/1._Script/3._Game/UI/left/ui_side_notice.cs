@@ -58,7 +58,7 @@ public class ui_side_notice : MonoBehaviour
 
     public void Click_Connect()
     {
-        addon.ins.www.Connect();
+        addon.ins.www.Connect(true, true);
         cooltime = 10;
     }
 

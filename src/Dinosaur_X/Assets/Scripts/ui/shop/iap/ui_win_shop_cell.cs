@@ -67,6 +67,6 @@ public class ui_win_shop_cell : MonoBehaviour {
     }
 
     public void OnClick () {
-        addon.ins.iap.Purchase(product);
+        addon.ins.iap.Purchase(product, null);
     }
 }

@@ -27,7 +27,7 @@ public class ui_win_shop_special : MonoBehaviour {
 
     void Refresh_UI () {
         if (player.ins.currency.vip.num > 0) {
-            text_vip_left.text = stringFormat.get_language("win_shop_special_vip_left", player.ins.currency.vip.toStringFormat());
+            text_vip_left.text = stringFormat.get_language("win_shop_special_vip_left", player.ins.currency.vip.toStringFormat(false));
         } else {
             text_vip_left.text = stringFormat.get_language("win_shop_special_vip_buy");
         }
@@ -35,7 +35,7 @@ public class ui_win_shop_special : MonoBehaviour {
         button_daily.interactable = player.ins.www.can_daily_reward;
         button_daily_vip.interactable = player.ins.www.can_daily_vip_reward;
         img_daily_vip_done.gameObject.SetActive(player.ins.www.daily_vip_date >= addon.ins.www.date);
-        text_diamond.text = player.ins.currency.diamond.toStringFormat();
+        text_diamond.text = player.ins.currency.diamond.toStringFormat(false);
 
         int maxPlayer = player.ins.www.skin_store.Count;
         for (int i = 0, max = button_store_skins.Count; i < max; i++) {
@@ -59,10 +59,10 @@ public class ui_win_shop_special : MonoBehaviour {
     }
 
     public void Click_Iap_Vip () {
-        data_iap_element iap = data.ins.iap.Get_element("vip_007");
+        data_iap_element iap = data.ins.iap.Get_element("vip_007", false);
 
         Action buy = () => {
-            addon.ins.iap.Purchase(iap);
+            addon.ins.iap.Purchase(iap, null);
         };
 
         ui.ins.warning.Add("warning_buy_simple",
@@ -72,10 +72,10 @@ public class ui_win_shop_special : MonoBehaviour {
     }
 
     public void Click_Daily_Reward () {
-        player.ins.www.Get_daily_reward(button_daily.transform.position);
+        player.ins.www.Get_daily_reward(button_daily.transform.position, false);
     }
 
     public void Click_Daily_Reward_Vip () {
-        player.ins.www.Get_daily_vip_reward(button_daily_vip.transform.position);
+        player.ins.www.Get_daily_vip_reward(button_daily_vip.transform.position, false);
     }
 }

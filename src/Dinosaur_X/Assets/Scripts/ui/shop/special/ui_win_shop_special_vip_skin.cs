@@ -68,7 +68,7 @@ public class ui_win_shop_special_vip_skin : MonoBehaviour {
             player.ins.skin.Add(skin_target.skin, button.transform.position);
             Refresher.UI.Invoke();
         } else {
-            ui.ins.popup.Add_Skin(skin_target.skin);
+            ui.ins.popup.Add_Skin(skin_target.skin, ui_popup_skin.State.none);
         }
 
         
