@@ -28,7 +28,7 @@ quit                     leave (saves, as Unity's quit does)";
         public static int Main(string[] args)
         {
             bool tester = args.Contains("--tester");
-            Servers.Start();
+            GameServers.Start();
             Scene.Build(tester);
             Loop.Frames(2);
             var input = Console.In;
@@ -43,7 +43,7 @@ quit                     leave (saves, as Unity's quit does)";
             }
             while (!Loop.quitting && !Console.IsInputRedirected) Loop.Frame();
             if (!Loop.quitting) Commands.Run("quit");
-            Servers.Stop();
+            GameServers.Stop();
             return 0;
         }
     }

@@ -32,6 +32,22 @@ namespace Host
             ("game_input_touch", "ui"), ("game_input_esc", "ui"),
         };
 
+        /// <summary>The inspector's values for the i-th script of a scene array (the turrets: their number and skin slot).</summary>
+        static void Inspector(object script, int i)
+        {
+            Set(script, "no", i);
+            if (script.GetType().Name == "player_turret") Set(script, "skinType", Enum.Parse(Type("data_skin").GetNestedType("Type"), $"turret_{i:00}"));
+        }
+
+        /// <summary>Sets a serialized field from a plain value (Obscured fields through their conversion).</summary>
+        public static void Set(object target, string field, object value)
+        {
+            var f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null) return;
+            var op = f.FieldType.GetMethod("op_Implicit", new[] { value.GetType() });
+            f.SetValue(target, op != null ? op.Invoke(null, new[] { value }) : value);
+        }
+
         static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
         static readonly Queue<Component> to_fill = new Queue<Component>();
 
@@ -56,9 +72,15 @@ namespace Host
                 Share(win);
             }
             foreach (var (type, parent) in extras) Share(Child(Get(parent).gameObject, type, Type(type)));
-            while (to_fill.Count > 0) Fill(to_fill.Dequeue());
+            GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
+            FillAll();
+            var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
+            Set(options, "TesterMod", tester);
+            Set(options, "Godmod", tester);
             Loop.EndLoad();
         }
+
+        static void FillAll() { while (to_fill.Count > 0) Fill(to_fill.Dequeue()); }
 
         /// <summary>Forgets the previous scene: the engine's objects and the game's static state.</summary>
         public static void Reset()
@@ -131,7 +153,12 @@ namespace Host
                 var e = type.GetElementType();
                 int n = lengths.TryGetValue(name, out var len) && (typeof(Object).IsAssignableFrom(e)) ? len : 0;
                 var arr = Array.CreateInstance(e, n);
-                for (int i = 0; i < n; i++) arr.SetValue(Value(e, name + "_" + i, owner, depth), i);
+                for (int i = 0; i < n; i++)
+                {
+                    var item = IsGameScript(e) ? Child(owner, name + "_" + i, e) : Value(e, name + "_" + i, owner, depth);
+                    if (IsGameScript(e)) { Inspector(item, i); to_fill.Enqueue((Component)item); }
+                    arr.SetValue(item, i);
+                }
                 return arr;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);

@@ -63,6 +63,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public int clickCount { get; set; } = 1;
+        public bool dragging { get; set; }
         public InputButton button { get; set; }
         public enum InputButton { Left, Right, Middle }
     }

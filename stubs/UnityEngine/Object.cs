@@ -142,9 +142,23 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddToPlaceholder(type);
             return null;
         }
+        /// <summary>Fills the fields of a script a placeholder prefab hands out, as its prefab had them (set by the host).</summary>
+        public static Action<Component> placeholder_filler;
+
+        Component AddToPlaceholder(Type type)
+        {
+            bool was_loading = Loop.loading;
+            Loop.loading = true;
+            Component c;
+            try { c = AddComponent(type); placeholder_filler?.Invoke(c); }
+            finally { Loop.loading = was_loading; }
+            Loop.Refresh(this);
+            return c;
+        }
+
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
