@@ -174,7 +174,7 @@ namespace Host
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return Resources.LoadNamed(name, type) ?? Resources.LoadNamed(type.Name, type);
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(name, type);
-            if (depth < 3 && type.IsClass && type.Assembly == Game && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
+            if (depth < 3 && type.IsClass && type.Assembly == Game && type.IsSerializable && type.GetConstructor(System.Type.EmptyTypes) != null)
             {
                 var o = Activator.CreateInstance(type);
                 foreach (var f in SerializedFields(type))

@@ -142,6 +142,7 @@ namespace UnityEngine
         {
             public Vector3 position, velocity;
             public float remainingLifetime, startLifetime, startSize;
+            public float lifetime { get => remainingLifetime; set => remainingLifetime = value; }
             public Color32 startColor;
         }
 
