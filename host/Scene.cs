@@ -1,11 +1,19 @@
 // The scene, built as Unity would load it: no scene file exists, so the objects are made from the
 // game's scripts. One GameObject per scene singleton (a MonoBehaviour with a static `ins`), the
-// windows under ui.window, and the serialized fields filled by reflection; then Awake/OnEnable.
+// windows under ui.window, the objects listed in the scene's inspector file, and the serialized
+// fields filled by reflection; then Awake/OnEnable.
+// The inspector's content (lists, numbers, asset references, arrays of parts) comes from
+// src/Resources/Scene/scene.json: "children" puts scripts no field reaches under a scene object,
+// "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
+// "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
+// script, field values in the data files' form (an array of objects for an array of scene parts
+// makes one child per element, with those fields).
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
@@ -15,41 +23,11 @@ namespace Host
     public static class Scene
     {
         public static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
-
-        /// <summary>Lengths of the scene arrays the code indexes (what the inspector held).</summary>
-        static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
-        {
-            ["turret"] = 4, ["pos_turret"] = 4, ["pos_turrets"] = 4,
-        };
-        /// <summary>Window objects whose name is not "win_" + the script's suffix.</summary>
-        static readonly Dictionary<string, string> window_names = new Dictionary<string, string>
-        {
-            ["ui_win_daerisave"] = "win_ralvarenSave", ["ui_win_daerisave_testerLoad"] = "win_ralvarenSave_testerLoad",
-        };
-        /// <summary>Scene objects that no field reaches: a script and the scene object it sits under.</summary>
-        static readonly (string type, string parent)[] extras =
-        {
-            ("game_input_touch", "ui"), ("game_input_esc", "ui"),
-        };
-
-        /// <summary>The inspector's values for the i-th script of a scene array (the turrets: their number and skin slot).</summary>
-        static void Inspector(object script, int i)
-        {
-            Set(script, "no", i);
-            if (script.GetType().Name == "player_turret") Set(script, "skinType", Enum.Parse(Type("data_skin").GetNestedType("Type"), $"turret_{i:00}"));
-        }
-
-        /// <summary>Sets a serialized field from a plain value (Obscured fields through their conversion).</summary>
-        public static void Set(object target, string field, object value)
-        {
-            var f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f == null) return;
-            var op = f.FieldType.GetMethod("op_Implicit", new[] { value.GetType() });
-            f.SetValue(target, op != null ? op.Invoke(null, new[] { value }) : value);
-        }
+        const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
         static readonly Queue<Component> to_fill = new Queue<Component>();
+        static JsonElement inspector;
 
         public static bool tester { get; private set; }
 
@@ -58,26 +36,30 @@ namespace Host
         {
             tester = tester_build;
             Reset();
+            inspector = JsonDocument.Parse(File.ReadAllText(Path.Combine(Resources.Root, "Scene", "scene.json"))).RootElement;
             Loop.BeginLoad();
             var singletons = Game.GetTypes().Where(IsSingleton).OrderBy(t => t.Name, StringComparer.Ordinal).ToList();
             foreach (var t in singletons) Share(new GameObject(t.Name).AddComponent(t));
             foreach (var t in singletons)
                 foreach (var f in SerializedFields(t).Where(f => IsGameScript(f.FieldType) && !shared.ContainsKey(f.FieldType)))
                     Share(Child(shared[t].gameObject, f.Name, f.FieldType));
-            var window = Get("ui_win");
+            var names = inspector.GetProperty("names");
             foreach (var t in Game.GetTypes().Where(t => t.IsSubclassOf(Type("ui_win_base")) && !t.IsAbstract).OrderBy(t => t.Name, StringComparer.Ordinal))
             {
-                var win = Child(window.gameObject, window_names.TryGetValue(t.Name, out var n) ? n : t.Name.Replace("ui_win_", "win_"), t);
+                var win = Child(Get("ui_win").gameObject, names.TryGetProperty(t.Name, out var n) ? n.GetString() : t.Name.Replace("ui_win_", "win_"), t);
                 win.gameObject.SetActive(false);
                 Share(win);
             }
-            foreach (var (type, parent) in extras) Share(Child(Get(parent).gameObject, type, Type(type)));
+            foreach (var parent in inspector.GetProperty("children").EnumerateObject())
+                foreach (var script in parent.Value.EnumerateArray())
+                    Share(Child(Get(parent.Name).gameObject, script.GetString(), Type(script.GetString())));
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
             Set(options, "TesterMod", tester);
             Set(options, "Godmod", tester);
             Loop.EndLoad();
+            foreach (var product in data.ins.iap.elements) UnityEngine.Purchasing.UnityPurchasing.prices[product.name_withoutPrefix] = (int)product.price;
         }
 
         static void FillAll() { while (to_fill.Count > 0) Fill(to_fill.Dequeue()); }
@@ -100,7 +82,7 @@ namespace Host
         public static Component Get(string type) => shared.TryGetValue(Type(type), out var c) ? c : Object.FindObjectOfType(Type(type)) as Component;
         public static T Get<T>() where T : Component => (T)Get(typeof(T).Name);
 
-        /// <summary>A scene object by name (the first one found, active or not).</summary>
+        /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name.</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
                ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null);
@@ -127,61 +109,126 @@ namespace Host
         static IEnumerable<FieldInfo> SerializedFields(Type t)
         {
             for (; t != null && t.Assembly == Game; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var f in t.GetFields(Instance | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.Name.Contains('<'))
                         yield return f;
         }
 
-        /// <summary>Fills a script's serialized fields as the inspector had them.</summary>
-        static void Fill(object target)
+        /// <summary>Sets a field from a plain value (Obscured fields through their conversion).</summary>
+        public static void Set(object target, string field, object value)
         {
-            var go = (target as Component)?.gameObject;
+            var f = target.GetType().GetField(field, Instance);
+            var op = f.FieldType.GetMethod("op_Implicit", new[] { value.GetType() });
+            f.SetValue(target, op != null ? op.Invoke(null, new[] { value }) : value);
+        }
+
+        /// <summary>Fills a script's serialized fields as the inspector had them: the scene file's values first,
+        /// then scene parts, new children, placeholders and empty lists for the rest.</summary>
+        static void Fill(Component target)
+        {
+            if (inspector.GetProperty("components").TryGetProperty(target.GetType().Name, out var components))
+                foreach (var name in components.EnumerateArray())
+                {
+                    var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                    if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
+                }
+            if (inspector.GetProperty("scripts").TryGetProperty(target.GetType().Name, out var values)) Apply(target, values);
             foreach (var f in SerializedFields(target.GetType()))
             {
                 var current = f.GetValue(target);
                 if (current is Object o ? o : current != null && !(current is Array a && a.Length == 0)) continue;
-                var value = Value(f.FieldType, f.Name, go, 0);
+                var value = Value(f, target);
                 if (value != null) f.SetValue(target, value);
             }
         }
 
-        static object Value(Type type, string name, GameObject owner, int depth)
+        static void Apply(Component target, JsonElement values)
         {
-            if (type == typeof(string)) return "";
-            if (type.IsArray)
+            foreach (var v in values.EnumerateObject())
             {
-                var e = type.GetElementType();
-                int n = lengths.TryGetValue(name, out var len) && (typeof(Object).IsAssignableFrom(e)) ? len : 0;
-                var arr = Array.CreateInstance(e, n);
-                for (int i = 0; i < n; i++)
+                var f = target.GetType().GetField(v.Name, Instance) ?? throw new ArgumentException($"{target.GetType().Name} has no field {v.Name}");
+                var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : null;
+                if (e != null && typeof(Component).IsAssignableFrom(e))
                 {
-                    var item = IsGameScript(e) ? Child(owner, name + "_" + i, e) : Value(e, name + "_" + i, owner, depth);
-                    if (IsGameScript(e)) { Inspector(item, i); to_fill.Enqueue((Component)item); }
-                    arr.SetValue(item, i);
+                    var items = v.Value.EnumerateArray().ToList();
+                    var arr = Array.CreateInstance(e, items.Count);
+                    for (int i = 0; i < items.Count; i++)
+                    {
+                        var part = Child(target.gameObject, $"{v.Name}_{i}", e);
+                        if (e.Assembly == Game) { Apply(part, items[i]); to_fill.Enqueue(part); }
+                        arr.SetValue(part, i);
+                    }
+                    f.SetValue(target, arr);
                 }
-                return arr;
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && v.Value.ValueKind == JsonValueKind.Object)
+                {
+                    var part = f.GetValue(target) as Component ?? Child(target.gameObject, v.Name, f.FieldType);
+                    foreach (var p in v.Value.EnumerateObject())
+                    {
+                        var prop = part.GetType().GetProperty(p.Name);
+                        prop.SetValue(part, Resources.Convert(p.Value, prop.PropertyType));
+                    }
+                    f.SetValue(target, part);
+                }
+                else f.SetValue(target, Resources.Convert(v.Value, f.FieldType));
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-            if (type == typeof(GameObject)) return owner == null ? null : Find(name) ?? Child(owner, name, typeof(Transform)).gameObject;
+        }
+
+        static object Value(FieldInfo field, Component owner)
+        {
+            var type = field.FieldType;
+            string name = field.Name;
+            if (type == typeof(GameObject) && CellOf(owner.GetType(), name) is Type cell)
+            {
+                var template = Child(owner.gameObject, name, cell);
+                template.gameObject.SetActive(false);
+                to_fill.Enqueue(template);
+                return template.gameObject;
+            }
+            if (type == typeof(GameObject)) return Find(name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (owner == null || type.IsAbstract || type.IsInterface) return null;
+                if (type.IsAbstract || type.IsInterface) return null;
                 if (IsGameScript(type) && shared.TryGetValue(type, out var part)) return part;
-                var c = Child(owner, name, type);
+                var c = Child(owner.gameObject, name, type);
                 if (type.Assembly == Game) to_fill.Enqueue(c);
                 return c;
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) return Resources.LoadNamed(name, type) ?? Resources.LoadNamed(type.Name, type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return Resources.LoadNamed(name, type);
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(name, type);
-            if (depth < 3 && type.IsClass && type.Assembly == Game && type.IsSerializable && type.GetConstructor(System.Type.EmptyTypes) != null)
+            return Empty(type, 0);
+        }
+
+        /// <summary>What Unity's serializer leaves in a field the inspector did not set: "", empty lists, new objects.</summary>
+        static object Empty(Type type, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
+            if (depth < 3 && type.IsClass && (type.Assembly == Game || type == typeof(AnimationCurve)) && type.IsSerializable && type.GetConstructor(System.Type.EmptyTypes) != null)
             {
                 var o = Activator.CreateInstance(type);
                 foreach (var f in SerializedFields(type))
-                    if (f.GetValue(o) == null) f.SetValue(o, Value(f.FieldType, f.Name, owner, depth + 1));
+                    if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Empty(f.FieldType, depth + 1));
                 return o;
             }
             return null;
+        }
+
+        /// <summary>The cell script of a list's prefab: the SimplePool_element&lt;T&gt; of the script's SimplePool&lt;T&gt;
+        /// that pairs with this prefab field, named after the list's script where several fit.</summary>
+        static Type CellOf(Type owner, string prefab_field)
+        {
+            var pools = owner.GetFields(Instance).Concat<MemberInfo>(owner.GetProperties(Instance))
+                .Select(m => (name: m.Name, type: m is FieldInfo fi ? fi.FieldType : ((PropertyInfo)m).PropertyType))
+                .Where(p => p.type.IsGenericType && p.type.GetGenericTypeDefinition().Name == "SimplePool`1").ToList();
+            if (pools.Count == 0) return null;
+            var pool = pools.Count == 1 ? pools[0] : pools.FirstOrDefault(p => prefab_field.Contains(p.name.Split('_').Last()));
+            if (pool.type == null) return null;
+            var element = Type("SimplePool_element`1").MakeGenericType(pool.type.GetGenericArguments());
+            var cells = Game.GetTypes().Where(t => element.IsAssignableFrom(t) && !t.IsAbstract).ToList();
+            return cells.FirstOrDefault(t => t.Name.StartsWith(owner.Name)) ?? cells.FirstOrDefault();
         }
     }
 }

@@ -163,7 +163,8 @@ namespace UnityEngine
                 return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
             }
             if (v.ValueKind != JsonValueKind.Object) throw new InvalidDataException($"cannot read {v.GetRawText()} as {type.Name}");
-            object o = type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
+            object o = type.IsValueType || type.GetConstructor(Fields, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             Fill(o, v);
             return o;
         }
