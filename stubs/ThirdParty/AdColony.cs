@@ -56,6 +56,18 @@ namespace AdColony
         public static event Action<string, bool, string, int> OnRewardGranted;
         public static event Action<string, string> OnCustomMessageReceived;
 
+        /// <summary>A fresh start (Loop.Reset) forgets the previous scene's handlers, as a new app process would.</summary>
+        static Ads()
+        {
+            UnityEngine.Loop.onReset += () =>
+            {
+                zones.Clear();
+                OnConfigurationCompleted = null; OnRequestInterstitial = null; OnRequestInterstitialFailed = null;
+                OnOpened = null; OnClosed = null; OnExpiring = null; OnIAPOpportunity = null;
+                OnRewardGranted = null; OnCustomMessageReceived = null;
+            };
+        }
+
         public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
         {
             foreach (var id in zoneIds) zones[id] = new Zone { Identifier = id };

@@ -259,9 +259,13 @@ namespace UnityEngine
             quitting = true;
         }
 
+        /// <summary>Run by Reset: the stand-ins forget what a new process would not have.</summary>
+        public static event Action onReset;
+
         /// <summary>Clears the whole scene, the engine's clocks, input and loaded assets (a fresh start).</summary>
         public static void Reset()
         {
+            onReset?.Invoke();
             foreach (var go in scene.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             scene.Clear(); scene_set.Clear(); destroy_queue.Clear(); invokes.Clear(); exceptions.Clear();
             lock (posted) posted.Clear();
