@@ -2,8 +2,8 @@
 // game's scripts. One GameObject per scene singleton (a MonoBehaviour with a static `ins`), the
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
-// The inspector's content (lists, numbers, asset references, arrays of parts) comes from
-// src/Resources/Scene/scene.json: "children" puts scripts no field reaches under a scene object,
+// The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
 // "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
 // script, field values in the data files' form (an array of objects for an array of scene parts
@@ -27,7 +27,24 @@ namespace Host
 
         static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
         static readonly Queue<Component> to_fill = new Queue<Component>();
-        static JsonElement inspector;
+        /// <summary>The scene files' sections: names, children, components, scripts; each maps a script or object name to its entry.</summary>
+        static readonly Dictionary<string, Dictionary<string, List<JsonElement>>> inspector = new Dictionary<string, Dictionary<string, List<JsonElement>>>();
+
+        static IEnumerable<JsonElement> Entries(string section, string key)
+            => inspector.TryGetValue(section, out var entries) && entries.TryGetValue(key, out var list) ? list : Enumerable.Empty<JsonElement>();
+
+        static void ReadSceneFiles()
+        {
+            inspector.Clear();
+            foreach (var file in Directory.GetFiles(Path.Combine(Resources.Root, "Scene"), "*.json").OrderBy(f => f, StringComparer.Ordinal))
+                foreach (var section in JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateObject())
+                    foreach (var entry in section.Value.EnumerateObject())
+                    {
+                        if (!inspector.TryGetValue(section.Name, out var entries)) inspector[section.Name] = entries = new Dictionary<string, List<JsonElement>>();
+                        if (!entries.TryGetValue(entry.Name, out var list)) entries[entry.Name] = list = new List<JsonElement>();
+                        list.Add(entry.Value);
+                    }
+        }
 
         public static bool tester { get; private set; }
 
@@ -36,23 +53,23 @@ namespace Host
         {
             tester = tester_build;
             Reset();
-            inspector = JsonDocument.Parse(File.ReadAllText(Path.Combine(Resources.Root, "Scene", "scene.json"))).RootElement;
+            ReadSceneFiles();
             Loop.BeginLoad();
             var singletons = Game.GetTypes().Where(IsSingleton).OrderBy(t => t.Name, StringComparer.Ordinal).ToList();
             foreach (var t in singletons) Share(new GameObject(t.Name).AddComponent(t));
             foreach (var t in singletons)
                 foreach (var f in SerializedFields(t).Where(f => IsGameScript(f.FieldType) && !shared.ContainsKey(f.FieldType)))
                     Share(Child(shared[t].gameObject, f.Name, f.FieldType));
-            var names = inspector.GetProperty("names");
             foreach (var t in Game.GetTypes().Where(t => t.IsSubclassOf(Type("ui_win_base")) && !t.IsAbstract).OrderBy(t => t.Name, StringComparer.Ordinal))
             {
-                var win = Child(Get("ui_win").gameObject, names.TryGetProperty(t.Name, out var n) ? n.GetString() : t.Name.Replace("ui_win_", "win_"), t);
+                var name = Entries("names", t.Name).Select(n => n.GetString()).FirstOrDefault() ?? t.Name.Replace("ui_win_", "win_");
+                var win = Child(Get("ui_win").gameObject, name, t);
                 win.gameObject.SetActive(false);
                 Share(win);
             }
-            foreach (var parent in inspector.GetProperty("children").EnumerateObject())
-                foreach (var script in parent.Value.EnumerateArray())
-                    Share(Child(Get(parent.Name).gameObject, script.GetString(), Type(script.GetString())));
+            foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
+                foreach (var script in parent.Value.SelectMany(list => list.EnumerateArray()))
+                    Share(Child(Get(parent.Key).gameObject, script.GetString(), Type(script.GetString())));
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
@@ -126,13 +143,12 @@ namespace Host
         /// then scene parts, new children, placeholders and empty lists for the rest.</summary>
         static void Fill(Component target)
         {
-            if (inspector.GetProperty("components").TryGetProperty(target.GetType().Name, out var components))
-                foreach (var name in components.EnumerateArray())
-                {
-                    var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
-                    if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
-                }
-            if (inspector.GetProperty("scripts").TryGetProperty(target.GetType().Name, out var values)) Apply(target, values);
+            foreach (var name in Entries("components", target.GetType().Name).SelectMany(list => list.EnumerateArray()))
+            {
+                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
+            }
+            foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
             foreach (var f in SerializedFields(target.GetType()))
             {
                 var current = f.GetValue(target);
