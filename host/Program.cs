@@ -15,11 +15,12 @@ namespace Host
 {
     public static class Program
     {
-        public const string Help = @"tap | release            touch the game's area / lift the finger
+        public const string Help = @"tap | release [object]   touch the game's area (or the named object) / lift the finger
 key <KeyCode>            press a key (Escape)
 click <object> <method> [arg ...]   a button: calls a public method of a script on the named object
                          (arguments: numbers, true/false, asset names, or text)
 open <object> | close <object>     a button that shows or hides an object (a window)
+toggle <object>          flip the toggle on the named object
 frames <n> | seconds <s> let the game run
 print <object>           the texts shown under an object
 pause | resume           the app goes to the background and back
@@ -58,12 +59,13 @@ quit                     leave (saves, as Unity's quit does)";
             var rest = words.Skip(1).ToArray();
             switch (words[0])
             {
-                case "tap": Pointer(true); return "";
-                case "release": Pointer(false); return "";
+                case "tap": Pointer(true, rest.FirstOrDefault()); return "";
+                case "release": Pointer(false, rest.FirstOrDefault()); return "";
                 case "key": Input.PressKey(Enum.Parse<KeyCode>(rest[0], true)); Loop.Frame(); return "";
                 case "click": return Click(rest[0], rest[1], rest.Skip(2).ToArray());
                 case "open": Object(rest[0]).SetActive(true); return "";
                 case "close": Object(rest[0]).SetActive(false); return "";
+                case "toggle": var toggle = Object(rest[0]).GetComponent<Toggle>(); toggle.isOn = !toggle.isOn; Loop.Frame(); return "";
                 case "frames": Loop.Frames(int.Parse(rest[0])); return "";
                 case "seconds": Loop.Seconds(float.Parse(rest[0], CultureInfo.InvariantCulture)); return "";
                 case "print": return Print(rest[0]);
@@ -90,10 +92,10 @@ quit                     leave (saves, as Unity's quit does)";
             return words;
         }
 
-        /// <summary>A touch on the game's area: the pointer event the EventSystem sends, for one frame.</summary>
-        static void Pointer(bool down)
+        /// <summary>A touch on the game's area (or on a named object): the pointer event the EventSystem sends, for one frame.</summary>
+        static void Pointer(bool down, string target = null)
         {
-            var touch = Scene.Get("game_input_touch");
+            var touch = target == null ? Scene.Get("game_input_touch") : Object(target).GetComponents<Component>().First(c => c is IPointerDownHandler);
             var data = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
             if (down) { Input.PointerDown(data.position); ((IPointerDownHandler)touch).OnPointerDown(data); }
             else { Input.PointerUp(); ((IPointerUpHandler)touch).OnPointerUp(data); }

@@ -4,10 +4,10 @@
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
 // in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
-// "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
+// "components" adds the engine's components a script's object holds (a Button, a LineRenderer; "script.field" for the part a field holds),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
 // script, field values in the data files' form (an array of objects for an array of scene parts
-// makes one child per element, with those fields).
+// makes one child per element, with those fields; an array of GameObjects names scene objects).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -143,11 +143,7 @@ namespace Host
         /// then scene parts, new children, placeholders and empty lists for the rest.</summary>
         static void Fill(Component target)
         {
-            foreach (var name in Entries("components", target.GetType().Name).SelectMany(list => list.EnumerateArray()))
-            {
-                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
-                if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
-            }
+            AddComponents(target.gameObject, target.GetType().Name);
             foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
             foreach (var f in SerializedFields(target.GetType()))
             {
@@ -155,6 +151,16 @@ namespace Host
                 if (current is Object o ? o : current != null && !(current is Array a && a.Length == 0)) continue;
                 var value = Value(f, target);
                 if (value != null) f.SetValue(target, value);
+            }
+        }
+
+        /// <summary>The engine's components the scene file lists for a script's object ("script") or for a part a field holds ("script.field").</summary>
+        static void AddComponents(GameObject go, string key)
+        {
+            foreach (var name in Entries("components", key).SelectMany(list => list.EnumerateArray()))
+            {
+                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                if (go.GetComponent(t) == null) go.AddComponent(t);
             }
         }
 
@@ -186,6 +192,8 @@ namespace Host
                     }
                     f.SetValue(target, part);
                 }
+                else if (f.FieldType == typeof(GameObject[]))
+                    f.SetValue(target, v.Value.EnumerateArray().Select(n => Find(n.GetString()) ?? throw new ArgumentException("no scene object " + n)).ToArray());
                 else f.SetValue(target, Resources.Convert(v.Value, f.FieldType));
             }
         }
@@ -207,6 +215,7 @@ namespace Host
                 if (type.IsAbstract || type.IsInterface) return null;
                 if (IsGameScript(type) && shared.TryGetValue(type, out var part)) return part;
                 var c = Child(owner.gameObject, name, type);
+                AddComponents(c.gameObject, owner.GetType().Name + "." + name);
                 if (type.Assembly == Game) to_fill.Enqueue(c);
                 return c;
             }
