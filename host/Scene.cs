@@ -3,10 +3,12 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
-// "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
-// "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
-// script, field values in the data files' form (an array of objects for an array of scene parts
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
+// (by name or script; an entry {"name", "script", "active", "values"} is a named part with its own field values),
+// "components" adds the components a script's object holds (a Button, a LineRenderer, a ui_button),
+// "names" names windows whose name is not "win_" + the script's suffix, "prefabs" names the scripts a
+// missing prefab (by its Resources path) holds, and "scripts" gives, per
+// script, field values in the data files' form (an array of objects for an array or list of scene parts
 // makes one child per element, with those fields).
 using System;
 using System.Collections.Generic;
@@ -68,9 +70,18 @@ namespace Host
                 Share(win);
             }
             foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
-                foreach (var script in parent.Value.SelectMany(list => list.EnumerateArray()))
-                    Share(Child(Get(parent.Key).gameObject, script.GetString(), Type(script.GetString())));
+                foreach (var part in parent.Value.SelectMany(list => list.EnumerateArray()))
+                {
+                    // a script's name, or {"name", "script", "active", "values"}: a named part with its own field values
+                    bool named = part.ValueKind == JsonValueKind.Object;
+                    var script = named ? part.GetProperty("script").GetString() : part.GetString();
+                    var child = Child(Find(parent.Key), named && part.TryGetProperty("name", out var n) ? n.GetString() : script, Type(script));
+                    if (named && part.TryGetProperty("values", out var values)) Apply(child, values);
+                    if (named && part.TryGetProperty("active", out var active)) child.gameObject.SetActive(active.GetBoolean());
+                    Share(child);
+                }
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
+            Resources.prefab_filler = (path, prefab) => { foreach (var s in Entries("prefabs", path).SelectMany(l => l.EnumerateArray())) prefab.GetComponent(Type(s.GetString())); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
             Set(options, "TesterMod", tester);
@@ -145,7 +156,7 @@ namespace Host
         {
             foreach (var name in Entries("components", target.GetType().Name).SelectMany(list => list.EnumerateArray()))
             {
-                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                var t = Game.GetType(name.GetString()) ?? typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
                 if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
             }
             foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
@@ -163,7 +174,8 @@ namespace Host
             foreach (var v in values.EnumerateObject())
             {
                 var f = target.GetType().GetField(v.Name, Instance) ?? throw new ArgumentException($"{target.GetType().Name} has no field {v.Name}");
-                var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : null;
+                bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : null;
                 if (e != null && typeof(Component).IsAssignableFrom(e))
                 {
                     var items = v.Value.EnumerateArray().ToList();
@@ -174,7 +186,7 @@ namespace Host
                         if (e.Assembly == Game) { Apply(part, items[i]); to_fill.Enqueue(part); }
                         arr.SetValue(part, i);
                     }
-                    f.SetValue(target, arr);
+                    f.SetValue(target, list ? Activator.CreateInstance(f.FieldType, arr) : arr);
                 }
                 else if (typeof(Component).IsAssignableFrom(f.FieldType) && v.Value.ValueKind == JsonValueKind.Object)
                 {

@@ -61,13 +61,16 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
         public static void UnloadAsset(Object asset) { }
 
+        /// <summary>Gives a missing prefab the scripts its prefab held, by its path (set by the host).</summary>
+        public static Action<string, GameObject> prefab_filler;
+
         /// <summary>A blank stand-in for a piece of art or a prefab that no file provides.</summary>
         static Object Placeholder(string path, Type type)
         {
             string key = type.Name + ":" + path;
             if (cache.TryGetValue(key, out var o)) return o;
             string name = path.Split('/').Last();
-            if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
+            if (type == typeof(GameObject)) { o = GameObject.CreateAsset(name); prefab_filler?.Invoke(path, (GameObject)o); }
             else if (typeof(Component).IsAssignableFrom(type)) o = (GameObject.CreateAsset(name)).GetComponent(type);
             else { o = (Object)Activator.CreateInstance(type, true); o.name = name; }
             return cache[key] = o;

@@ -35,6 +35,8 @@ public static class GameServers
     static string env_before;
     public static string Url { get; private set; }
     public static string Folder { get; private set; }
+    /// <summary>The timer's time: now, unless a test sets another moment (reset on Stop).</summary>
+    public static Func<DateTimeOffset> Clock = () => DateTimeOffset.UtcNow;
 
     /// <summary>Starts the servers (or keeps them running if they run on the same folder) and returns the base URL.</summary>
     public static string Start(string folder = null)
@@ -73,6 +75,7 @@ public static class GameServers
 
     public static void Stop()
     {
+        Clock = () => DateTimeOffset.UtcNow;
         if (listener == null) return;
         listener.Close();
         listener = null;
@@ -108,7 +111,7 @@ public static class GameServers
         string path = context.Request.Url.AbsolutePath;
         string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
         if (path.StartsWith("/ocn/timer_") && path.EndsWith(".php"))
-            Reply(context, 200, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "/0");
+            Reply(context, 200, Clock().ToUnixTimeSeconds() + "/0");
         else if (path == "/serviceNotice/" + ServiceName + ".json")
             Reply(context, 200, File.ReadAllText(Path.Combine(Folder, "notice.json")));
         else if (path == "/" && context.Request.HttpMethod == "POST")
