@@ -26,7 +26,7 @@ public class ShopQuestTests : Play
     /// <summary>The timer server's clock at that moment (UTC), and the game reconnecting to it.</summary>
     void Clock(int month, int day, int hour)
     {
-        GameServers.Clock = () => new DateTimeOffset(2026, month, day, hour, 0, 0, TimeSpan.Zero);
+        GameServers.Clock = () => new DateTimeOffset(2100, month, day, hour, 0, 0, TimeSpan.Zero); // later than any real start
         addon.ins.www.Connect(false, true);
         Assert.True(Until(() => addon.ins.www.time.Month == month && addon.ins.www.time.Day == day, 5));
     }
@@ -133,5 +133,281 @@ public class ShopQuestTests : Play
         Do("click ui_win_rewards_fish_cell OnClick");
         Assert.True(Until(() => ui.ins.popup.fish.gameObject.activeSelf, 1));
         Assert.Equal("fish_nor_000", ui.ins.popup.fish.text_name.text);
+    }
+
+    // 29: a store skin bought with diamonds in its popup, worn from the skin window, previewed; saved and loaded
+    [Fact]
+    public void Skin_BuySelectPreview()
+    {
+        player.ins.currency.diamond.Add(500);
+        Do("open win_shop");
+        var store = Scene.Get<ui_win_shop_special>().button_store_skins;
+        var skin = player.ins.www.skin_store[0];
+        Assert.Contains(skin.price.num.ToString(), store[0].text_currency.text);
+        Do("click button_store_skins_0 Click");
+        Assert.True(Until(() => ui.ins.popup.skin.button_buy.activeSelf, 1));
+        Do("click ui_popup_skin Click_Buy");
+        Assert.Contains(skin, player.ins.skin.dic[skin.type]);
+        Assert.Equal(500 - skin.price.num, (double)player.ins.currency.diamond.num);
+        Assert.False(store[0].button.interactable);
+
+        Do("open win_skin");
+        Do("click ui_win_skin Set_Type " + skin.type);
+        var cells = Scene.Find("win_skin").GetComponentsInChildren<ui_win_skin_cell>();
+        Assert.Equal(data.ins.skin.list.Count(s => s.type == skin.type), cells.Length);
+        var cell = cells[1]; // owned skins first: the first one, then the one bought
+        Assert.Equal(skin, cell.Data);
+        cell.OnClick(); Do("frames 1");
+        Assert.True(ui.ins.popup.skin.button_select.activeSelf);
+        Do("click ui_popup_skin Click_Preview");
+        Assert.True(Until(() => ui.ins.popup.preview.gameObject.activeSelf, 1));
+        Assert.Equal(skin, player.ins.skin.selected[skin.type]);
+        Assert.Equal(cam.mode.preview, cam.ins.mode_now);
+        Do("click ui_popup_preview Close");
+        Assert.Null(player.ins.skin.preview);
+        Assert.NotEqual(skin, player.ins.skin.selected[skin.type]);
+        cell.OnClick(); Do("frames 1");
+        Do("click ui_popup_skin Click_Select");
+        Assert.Equal(skin, player.ins.skin.selected[skin.type]);
+
+        Do("pause");
+        Start();
+        Assert.Equal(skin.name, player.ins.skin.selected[skin.type].name);
+        Assert.Contains(skin.name, player.ins.skin.dic[skin.type].Select(s => s.name));
+    }
+
+    // 29: refusals (no currency, owned, type locked), the rank window's upgrade with gems, the store refill, the VIP login skin
+    [Fact]
+    public void Skin_Rules()
+    {
+        var hat = Skin("skin_hat_001");
+        ui.ins.popup.Add_Skin(hat, ui_popup_skin.State.buy);
+        Assert.True(Until(() => ui.ins.popup.skin.gameObject.activeSelf, 1));
+        Do("click ui_popup_skin Click_Buy");
+        Assert.True(Logged("Not enough currency."));
+        Assert.DoesNotContain(hat, player.ins.skin.dic[hat.type]);
+
+        player.ins.currency.gem.Add(100);
+        player.ins.skin.Buy(hat);
+        player.ins.skin.Buy(hat);
+        Assert.True(Logged("You already own this skin."));
+        Assert.Equal(70, (double)player.ins.currency.gem.num);
+
+        Do("open win_skin");
+        Do("click ui_win_skin Set_Type turret_03");
+        Assert.True(Logged("Not available yet."));
+
+        // rank window: the hat's rank goes up for gems (30 for rank 0 -> 1, 60 for 1 -> 2), then there are too few
+        Do("open win_skinrank");
+        Assert.Contains("Owned", Do("print win_skinrank"));
+        Do("click ui_win_skinrank_cell OnClick_Upgrade");
+        Assert.Equal(1, player.ins.skin.Get_Rank(hat));
+        Assert.Equal(40, (double)player.ins.currency.gem.num);
+        Do("click ui_win_skinrank_cell OnClick_Upgrade");
+        Assert.Equal(1, player.ins.skin.Get_Rank(hat));
+        Assert.Equal(1, (double)player.ins.record.Get_Dic("record_skin_rank").num);
+
+        // the store refills for diamonds before its time
+        var before = player.ins.www.skin_store.ToList();
+        player.ins.www.store_refill();
+        Do("click ui_warning Click_Yes");
+        Assert.True(Logged("Not enough currency."));
+        player.ins.currency.diamond.Add(50);
+        player.ins.www.store_refill();
+        Do("click ui_warning Click_Yes");
+        Assert.Equal(0, (double)player.ins.currency.diamond.num);
+        Assert.Equal(player_www.STORE_MAX, player.ins.www.skin_store.Count);
+
+        // the VIP login skin: its popup before 7 daily rewards, the skin itself after
+        var vip = Skin("skin_ship_vip");
+        Do("open win_shop");
+        Do("click ui_win_shop_special_vip_skin Click");
+        Assert.True(Until(() => ui.ins.popup.skin.panel_from.activeSelf, 1));
+        for (int day = 1; day <= 7; day++)
+        {
+            Clock(11, day, 12);
+            Do("click ui_win_shop_special Click_Daily_Reward");
+        }
+        Assert.Equal(7, (int)player.ins.www.daily_date_num);
+        Do("click ui_win_shop_special_vip_skin Click");
+        Assert.Contains(vip, player.ins.skin.dic[vip.type]);
+    }
+
+    // 30: the shop's cells show the store's prices; a purchase is answered unpaid and gives nothing
+    [Fact]
+    public void Shop_PricesAndUnpaidPurchase()
+    {
+        Do("open win_shop");
+        var texts = Do("print win_shop");
+        Assert.Contains("text_price: ₩1,200", texts);
+        Assert.Contains("text_price: ₩5,900", texts);
+        Do("click shop_diamond_100 OnClick");
+        Assert.True(Until(() => Logged("diamond_100 Failed : PaymentDeclined"), 2));
+        Assert.Equal(0, (double)player.ins.currency.diamond.num);
+        Assert.Equal(0, ui.ins.loading.num_loadRequest);
+        Assert.Empty(player.ins.iap.purchased);
+    }
+
+    // 30: a paid product is refused by the platform's verification; its rewards (once only), remove-ads, the VIP product
+    [Fact]
+    public void Shop_PaidProduct()
+    {
+        var starter = data.ins.iap.Get_element("starter_000", false);
+        Do("open win_shop");
+        Do("click shop_starter_000 OnClick");
+        Assert.True(Until(() => Logged("starter_000 Failed : PaymentDeclined"), 2));
+        UnityEngine.Purchasing.UnityPurchasing.TestOnly_CompletePurchase("starter_000");
+        Assert.True(Until(() => Logged("Connect to the server first."), 2));
+        Assert.Equal(0, (double)player.ins.currency.gem.num);
+
+        addon.ins.iap.OnPurchaseSuccess(starter); // what a verified purchase does
+        Assert.Equal(300, (double)player.ins.currency.gem.num);
+        Assert.Equal(100, (double)player.ins.currency.diamond.num);
+        Assert.True(player.ins.iap.bought_item(starter));
+        Assert.True((bool)player.ins.setting.removeAd);
+        Assert.True(Logged("BannerView.Hide"));
+        Assert.False(Scene.Get<ui_win_shop_removeAds>().panel.activeSelf);
+        Assert.False(Scene.Find("shop_starter_000").GetComponent<ui_button>().interactable);
+        Do("click shop_starter_000 OnClick");
+        Assert.True(Logged("Cannot Purchase"));
+
+        // the VIP product: its warning shows the price, the store refuses it; paid, it gives VIP days
+        Do("click ui_win_shop_special Click_Iap_Vip");
+        Assert.True(Logged("for ₩5,900?"));
+        Do("click ui_warning Click_Yes");
+        Assert.True(Until(() => Logged("vip_007 Failed : PaymentDeclined"), 2));
+        addon.ins.iap.OnPurchaseSuccess(data.ins.iap.Get_element("vip_007", false));
+        Assert.Equal(7, (double)player.ins.currency.vip.num);
+        Assert.Contains("VIP left: 7", Do("print win_shop"));
+
+        Do("pause");
+        Start();
+        Assert.True(player.ins.iap.bought_item(data.ins.iap.Get_element("starter_000", false)));
+        Assert.True((bool)player.ins.setting.removeAd);
+    }
+
+    // 31: the side ad button: a buff ad first, then a potion ad on the buff's cooltime, then none
+    [Fact]
+    public void Ads_BuffThenPotion()
+    {
+        var side = Scene.Get<ui_side_ads>();
+        double potion = player.ins.currency.potion.num;
+        Assert.True(side.panel_buff.activeSelf);
+        Do("click ui_side_ads OnClick");
+        Assert.True(Logged("Watch an ad to get a 20m buff?"));
+        Do("click ui_warning Click_Yes");
+        Assert.True(Until(() => !addon.ins.ads.showing, 2));
+        Assert.True(player.ins.www.Check_Buff());
+        Assert.Equal(potion + 1, (double)player.ins.currency.potion.num);
+        Assert.False(player.ins.www.Can_Get_Ads(player_www.Ads_Type.buff));
+        Do("click ui_side_ads OnClick");
+        Assert.True(Logged("Watch an ad to get potions?"));
+        Do("click ui_warning Click_Yes");
+        Assert.True(Until(() => !addon.ins.ads.showing, 2));
+        Assert.Equal(potion + 2, (double)player.ins.currency.potion.num);
+        Assert.False(player.ins.www.Can_Get_Ads());
+    }
+
+    // 31: full potions refused, the daily ad limit and its reset, the legend bonus ad, interstitials and the banner
+    [Fact]
+    public void Ads_Rules()
+    {
+        Clock(11, 20, 9);
+        player.ins.currency.potion.Add(player.ins.currency.potion.element.max);
+        Do("click ui_side_ads OnClick");
+        Assert.True(Logged("No more potions can be used today."));
+        Assert.False(addon.ins.ads.showing);
+
+        player.ins.www.Set_Ads_Cooltime(player_www.Ads_Type.buff);
+        player.ins.www.ads_potion_num = player_www.ADS_POTION_NUM_MAX;
+        Assert.False(player.ins.www.Can_Get_Ads());
+        Clock(11, 21, 9);
+        Assert.True(player.ins.www.Can_Get_Ads(player_www.Ads_Type.potion));
+
+        // interstitials: none up to rank D
+        Assert.False(addon.ins.admob_interstitial.ShowInterstitial());
+        for (int i = 0; i < 5; i++) player.ins.character.Add_Rank(); // amber opens at rank 5
+
+        // the legend popup's ad doubles the amber while its bonus time lasts
+        game.ins.fish.time_legend_bonus = 30;
+        ui.ins.popup.Add_legend(100, Vector3.zero);
+        Assert.True(Until(() => ui.ins.popup.legend.gameObject.activeSelf, 1));
+        Do("click ui_popup_legend Click");
+        Assert.True(Until(() => !addon.ins.ads.showing, 2));
+        Assert.Equal(100, (double)player.ins.currency.amber.num);
+        Assert.Equal(0, game.ins.fish.time_legend_bonus);
+
+        // above rank D one loads and shows; none once ads are removed
+        addon.ins.admob_interstitial.Debug_Force_Interstitial();
+        Assert.True(Until(() => Logged("InterstitialAd.Show"), 2));
+        player.ins.setting.Set_RemoveAD();
+        Assert.True(Logged("BannerView.Hide"));
+        Assert.False(addon.ins.admob_interstitial.ShowInterstitial());
+    }
+
+    // 32: the daily reward once a day, the VIP daily reward for a VIP day, the hot-time gift in its hours
+    [Fact]
+    public void Daily_VipAndHottime()
+    {
+        Clock(11, 20, 9);
+        Assert.Empty(player.ins.mail.list);
+        Do("open win_shop");
+        var special = Scene.Get<ui_win_shop_special>();
+        Assert.True(special.button_daily.interactable);
+        Do("click ui_win_shop_special Click_Daily_Reward");
+        Assert.Equal(10, (double)player.ins.currency.gem.num);
+        Assert.True(player.ins.www.Check_Buff());
+        Assert.False(special.button_daily.interactable);
+        Do("click ui_win_shop_special Click_Daily_Reward");
+        Assert.Equal(10, (double)player.ins.currency.gem.num);
+
+        Assert.False(special.button_daily_vip.interactable);
+        Do("click ui_win_shop_special Click_Daily_Reward_Vip");
+        Assert.Equal(0, (double)player.ins.currency.diamond.num);
+        player.ins.currency.vip.Add(2);
+        Do("click ui_win_shop_special Click_Daily_Reward_Vip");
+        Assert.Equal(5, (double)player.ins.currency.diamond.num);
+        Assert.Equal(1, (double)player.ins.currency.vip.num);
+        Assert.True(special.img_daily_vip_done.gameObject.activeSelf);
+        Do("click ui_win_shop_special Click_Daily_Reward_Vip");
+        Assert.Equal(1, (double)player.ins.currency.vip.num);
+
+        Clock(11, 21, 11); // the 10:30 hot time
+        Assert.True(special.button_daily.interactable);
+        Assert.Single(player.ins.mail.list);
+        Assert.Equal("Hot-time gift", player.ins.mail.list[0].text);
+        Clock(11, 21, 12);
+        Assert.Single(player.ins.mail.list);
+    }
+
+    // 32: the event: its currency from catches, the event skin window (potion for candy, the skins' product), and its end
+    [Fact]
+    public void Events_SkinWindow()
+    {
+        Clock(10, 20, 9);
+        Assert.Equal("events_001", addon.ins.www.events_skin.name);
+        var candy = player.ins.currency.Get_dic("cur_candy");
+        Fish(() => candy.num > 0);
+
+        Do("open win_events");
+        var window = Scene.Find("win_events").GetComponentInChildren<ui_win_events_skin>();
+        Assert.Equal("2 skins left", window.text_iap_info.text);
+        Assert.Equal("₩6,900", window.text_iap_price.text);
+        Do("click ui_win_events_skin Click_potion");
+        Do("click ui_warning Click_Yes");
+        Assert.True(Logged("Not enough currency."));
+        candy.Add(500);
+        double potion = player.ins.currency.potion.num;
+        Do("click ui_win_events_skin Click_potion");
+        Do("click ui_warning Click_Yes");
+        Assert.Equal(potion + 1, (double)player.ins.currency.potion.num);
+        Do("click ui_win_events_skin Click_IAP");
+        Assert.True(Until(() => Logged("event_002 Failed : PaymentDeclined"), 2));
+        Assert.DoesNotContain(Skin("skin_hat_halloween"), player.ins.skin.dic[data_skin.Type.hat]);
+
+        Clock(12, 20, 9);
+        Assert.Null(addon.ins.www.events_skin);
+        Do("frames 2");
+        Assert.Null(Scene.Find("win_events").GetComponentInChildren<ui_win_events_skin>());
     }
 }
