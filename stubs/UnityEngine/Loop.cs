@@ -33,7 +33,7 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             if (suppress_register || go.isAsset) return;
-            if (scene_set.Add(go)) scene.Add(go);
+            if (scene_set.Add(go)) { scene.Add(go); behaviours_changed = true; }
         }
 
         public static IEnumerable<GameObject> SceneObjects() => scene.Where(g => !g.destroyed && g.inScene).ToList();
@@ -93,21 +93,33 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
-            => scene.ToList().Where(g => !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
+        static MonoBehaviour[] behaviours = Array.Empty<MonoBehaviour>();
+        /// <summary>Set when a script is added or destroyed: the next frame lists the scene's scripts again.</summary>
+        internal static bool behaviours_changed = true;
+
+        static MonoBehaviour[] Behaviours()
+        {
+            if (behaviours_changed)
+            {
+                behaviours_changed = false;
+                behaviours = scene.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+            }
+            return behaviours;
+        }
 
         /// <summary>One frame: Start, Update, coroutines, Invoke, LateUpdate, then the destroys that are due.</summary>
         public static void Frame()
         {
             Time.Advance(step);
             RunPosted();
-            var all = Behaviours().ToList();
+            var all = Behaviours();
             foreach (var mb in all)
                 if (mb.awoken && !mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in all)
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "Update");
-            foreach (var mb in Behaviours().ToList())
+            foreach (var mb in Behaviours())
             {
+                if (mb.coroutines.Count == 0) continue;
                 foreach (var c in mb.coroutines.ToList()) Step(c);
                 mb.coroutines.RemoveAll(c => c.done);
             }
@@ -118,7 +130,7 @@ namespace UnityEngine
                 if (inv.mb.destroyed) { invokes.Remove(inv); continue; }
                 Call(inv.mb, inv.method);
             }
-            foreach (var mb in Behaviours().ToList())
+            foreach (var mb in Behaviours())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "LateUpdate");
             foreach (var d in destroy_queue.ToList())
                 if (d.time <= Time.time) { destroy_queue.Remove(d); DestroyNow(d.obj); }
@@ -216,6 +228,7 @@ namespace UnityEngine
                     go.transform.parent?.children.Remove(go.transform);
                     scene_set.Remove(go);
                     scene.Remove(go);
+                    behaviours_changed = true;
                     break;
                 case Transform t:
                     DestroyNow(t.gameObject);
@@ -241,12 +254,13 @@ namespace UnityEngine
             }
             c.destroyed = true;
             c.gameObject.components.Remove(c);
+            behaviours_changed = true;
         }
 
         /// <summary>Sends a message to every script on an active object (OnApplicationPause, OnApplicationFocus...).</summary>
         public static void Broadcast(string message, params object[] args)
         {
-            foreach (var mb in Behaviours().ToList())
+            foreach (var mb in Behaviours())
                 if (mb.gameObject.activeInHierarchy && !mb.destroyed) Call(mb, message, args);
         }
 
@@ -268,6 +282,7 @@ namespace UnityEngine
             onReset?.Invoke();
             foreach (var go in scene.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             scene.Clear(); scene_set.Clear(); destroy_queue.Clear(); invokes.Clear(); exceptions.Clear();
+            behaviours_changed = true;
             lock (posted) posted.Clear();
             quitting = false; loading = false;
             Time.Reset();

@@ -110,6 +110,7 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
+            if (c is MonoBehaviour) Loop.behaviours_changed = true;
         }
 
         public bool activeSelf => active_self;
@@ -354,29 +355,39 @@ namespace UnityEngine
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
 
+        /// <summary>The world position, rotation and scale, composed from the root down.</summary>
+        void World(out Vector3 pos, out Quaternion rot, out Vector3 scale)
+        {
+            if (_parent == null) { pos = localPosition; rot = localRotation; scale = localScale; return; }
+            _parent.World(out var pp, out var pr, out var ps);
+            pos = pp + pr * Vector3.Scale(ps, localPosition);
+            rot = pr * localRotation;
+            scale = Vector3.Scale(ps, localScale);
+        }
+
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            get { World(out var p, out _, out _); return p; }
             set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
-            get => _parent == null ? localRotation : _parent.rotation * localRotation;
+            get { World(out _, out var r, out _); return r; }
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
+        public Vector3 lossyScale { get { World(out _, out _, out var s); return s; } }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 TransformPoint(Vector3 p) { World(out var wp, out var wr, out var ws); return wp + wr * Vector3.Scale(ws, p); }
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            var s = lossyScale;
-            var v = Quaternion.Inverse(rotation) * (p - position);
+            World(out var wp, out var wr, out var s);
+            var v = Quaternion.Inverse(wr) * (p - wp);
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
