@@ -3,7 +3,8 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
+// (by script name, or as {"script", "name", "fields"} for a named part with its own values),
 // "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
 // script, field values in the data files' form (an array of objects for an array of scene parts
@@ -69,7 +70,14 @@ namespace Host
             }
             foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
                 foreach (var script in parent.Value.SelectMany(list => list.EnumerateArray()))
-                    Share(Child(Get(parent.Key).gameObject, script.GetString(), Type(script.GetString())));
+                {
+                    // a script's name, or a part {"script", "name", "fields"} (several parts of one script, each with its values)
+                    bool part = script.ValueKind == JsonValueKind.Object;
+                    var type = part ? script.GetProperty("script").GetString() : script.GetString();
+                    var child = Child(Get(parent.Key).gameObject, part ? script.GetProperty("name").GetString() : type, Type(type));
+                    if (part && script.TryGetProperty("fields", out var fields)) Apply(child, fields);
+                    Share(child);
+                }
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
@@ -149,7 +157,8 @@ namespace Host
                 if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
             }
             foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
-            foreach (var f in SerializedFields(target.GetType()))
+            var given = Entries("scripts", target.GetType().Name).SelectMany(v => v.EnumerateObject()).Select(v => v.Name).ToHashSet();
+            foreach (var f in SerializedFields(target.GetType()).Where(f => !given.Contains(f.Name)))   // a field the file names (null too) keeps its value
             {
                 var current = f.GetValue(target);
                 if (current is Object o ? o : current != null && !(current is Array a && a.Length == 0)) continue;
@@ -201,7 +210,7 @@ namespace Host
                 to_fill.Enqueue(template);
                 return template.gameObject;
             }
-            if (type == typeof(GameObject)) return Find(name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
+            if (type == typeof(GameObject)) return (Find(name) is GameObject found && !PartOfAnother(found, owner) ? found : null) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;
@@ -213,6 +222,14 @@ namespace Host
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return Resources.LoadNamed(name, type);
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(name, type);
             return Empty(type, 0);
+        }
+
+        /// <summary>An object inside another object of the owner's script (a sibling panel's own part, not shared).</summary>
+        static bool PartOfAnother(GameObject found, Component owner)
+        {
+            for (var t = found.transform; t != null; t = t.parent)
+                if (t.GetComponent(owner.GetType()) is Component c && c != owner) return true;
+            return false;
         }
 
         /// <summary>What Unity's serializer leaves in a field the inspector did not set: "", empty lists, new objects.</summary>
