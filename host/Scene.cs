@@ -28,6 +28,8 @@ namespace Host
         const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+        /// <summary>The scene's named parts (singletons, their parts, windows, listed parts): a GameObject field of that name takes one.</summary>
+        static readonly List<GameObject> parts = new List<GameObject>();
         static readonly Queue<Component> to_fill = new Queue<Component>();
         /// <summary>The scene files' sections: names, children, components, scripts; each maps a script or object name to its entry.</summary>
         static readonly Dictionary<string, Dictionary<string, List<JsonElement>>> inspector = new Dictionary<string, Dictionary<string, List<JsonElement>>>();
@@ -69,17 +71,10 @@ namespace Host
                 win.gameObject.SetActive(false);
                 Share(win);
             }
-            foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
-                foreach (var part in parent.Value.SelectMany(list => list.EnumerateArray()))
-                {
-                    // a script's name, or {"name", "script", "active", "values"}: a named part with its own field values
-                    bool named = part.ValueKind == JsonValueKind.Object;
-                    var script = named ? part.GetProperty("script").GetString() : part.GetString();
-                    var child = Child(Find(parent.Key), named && part.TryGetProperty("name", out var n) ? n.GetString() : script, Type(script));
-                    if (named && part.TryGetProperty("values", out var values)) Apply(child, values);
-                    if (named && part.TryGetProperty("active", out var active)) child.gameObject.SetActive(active.GetBoolean());
-                    Share(child);
-                }
+            // parts go under their parents once those exist (a parent may itself be a part listed elsewhere)
+            var pending = (inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>()).ToList();
+            while (pending.RemoveAll(parent => Find(parent.Key) is GameObject go && Place(go, parent.Value)) > 0) { }
+            if (pending.Count > 0) throw new ArgumentException("no scene object " + pending[0].Key);
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             Resources.prefab_filler = (path, prefab) => { foreach (var s in Entries("prefabs", path).SelectMany(l => l.EnumerateArray())) prefab.GetComponent(Type(s.GetString())); };
             FillAll();
@@ -90,6 +85,22 @@ namespace Host
             foreach (var product in data.ins.iap.elements) UnityEngine.Purchasing.UnityPurchasing.prices[product.name_withoutPrefix] = (int)product.price;
         }
 
+        /// <summary>Puts the parts a scene file lists under their parent: a script's name, or {"name", "script",
+        /// "active", "values"} for a named part with its own field values.</summary>
+        static bool Place(GameObject parent, List<JsonElement> entries)
+        {
+            foreach (var part in entries.SelectMany(list => list.EnumerateArray()))
+            {
+                bool named = part.ValueKind == JsonValueKind.Object;
+                var script = named ? part.GetProperty("script").GetString() : part.GetString();
+                var child = Child(parent, named && part.TryGetProperty("name", out var n) ? n.GetString() : script, Type(script));
+                if (named && part.TryGetProperty("values", out var values)) Apply(child, values);
+                if (named && part.TryGetProperty("active", out var active)) child.gameObject.SetActive(active.GetBoolean());
+                Share(child);
+            }
+            return true;
+        }
+
         static void FillAll() { while (to_fill.Count > 0) Fill(to_fill.Dequeue()); }
 
         /// <summary>Forgets the previous scene: the engine's objects and the game's static state.</summary>
@@ -97,6 +108,7 @@ namespace Host
         {
             Loop.Reset();
             shared.Clear();
+            parts.Clear();
             to_fill.Clear();
             foreach (var t in Game.GetTypes())
                 foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -124,6 +136,7 @@ namespace Host
         static void Share(Component c)
         {
             shared.TryAdd(c.GetType(), c);
+            parts.Add(c.gameObject);
             to_fill.Enqueue(c);
         }
 
@@ -156,7 +169,8 @@ namespace Host
         {
             AddComponents(target.gameObject, target.GetType().Name);
             foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
-            foreach (var f in SerializedFields(target.GetType()))
+            var given = Entries("scripts", target.GetType().Name).SelectMany(v => v.EnumerateObject()).Select(v => v.Name).ToHashSet();
+            foreach (var f in SerializedFields(target.GetType()).Where(f => !given.Contains(f.Name)))   // a field the file names (null too) keeps its value
             {
                 var current = f.GetValue(target);
                 if (current is Object o ? o : current != null && !(current is Array a && a.Length == 0)) continue;
@@ -221,7 +235,7 @@ namespace Host
                 to_fill.Enqueue(template);
                 return template.gameObject;
             }
-            if (type == typeof(GameObject)) return Find(name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
+            if (type == typeof(GameObject)) return parts.FirstOrDefault(g => g.name == name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;
@@ -235,6 +249,7 @@ namespace Host
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(name, type);
             return Empty(type, 0);
         }
+
 
         /// <summary>What Unity's serializer leaves in a field the inspector did not set: "", empty lists, new objects.</summary>
         static object Empty(Type type, int depth)
