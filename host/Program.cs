@@ -18,7 +18,8 @@ namespace Host
         public const string Help = @"tap | release            touch the game's area / lift the finger
 key <KeyCode>            press a key (Escape)
 click <object> <method> [arg ...]   a button: calls a public method of a script on the named object
-                         (arguments: numbers, true/false, asset names, or text)
+                         (arguments: numbers, true/false, asset names, null, or text)
+slide <object> <value>   drag the slider on that object to a value
 open <object> | close <object>     a button that shows or hides an object (a window)
 frames <n> | seconds <s> let the game run
 print <object>           the texts shown under an object
@@ -62,6 +63,7 @@ quit                     leave (saves, as Unity's quit does)";
                 case "release": Pointer(false); return "";
                 case "key": Input.PressKey(Enum.Parse<KeyCode>(rest[0], true)); Loop.Frame(); return "";
                 case "click": return Click(rest[0], rest[1], rest.Skip(2).ToArray());
+                case "slide": Object(rest[0]).GetComponent<Slider>().value = float.Parse(rest[1], CultureInfo.InvariantCulture); Loop.Frame(); return "";
                 case "open": Object(rest[0]).SetActive(true); return "";
                 case "close": Object(rest[0]).SetActive(false); return "";
                 case "frames": Loop.Frames(int.Parse(rest[0])); return "";
@@ -134,6 +136,7 @@ quit                     leave (saves, as Unity's quit does)";
             if (type == typeof(double) && double.TryParse(text, NumberStyles.Float, inv, out var d)) { value = d; return true; }
             if (type == typeof(bool) && bool.TryParse(text, out var b)) { value = b; return true; }
             if (type.IsEnum && Enum.TryParse(type, text, out var e)) { value = e; return true; }
+            if (text == "null" && Nullable.GetUnderlyingType(type) != null) return true;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) { value = Resources.LoadNamed(text, type); return value != null; }
             if (typeof(Component).IsAssignableFrom(type)) { value = Scene.Find(text)?.GetComponent(type); return value != null; }
             return false;

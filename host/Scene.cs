@@ -3,7 +3,8 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
+// (an entry {"script", "name", "values"} places one part with its own name and field values),
 // "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
 // script, field values in the data files' form (an array of objects for an array of scene parts
@@ -69,7 +70,14 @@ namespace Host
             }
             foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
                 foreach (var script in parent.Value.SelectMany(list => list.EnumerateArray()))
-                    Share(Child(Get(parent.Key).gameObject, script.GetString(), Type(script.GetString())));
+                {
+                    // a script's name, or one placed part with its own name and values: {"script", "name", "values"}
+                    bool placed = script.ValueKind == JsonValueKind.Object;
+                    var type = Type(placed ? script.GetProperty("script").GetString() : script.GetString());
+                    var part = Child(Get(parent.Key).gameObject, placed ? script.GetProperty("name").GetString() : type.Name, type);
+                    if (placed && script.TryGetProperty("values", out var values)) Apply(part, values);
+                    Share(part);
+                }
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
@@ -102,7 +110,17 @@ namespace Host
         /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name.</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
-               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null);
+               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null)
+               ?? Cell(name);
+
+        /// <summary>A list's cell by the asset it shows: "&lt;cell script&gt;:&lt;asset name&gt;" (map_place:place_special_000).</summary>
+        static GameObject Cell(string name)
+        {
+            var parts = name.Split(':');
+            var type = parts.Length == 2 ? Game.GetType(parts[0]) : null;
+            return type == null ? null : Object.FindObjectsOfType(type).OfType<Component>()
+                .FirstOrDefault(c => (type.GetProperty("Data")?.GetValue(c) as Object)?.name == parts[1])?.gameObject;
+        }
 
         static bool IsSingleton(Type t)
             => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Resources: ScriptableObject assets come from the JSON files under
 // the game's Resources/ folder (next to the program); Sprites, AudioClips, Textures, Materials and
-// prefabs that no file provides come back as blank placeholders (missing art).
+// prefabs that no file provides come back as blank placeholders (missing art; a prefab named as a
+// script holds that script).
 // An asset file is one JSON object whose keys are the class's field names; "m_Script" names its class
 // when it is not the class asked for (a subclass, or a folder holding several kinds); a field holding
 // another asset holds that asset's name.
@@ -70,7 +71,10 @@ namespace UnityEngine
             if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
             else if (typeof(Component).IsAssignableFrom(type)) o = (GameObject.CreateAsset(name)).GetComponent(type);
             else { o = (Object)Activator.CreateInstance(type, true); o.name = name; }
-            return cache[key] = o;
+            cache[key] = o;
+            // a prefab named as its script holds that script (prefab_place_special_000)
+            if (o is GameObject go && FindType(name) is Type script && typeof(MonoBehaviour).IsAssignableFrom(script) && !script.IsAbstract) go.GetComponent(script);
+            return o;
         }
 
         static Object LoadFile(string path, Type type)
