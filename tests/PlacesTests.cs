@@ -69,6 +69,8 @@ public class PlacesTests : Play
         Do("click cam Set_Mod map");
         Assert.True(Scene.Get<ui_map>().Panel.activeSelf);
         Assert.Contains("text_place: Choose a fishing place on the map", Do("print ui_top_place"));
+        var top = Scene.Get<ui_top_place>().GetComponent<UnityEngine.UI.Button>();
+        Assert.False(top.interactable);                       // at the start, before the first catch
         Do("click map_place:place_monument_dps Click");
         Assert.True(player.ins.ship.moving);
         Do("seconds 1");
@@ -77,6 +79,7 @@ public class PlacesTests : Play
         Assert.Contains("text_timeLeft: Moving..", bar);
         Assert.True(Until(() => player.ins.ship.place_now?.name == "place_monument_dps", 30));
         Assert.Contains("text_timeLeft: ...", Do("print ui_top_place"));
+        Assert.True(top.interactable);                        // away from the start
 
         Do("open ui_bottom_page_amber");                      // the monument cell's shortcut
         Do("click amber_monument_gold Click_ShortCut");
