@@ -125,7 +125,17 @@ namespace Host
         /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name.</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
-               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null);
+               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null)
+               ?? Cell(name);
+
+        /// <summary>A list's cell by the asset it shows: "&lt;cell script&gt;:&lt;asset name&gt;" (map_place:place_special_000).</summary>
+        static GameObject Cell(string name)
+        {
+            var split = name.Split(':');
+            var type = split.Length == 2 ? Game.GetType(split[0]) : null;
+            return type == null ? null : Object.FindObjectsOfType(type).OfType<Component>()
+                .FirstOrDefault(c => (type.GetProperty("Data")?.GetValue(c) as Object)?.name == split[1])?.gameObject;
+        }
 
         static bool IsSingleton(Type t)
             => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
