@@ -20,6 +20,7 @@ key <KeyCode>            press a key (Escape)
 click <object> <method> [arg ...]   a button: calls a public method of a script on the named object
                          (arguments: numbers, true/false, asset names, or text)
 open <object> | close <object>     a button that shows or hides an object (a window)
+set <object> <value>     type into an input field, switch a toggle (true/false) or move a slider (a number)
 frames <n> | seconds <s> let the game run
 print <object>           the texts shown under an object
 pause | resume           the app goes to the background and back
@@ -64,6 +65,7 @@ quit                     leave (saves, as Unity's quit does)";
                 case "click": return Click(rest[0], rest[1], rest.Skip(2).ToArray());
                 case "open": Object(rest[0]).SetActive(true); return "";
                 case "close": Object(rest[0]).SetActive(false); return "";
+                case "set": return Set(rest[0], string.Join(" ", rest.Skip(1)));
                 case "frames": Loop.Frames(int.Parse(rest[0])); return "";
                 case "seconds": Loop.Seconds(float.Parse(rest[0], CultureInfo.InvariantCulture)); return "";
                 case "print": return Print(rest[0]);
@@ -122,6 +124,19 @@ quit                     leave (saves, as Unity's quit does)";
                     return "";
                 }
             throw new ArgumentException($"no public method {method} taking {args.Length} argument(s) on {obj}");
+        }
+
+        /// <summary>The player's hand on an input field, toggle or slider (the object's own, or the first under it).</summary>
+        static string Set(string name, string value)
+        {
+            var go = Object(name);
+            var part = go.GetComponentsInChildren<Selectable>(true).FirstOrDefault(c => c is InputField || c is Toggle || c is Slider)
+                       ?? throw new ArgumentException("no input field, toggle or slider on " + name);
+            if (part is InputField field) { field.text = value; field.onEndEdit.Invoke(value); }
+            else if (part is Toggle toggle) toggle.isOn = bool.Parse(value);
+            else ((Slider)part).value = float.Parse(value, CultureInfo.InvariantCulture);
+            Loop.Frame();
+            return "";
         }
 
         static bool TryArg(string text, Type type, out object value)

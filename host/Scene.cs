@@ -3,11 +3,12 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
+// ("name:Type" names the child, and Type may be an engine component such as InputField),
 // "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
-// script, field values in the data files' form (an array of objects for an array of scene parts
-// makes one child per element, with those fields).
+// script (or per object, by a name that is no script's), field values in the data files' form (an array of objects for an array of scene parts
+// makes one child per element, with those fields); "prefabs" names the children a placeholder prefab holds (a tutorial's pages).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,6 +55,7 @@ namespace Host
             tester = tester_build;
             Reset();
             ReadSceneFiles();
+            Resources.prefab_children = name => Entries("prefabs", name).SelectMany(list => list.EnumerateArray()).Select(e => e.GetString());
             Loop.BeginLoad();
             var singletons = Game.GetTypes().Where(IsSingleton).OrderBy(t => t.Name, StringComparer.Ordinal).ToList();
             foreach (var t in singletons) Share(new GameObject(t.Name).AddComponent(t));
@@ -68,8 +70,8 @@ namespace Host
                 Share(win);
             }
             foreach (var parent in inspector.GetValueOrDefault("children") ?? new Dictionary<string, List<JsonElement>>())
-                foreach (var script in parent.Value.SelectMany(list => list.EnumerateArray()))
-                    Share(Child(Get(parent.Key).gameObject, script.GetString(), Type(script.GetString())));
+                foreach (var part in parent.Value.SelectMany(list => list.EnumerateArray()).Select(e => e.GetString().Split(':')))
+                    Share(Child(Get(parent.Key).gameObject, part[0], Game.GetType(part.Last()) ?? Engine(part.Last())));
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
@@ -92,6 +94,9 @@ namespace Host
                     if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters)
                         f.SetValue(null, typeof(UnityEventBase).IsAssignableFrom(f.FieldType) ? Activator.CreateInstance(f.FieldType) : null);
         }
+
+        /// <summary>An engine component type (Button, Slider, InputField, ...) by its name.</summary>
+        static Type Engine(string name) => typeof(Object).Assembly.GetTypes().First(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
 
         public static Type Type(string name) => Game.GetType(name) ?? throw new ArgumentException("no script " + name);
 
@@ -148,7 +153,8 @@ namespace Host
                 var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
                 if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
             }
-            foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
+            var named = Game.GetType(target.name) == null ? Entries("scripts", target.name) : Enumerable.Empty<JsonElement>();
+            foreach (var values in Entries("scripts", target.GetType().Name).Concat(named)) Apply(target, values);
             foreach (var f in SerializedFields(target.GetType()))
             {
                 var current = f.GetValue(target);
@@ -201,7 +207,8 @@ namespace Host
                 to_fill.Enqueue(template);
                 return template.gameObject;
             }
-            if (type == typeof(GameObject)) return Find(name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
+            if (type == typeof(GameObject))   // the scene's object of that name, unless another instance of this script holds it (each its own)
+                return Find(name) is GameObject found && found.transform.parent?.GetComponent(owner.GetType()) == null ? found : Child(owner.gameObject, name, typeof(Transform)).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;

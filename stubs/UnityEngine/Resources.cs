@@ -61,6 +61,9 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
         public static void UnloadAsset(Object asset) { }
 
+        /// <summary>The children a prefab held, by the prefab's name (set by the host from the scene files); its placeholder gets them.</summary>
+        public static Func<string, IEnumerable<string>> prefab_children;
+
         /// <summary>A blank stand-in for a piece of art or a prefab that no file provides.</summary>
         static Object Placeholder(string path, Type type)
         {
@@ -70,7 +73,15 @@ namespace UnityEngine
             if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
             else if (typeof(Component).IsAssignableFrom(type)) o = (GameObject.CreateAsset(name)).GetComponent(type);
             else { o = (Object)Activator.CreateInstance(type, true); o.name = name; }
-            return cache[key] = o;
+            cache[key] = o;
+            if (o is GameObject prefab && prefab_children != null)
+                foreach (var part in prefab_children(name).Select(child => child.Split(':')))   // "name", or "name:Script": the child holds that script
+                {
+                    var go = GameObject.CreateAsset(part[0]);
+                    go.transform.SetParent(prefab.transform, false);
+                    if (part.Length > 1) go.GetComponent(FindType(part[1]));
+                }
+            return o;
         }
 
         static Object LoadFile(string path, Type type)
