@@ -208,7 +208,8 @@ namespace Host
                 return template.gameObject;
             }
             if (type == typeof(GameObject))   // the scene's object of that name, unless another instance of this script holds it (each its own)
-                return Find(name) is GameObject found && found.transform.parent?.GetComponent(owner.GetType()) == null ? found : Child(owner.gameObject, name, typeof(Transform)).gameObject;
+                return Find(name) is GameObject found && !(found.transform.parent?.GetComponent(owner.GetType()) is Component holder && holder != owner)
+                    ? found : Child(owner.gameObject, name, typeof(Transform)).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;

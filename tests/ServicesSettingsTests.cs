@@ -228,4 +228,207 @@ public class ServicesSettingsTests : Play
         Assert.Equal(cam.mode.main, cam.ins.mode_now);
         Assert.True(!cam.ins.obj_screensaver.activeSelf && cam.ins.game.myCam.enabled);
     }
+
+    // 37. Tester tools (tester build)
+    [Fact]
+    public void TesterTools()
+    {
+        Start(tester: true);
+        var overlay = Scene.Get<ui_godmod>();
+        Assert.True(overlay.obj_tester_watermark.activeSelf && !overlay.obj_parent.activeSelf);
+        Do("click ui_godmod Button_OnOff");
+        Assert.Equal("1", Scene.Find("input_lv").GetComponent<InputField>().text);   // the level simulator shows the levels now
+        Do("set input_lv 50"); Do("set input_turret_2 7"); Do("set input_enhance_rod 3"); Do("set input_place_monument_gold 2");
+        Do("click obj_parent Click_Submit");
+        Assert.Equal(50, (int)player.ins.character.lv);
+        Assert.Equal(7, (int)player.ins.turret[2].lv);
+        Assert.Equal(3, (int)player.ins.enhance.Get_element(data.ins.enhance.list.First(e => e.name == "enhance_rod")).lv);
+        Assert.Equal(2, (int)player.ins.place.Get_dic(data.ins.place.list.First(p => p.name == "place_monument_gold")).lv);
+        Do("set slider_time 0.5"); Do("click ui_godmod Slider_Time");
+        Do("set slider_haste 0.1"); Do("click ui_godmod Slider_Haste");
+        Assert.Equal(151f, godmod.ins.time_mult);
+        Assert.Equal(4f, Time.timeScale, 3);
+        Do("set input_rank 10"); Do("click ui_godmod Input_rank");
+        Assert.Equal(10, (int)player.ins.character.rank);
+        Assert.Equal("10", overlay.text_rank.text);
+        Do("click godmod Mastery_Max");
+        Assert.All(data.ins.mastery.dic, m => Assert.Equal(m.Value.levels.Length, (int)player.ins.mastery.dic[m.Key]));
+        Do("click godmod Mastery_Max");
+        Assert.All(player.ins.mastery.dic.Values, lv => Assert.Equal(0, (int)lv));
+        Do("click godmod Add_Currency cur_gem");
+        Assert.Equal((double)data.ins.currecny.Get_Dic("cur_gem").max, Gem);
+        Do("click ui_godmod UnityAds_Block_OnClick");
+        Assert.True(godmod.ins.block_unity_ads && overlay.unityads_block_text.text == "UnityAds Blocked");
+        Assert.True(player.ins.setting.godmod);                    // the trace that keeps such saves off the cloud
+    }
+
+    [Fact]
+    public void ReleaseBuild_NoTesterTools()
+    {
+        Assert.True(Scene.Get<ui_godmod>() == null);               // destroyed at its start
+        Do("click godmod Set_AllLvMax"); Do("click godmod Set_Rank 10"); Do("click godmod Add_Currency cur_gem");
+        Assert.True(player.ins.character.lv == 1 && player.ins.character.rank == 0 && Gem == 0 && !player.ins.setting.godmod);
+        Assert.Equal(1f, godmod.ins.time_mult);
+    }
+
+    // 38. Tutorials and helper hints
+    [Fact]
+    public void Tutorial_FirstStart()
+    {
+        Do("tap"); Do("release");
+        var popup = ui.ins.popup.tutorial;
+        Assert.True(Until(() => popup.gameObject.activeSelf, 10));
+        Assert.Equal("text_title: Getting started\ntext_info: Welcome aboard! Tap to wake up and start fishing.", Do("print tutorial"));
+        Assert.False(popup.button_before.interactable);
+        Do("click tutorial Next"); Do("click tutorial Next");
+        Assert.Equal("When a fish bites, tap fast to reel it in.", popup.text_info.text);
+        Assert.True(popup.button_close.activeSelf && !popup.button_next.activeSelf);
+        Do("click tutorial Next");                                 // no page after the last
+        Do("click tutorial Before");
+        Assert.Equal("Hold to charge the cast, release to throw.", popup.text_info.text);
+        Assert.True(popup.button_before.interactable && popup.button_next.activeSelf);
+        Do("click tutorial Close");
+        Assert.True(Until(() => !popup.gameObject.activeSelf, 1) && ui.ins.popup.list.Count == 0);
+    }
+
+    [Fact]
+    public void HelperHint_AfterCatchesOutOfPlace()
+    {
+        var helper = Scene.Get<ui_side_helper>();
+        Do("click addon_setting Set_tip 0");
+        Do("tap"); Do("release");
+        Assert.True(Until(() => ui.ins.popup.tutorial.gameObject.activeSelf, 10));
+        Do("click tutorial Close");
+        Do("tap"); Do("seconds 1"); Do("release");
+        Do("seconds 12");
+        Assert.Equal(0, game.ins.helper.stat_needMove);            // hints off: nothing counted
+        Do("click addon_setting Set_tip 1");
+        Assert.True(Until(() => game.ins.helper.stat_needMove == 3, 40));
+        Assert.True(Until(() => helper.panel.activeSelf, 2));
+        Do("click ui_side_helper Click");
+        Assert.True(Until(() => ui.ins.popup.tutorial.text_title.text == "Time to sail", 2));
+        Assert.Equal("The fish here are easy for you now. Sail to a new place for better catches.", ui.ins.popup.tutorial.text_info.text);
+        Assert.Equal(0, game.ins.helper.stat_needMove);
+        Assert.False(helper.panel.activeSelf);
+    }
+
+    // 39. Leaderboards and achievements
+    [Fact]
+    public void LeaderboardsAndAchievements()
+    {
+        Do("tap"); Do("release");
+        Assert.True(Until(() => game.ins.state_now == game.state.idle));
+        Do("tap"); Do("seconds 1"); Do("release");
+        Assert.True(Until(() => game.ins.state_now == game.state.found));
+        Do("tap"); Do("release");
+        Assert.True(Until(() => game.ins.state_now == game.state.fight));
+        while (game.ins.state_now == game.state.fight) { Do("tap"); Do("release"); Do("frames 3"); }
+        Assert.Contains("achievement GPGS_ACHIEVEMENT_ID progress 100", log.ToString());   // the first catch
+        Assert.Contains("achievement CgkIh--s0tQMEAIQAQ progress 100", log.ToString());    // fish_nor_000's
+        Do("click addon_social SignOut");
+        Do("click addon_social Leaderboard_ui");                    // signs in again first
+        Assert.True(addon.ins.social.isConnected);
+        Assert.Contains("leaderboard CgkIh--s0tQMEAIQMA score 1\n", log.ToString());
+        Assert.Contains($"leaderboard CgkIh--s0tQMEAIQOA score {(long)player.ins.time.passed}\n", log.ToString());
+        Assert.Contains($"leaderboard CgkIh--s0tQMEAIQOQ score {player.ins.fish.bestRecord_base}\n", log.ToString());
+        Assert.Contains("shows the leaderboards", log.ToString());
+        log.Clear();
+        Do("click addon_social Achievement_ui");
+        Assert.Contains("achievement CgkIh--s0tQMEAIQAQ progress 100", log.ToString());
+        Assert.Contains("shows the achievements", log.ToString());
+    }
+
+    // 40. Ambient and looks
+    [Fact]
+    public void DayCycleAndWeather()
+    {
+        var ambient = anim.ins.ambient;
+        Do("seconds 3");
+        Assert.Equal((float)(player.ins.time.passed % 1800 / 1800), ambient.myAnim.GetFloat("time"), 3);
+        Assert.True(ambient.myAnim.GetFloat("time") > 0 && !ambient.myAnim.GetBool("foggy") && !ambient.particle_dark.isPlaying);
+        Rank(40); player.ins.currency.mana.Add(100);
+        Do("click player_ship Portal place_field_016");               // the foggy seas
+        Assert.True(Until(() => ambient.myAnim.GetBool("foggy"), 2));
+        Do("click player_ship Portal place_field_032");               // the dark seas
+        Assert.True(Until(() => ambient.myAnim.GetBool("dark"), 2));
+        Assert.True(!ambient.myAnim.GetBool("foggy") && ambient.particle_dark.isPlaying && !ambient.particle_coldfog.isPlaying);
+        Assert.Equal(0, (double)player.ins.currency.mana.num);
+        Do("click player_ship Portal place_field_040");               // no mana left: the weather stays
+        Do("seconds 1.1");
+        Assert.True(Alerted("Not enough currency.") && ambient.myAnim.GetBool("dark"));
+    }
+
+    [Fact]
+    public void SkinsOnScreen_AndInCutscene()
+    {
+        Start(tester: true);
+        Do("click godmod Set_AllSkin");
+        foreach (var skin in new[] { "skin_hat_001", "skin_body_002", "skin_ship_001", "skin_rod_001" }) Do("click player_skin Set_Skin " + skin);
+        var character = anim.ins.character;
+        Assert.Equal("prefab_skin_hat_001(Clone)", character.hat_parent.GetChild(0).name);
+        Assert.Equal("mat_skin_rod_001", character.rod_front.material.name);
+        Assert.Equal(new[] { "mat_skin", "mat_skin_hair_000", "mat_skin_body_002" }, character.body_front.materials.Select(m => m.name));
+        Assert.Equal("mat_skin_body_002_back", character.body_back.materials[2].name);
+        Assert.Equal("prefab_skin_ship_001(Clone)", anim.ins.ship.myObj_prefab.name);
+        Do("click player_cutscene Godmod_Show cutscene_00");
+        Assert.True(Until(() => cam.ins.mode_now == cam.mode.cutscene, 6));
+        Do("frames 2");
+        var cut = Object.FindObjectOfType<cutscene_skin>();
+        var parts = cut.GetComponentsInChildren<Transform>(true).Where(t => t.gameObject.layer == 11).Select(t => t.name).ToList();
+        Assert.Contains("prefab_skin_ship_001(Clone)", parts);
+        Assert.Contains("prefab_skin_hat_001(Clone)", parts);
+        Assert.Contains("prefab_skin_turret_03_000(Clone)", parts);
+        Assert.Equal("mat_skin_rod_001", cut.rod_front.material.name);
+        Assert.Equal("mat_skin_body_002", cut.body_front.materials[2].name);
+    }
+
+    [Fact]
+    public void LanguageObjects()
+    {
+        var krOnly = Scene.Find("ActivateBySystemLanguage_krOnly");
+        var infos = Scene.Get<ActivateBySystemLanguage>().activation_infos;
+        Assert.Equal(new[] { true, false, false, false, false }, infos.Select(i => i.obj_to_activate.activeSelf));
+        Assert.False(krOnly.activeSelf);
+        Do("click addon_setting Set_language 2"); Do("click win_setting Refreshser");
+        Assert.Equal(new[] { false, false, true, false, false }, infos.Select(i => i.obj_to_activate.activeSelf));
+        Do("click addon_setting Set_language 1"); Do("click win_setting Refreshser");
+        Assert.True(infos[1].obj_to_activate.activeSelf && krOnly.activeSelf);
+    }
+
+    [Fact]
+    public void Stardust()
+    {
+        var spawner = Scene.Get<StardustSpawner>();
+        Do("seconds 6");
+        var dust = spawner.GetComponentsInChildren<Stardust_Mover>();
+        Assert.NotEmpty(dust);
+        var box = spawner.GetComponent<BoxCollider>().bounds;
+        Assert.All(dust, d => Assert.True(d.transform.position.y < box.max.y && d.transform.localScale.x > 0));
+        Do("click StardustSpawner off");
+        int made = spawner.transform.childCount;
+        Do("seconds 6");
+        Assert.Equal(made, spawner.transform.childCount);
+        Do("click StardustSpawner on");
+        Assert.True(Until(() => spawner.transform.childCount > made, 4));
+    }
+
+    // 41. The fishing prototype scene
+    [Fact]
+    public void PlayTest_Prototype()
+    {
+        Do("click Play_Test PointerDown"); Do("seconds 1");
+        Do("click Play_Test PointerUp");                             // shot, then wait
+        Do("seconds 1.5"); Do("click Play_Test PointerUp");          // lifting the finger while waiting calls it off
+        Assert.Equal("idle", Do("print Play_Test").Split('\n')[0].Split(' ')[1]);
+        Do("click Play_Test PointerDown"); Do("click Play_Test PointerUp");
+        Do("seconds 4.2");
+        Assert.StartsWith("text_state: found", Do("print Play_Test"));
+        Do("click Play_Test PointerDown"); Do("seconds 1");          // initiate, then fight
+        for (int i = 0; i < 10; i++) Do("click Play_Test PointerDown");
+        Do("frames 1");
+        Assert.Contains("time_left:", Do("print Play_Test"));
+        Assert.Contains("life_left:0", Do("print Play_Test"));       // ten hits of 10 end the fight
+        Do("seconds 1.6");
+        Assert.StartsWith("text_state: shot", Do("print Play_Test"));
+    }
 }
