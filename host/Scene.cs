@@ -3,12 +3,13 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
-// ("name:Type" names the child, and Type may be an engine component such as InputField),
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
 // "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
-// script (or per object, by a name that is no script's), field values in the data files' form (an array of objects for an array of scene parts
-// makes one child per element, with those fields); "prefabs" names the children a placeholder prefab holds (a tutorial's pages).
+// script, field values in the data files' form (an array of objects for an array of scene parts
+// makes one child per element, with those fields).
+// A "children" entry "name:Type" names the child (Type may be an engine component, e.g. InputField); "scripts" may also key an
+// object's name (one no script is named after); "prefabs" lists the children ("name" or "name:Script") a placeholder prefab holds.
 using System;
 using System.Collections.Generic;
 using System.IO;

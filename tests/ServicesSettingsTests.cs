@@ -76,10 +76,10 @@ public class ServicesSettingsTests : Play
     public void GooglePlaySavedGames()
     {
         Rank(6);
-        Do("click addon_social Savedgames_ui"); Do("click ui_warning Click_Yes");
+        Do("click addon_social Savedgames_ui"); Do("click ui_warning Click_Yes");   // no save yet: a new one is written
         Assert.True(Alerted("Saved to the cloud."), log.ToString());
         Rank(1);
-        Do("click addon_social Savedgames_ui"); Do("click ui_warning Click_Yes");
+        Do("click addon_social Savedgames_ui"); Do("click ui_warning Click_Yes");   // the newest save is read back
         Assert.True(ui.ins.warning.isOpened);
         Do("click ui_warning Click_Yes");
         Assert.Equal(6, (int)player.ins.character.base_rank);
@@ -127,7 +127,8 @@ public class ServicesSettingsTests : Play
         File.WriteAllText(Server("mail", "local_player.json"), "[{\"item\":{\"cur_gem\":40},\"message\":\"Sorry for the downtime\"}]");
         Rank(5);
         Assert.True(Until(() => player.ins.mail.list.Count == 2, 10), log.ToString());
-        Assert.Equal(new[] { "Welcome aboard! A gift from the crew.", "Sorry for the downtime" }, player.ins.mail.list.Select(m => m.text).OrderBy(t => t[0]).Reverse());
+        Assert.Contains(player.ins.mail.list, m => m.text == "Sorry for the downtime" && m.reward.num == 40);
+        Assert.Contains(player.ins.mail.list, m => m.text == "Welcome aboard! A gift from the crew." && m.reward.currency.name == "cur_gem");
         Assert.Equal("[]", File.ReadAllText(Server("mail", "local_player.json")).Trim());
         Assert.Equal(1, (int)player.ins.www.last_gift_received);
         Assert.Contains("Ban_Request", log.ToString());
@@ -149,7 +150,10 @@ public class ServicesSettingsTests : Play
         Assert.True(Until(() => player.ins.mail.list.Count == 2, 10));
         File.WriteAllText(Server("mail", "local_player.json"), "[{\"item\":{\"cur_gem\":40},\"message\":\"m2\"}]");
         Do("seconds 10");
-        Assert.Equal(2, player.ins.mail.list.Count);            // asked again only after the cool time; the gift is never given twice
+        Assert.Equal(2, player.ins.mail.list.Count);            // asked again only after the cool time (20 minutes)
+        Do("quit"); Start();                                     // or at the next start
+        Assert.True(Until(() => player.ins.mail.list.Count == 3, 10));
+        Assert.Single(player.ins.mail.list, m => m.text.StartsWith("Welcome aboard"));   // the notice's gift is given once
     }
 
     // 36. Settings window, credits, back key, screensaver
@@ -289,6 +293,26 @@ public class ServicesSettingsTests : Play
         Assert.True(popup.button_before.interactable && popup.button_next.activeSelf);
         Do("click tutorial Close");
         Assert.True(Until(() => !popup.gameObject.activeSelf, 1) && ui.ins.popup.list.Count == 0);
+    }
+
+    [Fact]
+    public void Tutorial_AtRankUp()
+    {
+        var popup = ui.ins.popup.tutorial;
+        Do("click addon_setting Set_popup 0");                     // rank popups off: the tutorial alone
+        Rank(1);
+        Do("click player_character Add_Rank");
+        Assert.True(Until(() => popup.gameObject.activeSelf, 2));
+        Assert.Equal("text_title: Rank 2\ntext_info: A second turret joins your ship.", Do("print tutorial"));
+        Do("click tutorial Next");
+        Assert.True(popup.button_close.activeSelf);
+        Do("click tutorial Close");
+        Do("click player_character Add_Rank");                     // rank 3: the sonar
+        Assert.True(Until(() => popup.text_title.text == "Sonar", 2));
+        Do("click tutorial Close");
+        Do("click player_character Add_Rank");                     // rank 4 has none: the queue goes on to the next popup
+        Do("frames 2");
+        Assert.True(!popup.gameObject.activeSelf && ui.ins.popup.journal.gameObject.activeSelf);   // the rank quests' journal next
     }
 
     [Fact]
