@@ -3,13 +3,14 @@
 // windows under ui.window, the objects listed in the scene's inspector file, and the serialized
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
-// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object
-// (by name or script; an entry {"name", "script", "active", "values"} is a named part with its own field values),
-// "components" adds the components a script's object holds (a Button, a LineRenderer, a ui_button; "script.field" for the part a field holds),
-// "names" names windows whose name is not "win_" + the script's suffix, "prefabs" names the scripts a
-// missing prefab (by its Resources path) holds, and "scripts" gives, per
-// script, field values in the data files' form (an array of objects for an array or list of scene parts
-// makes one child per element, with those fields; an array of GameObjects names scene objects).
+// in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts parts no field reaches under a
+// scene object (a script's name, "name:Type" — Type may be an engine component — or {"name", "script", "active", "values"}
+// for a named part with its own field values), "components" adds the components a script's object holds (a Button, a
+// LineRenderer, a ui_button; "script.field" for the part a field holds), "names" names windows whose name is not "win_" +
+// the script's suffix, "prefabs" lists what a missing prefab held, by its name ("Script" on the prefab itself, "child" or
+// "child:Script"), and "scripts" gives, per script (or per object name no script is named after), field values in the
+// data files' form (an array of objects for an array or list of scene parts makes one child per element, with those
+// fields; an array of GameObjects names scene objects).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,18 @@ namespace Host
             while (pending.RemoveAll(parent => Find(parent.Key) is GameObject go && Place(go, parent.Value)) > 0) { }
             if (pending.Count > 0) throw new ArgumentException("no scene object " + pending[0].Key);
             GameObject.placeholder_filler = c => { to_fill.Enqueue(c); FillAll(); };
-            Resources.prefab_filler = (path, prefab) => { foreach (var s in Entries("prefabs", path).SelectMany(l => l.EnumerateArray())) prefab.GetComponent(Type(s.GetString())); };
+            Resources.prefab_filler = (name, prefab) =>
+            {
+                foreach (var part in Entries("prefabs", name).SelectMany(l => l.EnumerateArray()).Select(e => e.GetString()))
+                    if (Game.GetType(part) is Type script) prefab.GetComponent(script);
+                    else
+                    {
+                        var split = part.Split(':');
+                        var child = GameObject.CreateAsset(split[0]);
+                        child.transform.SetParent(prefab.transform, false);
+                        if (split.Length > 1) child.GetComponent(Type(split[1]));
+                    }
+            };
             FillAll();
             var options = Type("Main").GetField("BuildOptions").GetValue(Get("Main"));
             Set(options, "TesterMod", tester);
@@ -85,15 +97,15 @@ namespace Host
             foreach (var product in data.ins.iap.elements) UnityEngine.Purchasing.UnityPurchasing.prices[product.name_withoutPrefix] = (int)product.price;
         }
 
-        /// <summary>Puts the parts a scene file lists under their parent: a script's name, or {"name", "script",
-        /// "active", "values"} for a named part with its own field values.</summary>
+        /// <summary>Puts the parts a scene file lists under their parent: a script's name, "name:Type" (Type a script or an
+        /// engine component), or {"name", "script", "active", "values"} for a named part with its own field values.</summary>
         static bool Place(GameObject parent, List<JsonElement> entries)
         {
             foreach (var part in entries.SelectMany(list => list.EnumerateArray()))
             {
                 bool named = part.ValueKind == JsonValueKind.Object;
-                var script = named ? part.GetProperty("script").GetString() : part.GetString();
-                var child = Child(parent, named && part.TryGetProperty("name", out var n) ? n.GetString() : script, Type(script));
+                var split = (named ? part.GetProperty("script").GetString() : part.GetString()).Split(':');
+                var child = Child(parent, named && part.TryGetProperty("name", out var n) ? n.GetString() : split[0], Game.GetType(split.Last()) ?? Engine(split.Last()));
                 if (named && part.TryGetProperty("values", out var values)) Apply(child, values);
                 if (named && part.TryGetProperty("active", out var active)) child.gameObject.SetActive(active.GetBoolean());
                 Share(child);
@@ -115,6 +127,9 @@ namespace Host
                     if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters)
                         f.SetValue(null, typeof(UnityEventBase).IsAssignableFrom(f.FieldType) ? Activator.CreateInstance(f.FieldType) : null);
         }
+
+        /// <summary>An engine component type (Button, Slider, InputField, ...) by its name.</summary>
+        static Type Engine(string name) => typeof(Object).Assembly.GetTypes().First(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
 
         public static Type Type(string name) => Game.GetType(name) ?? throw new ArgumentException("no script " + name);
 
@@ -178,8 +193,10 @@ namespace Host
         static void Fill(Component target)
         {
             AddComponents(target.gameObject, target.GetType().Name);
-            foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
-            var given = Entries("scripts", target.GetType().Name).SelectMany(v => v.EnumerateObject()).Select(v => v.Name).ToHashSet();
+            var named = Game.GetType(target.name) == null ? Entries("scripts", target.name) : Enumerable.Empty<JsonElement>();
+            var entries = Entries("scripts", target.GetType().Name).Concat(named).ToList();
+            foreach (var values in entries) Apply(target, values);
+            var given = entries.SelectMany(v => v.EnumerateObject()).Select(v => v.Name).ToHashSet();
             foreach (var f in SerializedFields(target.GetType()).Where(f => !given.Contains(f.Name)))   // a field the file names (null too) keeps its value
             {
                 var current = f.GetValue(target);

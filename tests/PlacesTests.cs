@@ -226,7 +226,7 @@ public class PlacesTests : Play
         Do("click prefab_place_special_alchemy Play_all cur_mastery");  // not charged: pay with potions
         Assert.True(Scene.Find("win_alchemy").activeSelf);
         Assert.Equal(5f, ui.ins.window.alchemy.slider_potion.maxValue);
-        Do("slide slider_potion 4");
+        Do("set slider_potion 4");
         Do("click win_alchemy OnSlider_potion");
         Assert.Contains("text_reward: You got 80", Do("print win_alchemy"));
         Do("click win_alchemy OnClick_play");
@@ -238,7 +238,7 @@ public class PlacesTests : Play
         var gem = Cur("cur_gem");                              // the reward beyond the maximum goes to mail
         gem.Add(gem.element.max - 5);
         Do("click prefab_place_special_alchemy Play_all cur_gem");
-        Do("slide slider_potion 1");
+        Do("set slider_potion 1");
         Do("click win_alchemy OnClick_play");
         Do("click ui_warning Click_Yes");
         Do("seconds 6");

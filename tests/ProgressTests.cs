@@ -54,9 +54,9 @@ public class ProgressTests : Play
         // rank 0: nothing to learn; "show all" lists every mastery with the rank it needs
         Do("click ui_global_tab Open 1");
         Assert.DoesNotContain("text_title", Do("print ui_bottom_page_mastery"));
-        Do("toggle toggle_showAll"); Do("click ui_bottom_page_mastery OnClick_Toggle");
+        Do("set toggle_showAll true"); Do("click ui_bottom_page_mastery OnClick_Toggle");
         Assert.Contains("text_needRank: <size=11><green>Rank</green></size> 10", Do("print ui_bottom_page_mastery"));
-        Do("toggle toggle_showAll"); Do("click ui_bottom_page_mastery OnClick_Toggle");
+        Do("set toggle_showAll false"); Do("click ui_bottom_page_mastery OnClick_Toggle");
 
         // rank 4, 10 points: the one-level auto skills mastery costs 5; two upgrades queued: the second finds it at max
         Saved(j => { Rank(j, 4); Currency(j, "cur_mastery", 10); j["mastery"]["mastery_auto"].AsInt = 5; });
@@ -325,7 +325,7 @@ public class ProgressTests : Play
         Assert.Contains("[alert] Sell everything at a harbour for <quad class=\"gold\"> 120  <quad class=\"potion\"> 2", Log);
         Assert.Equal(1, (int)player.ins.inven.item_list[0].stack);
         Assert.True(player.ins.inven.autolock);
-        Do("toggle toggle_autolock"); Do("click ui_bottom_page_inven On_Toogle_autolock");
+        Do("set toggle_autolock false"); Do("click ui_bottom_page_inven On_Toogle_autolock");
         Assert.False(player.ins.inven.autolock);
         player.ins.Save();
         Assert.False(player.ins.json["inven"]["autolock"].AsBool);

@@ -99,7 +99,8 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        internal static GameObject CreateAsset(string name)
+        /// <summary>A blank prefab asset (never in the scene): the stand-in for a prefab no file provides.</summary>
+        public static GameObject CreateAsset(string name)
         {
             Loop.suppress_register = true;
             try { return new GameObject(name) { isAsset = true, isPlaceholder = true }; }
