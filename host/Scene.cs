@@ -4,7 +4,7 @@
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
 // in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts scripts no field reaches under a scene object,
-// "components" adds the engine's components a script's object holds (a Button, a LineRenderer),
+// "components" adds the engine's components a script's object holds (a Button, a LineRenderer; "script.field" for the object a field holds),
 // "names" names windows whose name is not "win_" + the script's suffix, and "scripts" gives, per
 // script, field values in the data files' form (an array of objects for an array of scene parts
 // makes one child per element, with those fields).
@@ -99,10 +99,13 @@ namespace Host
         public static Component Get(string type) => shared.TryGetValue(Type(type), out var c) ? c : Object.FindObjectOfType(Type(type)) as Component;
         public static T Get<T>() where T : Component => (T)Get(typeof(T).Name);
 
-        /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name.</summary>
+        /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name,
+        /// or a list's cell by its script and the asset it shows (its Data): "map_place:place_field_001".</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
-               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null);
+               ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null)
+               ?? (name.Split(':') is [var cell, var asset] && Game.GetType(cell) is Type t
+                   ? Loop.SceneObjects().SelectMany(g => g.GetComponents(t)).FirstOrDefault(c => (t.GetProperty("Data")?.GetValue(c) as Object)?.name == asset)?.gameObject : null);
 
         static bool IsSingleton(Type t)
             => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
@@ -143,11 +146,7 @@ namespace Host
         /// then scene parts, new children, placeholders and empty lists for the rest.</summary>
         static void Fill(Component target)
         {
-            foreach (var name in Entries("components", target.GetType().Name).SelectMany(list => list.EnumerateArray()))
-            {
-                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
-                if (target.GetComponent(t) == null) target.gameObject.AddComponent(t);
-            }
+            AddComponents(target.gameObject, target.GetType().Name);
             foreach (var values in Entries("scripts", target.GetType().Name)) Apply(target, values);
             foreach (var f in SerializedFields(target.GetType()))
             {
@@ -156,6 +155,17 @@ namespace Host
                 var value = Value(f, target);
                 if (value != null) f.SetValue(target, value);
             }
+        }
+
+        /// <summary>The engine's components the scene file lists for a script's object ("script") or for an object a field holds ("script.field").</summary>
+        static GameObject AddComponents(GameObject go, string key)
+        {
+            foreach (var name in Entries("components", key).SelectMany(list => list.EnumerateArray()))
+            {
+                var t = typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                if (go.GetComponent(t) == null) go.AddComponent(t);
+            }
+            return go;
         }
 
         static void Apply(Component target, JsonElement values)
@@ -201,7 +211,7 @@ namespace Host
                 to_fill.Enqueue(template);
                 return template.gameObject;
             }
-            if (type == typeof(GameObject)) return Find(name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
+            if (type == typeof(GameObject)) return Find(name) ?? AddComponents(Child(owner.gameObject, name, typeof(Transform)).gameObject, owner.GetType().Name + "." + name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;
