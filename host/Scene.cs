@@ -137,7 +137,8 @@ namespace Host
         public static Component Get(string type) => shared.TryGetValue(Type(type), out var c) ? c : Object.FindObjectOfType(Type(type)) as Component;
         public static T Get<T>() where T : Component => (T)Get(typeof(T).Name);
 
-        /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name.</summary>
+        /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name,
+        /// or a list's cell by its script and the asset it shows (its Data): "map_place:place_field_001".</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
                ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null)
@@ -206,14 +207,15 @@ namespace Host
             }
         }
 
-        /// <summary>The engine's components the scene file lists for a script's object ("script") or for a part a field holds ("script.field").</summary>
-        static void AddComponents(GameObject go, string key)
+        /// <summary>The components the scene file lists for a script's object ("script") or for an object a field holds ("script.field").</summary>
+        static GameObject AddComponents(GameObject go, string key)
         {
             foreach (var name in Entries("components", key).SelectMany(list => list.EnumerateArray()))
             {
                 var t = Game.GetType(name.GetString()) ?? typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
                 if (go.GetComponent(t) == null) go.AddComponent(t);
             }
+            return go;
         }
 
         static void Apply(Component target, JsonElement values)
@@ -262,7 +264,7 @@ namespace Host
                 to_fill.Enqueue(template);
                 return template.gameObject;
             }
-            if (type == typeof(GameObject)) return parts.FirstOrDefault(g => g.name == name) ?? Child(owner.gameObject, name, typeof(Transform)).gameObject;
+            if (type == typeof(GameObject)) return parts.FirstOrDefault(g => g.name == name) ?? AddComponents(Child(owner.gameObject, name, typeof(Transform)).gameObject, owner.GetType().Name + "." + name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;
