@@ -230,6 +230,7 @@ public class SpecialFishTests : Play
         for (int i = 0; i < 5 && player.ins.pet.lv < 2; i++) Catch();
         Assert.True(player.ins.pet.lv >= 2);
         Assert.True(player.ins.character.dps_total > dps);
+        Do("click ui_global_tab Open 0");                             // the gold page
         Assert.Contains(stringFormat.get_language("info_pet", (player.ins.pet.dps_mult - 1f) * 100f), Do("print ui_bottom_page_gold_pet"));
     }
 
