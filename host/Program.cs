@@ -38,7 +38,9 @@ quit                     leave (saves, as Unity's quit does)";
                 string line;
                 while (!Loop.quitting && (line = input.ReadLine()) != null)
                 {
-                    var answer = Commands.Run(line);
+                    string answer;
+                    try { answer = Commands.Run(line); }
+                    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { answer = e.Message; }
                     if (answer.Length > 0) Console.WriteLine(answer);
                 }
             }
