@@ -129,7 +129,8 @@ namespace Host
         }
 
         /// <summary>An engine component type (Button, Slider, InputField, ...) by its name.</summary>
-        static Type Engine(string name) => typeof(Object).Assembly.GetTypes().First(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+        static Type Engine(string name) => typeof(Object).Assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x))
+                                           ?? throw new ArgumentException("no component " + name);
 
         public static Type Type(string name) => Game.GetType(name) ?? throw new ArgumentException("no script " + name);
 
@@ -212,7 +213,7 @@ namespace Host
         {
             foreach (var name in Entries("components", key).SelectMany(list => list.EnumerateArray()))
             {
-                var t = Game.GetType(name.GetString()) ?? typeof(Object).Assembly.GetTypes().First(x => x.Name == name.GetString());
+                var t = Game.GetType(name.GetString()) ?? Engine(name.GetString());
                 if (go.GetComponent(t) == null) go.AddComponent(t);
             }
             return go;
@@ -278,7 +279,6 @@ namespace Host
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(name, type);
             return Empty(type, 0);
         }
-
 
         /// <summary>What Unity's serializer leaves in a field the inspector did not set: "", empty lists, new objects.</summary>
         static object Empty(Type type, int depth)
