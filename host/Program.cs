@@ -22,7 +22,7 @@ click <object> <method> [arg ...]   a button: calls a public method of a script 
 open <object> | close <object>     a button that shows or hides an object (a window)
 set <object> <value>     type into an input field, switch a toggle (true/false) or move a slider (a number)
 frames <n> | seconds <s> let the game run
-print <object>           the texts shown under an object
+print <object>           the texts shown under an object, and whether it is shown
 pause | resume           the app goes to the background and back
 quit                     leave (saves, as Unity's quit does)";
 
@@ -97,7 +97,9 @@ quit                     leave (saves, as Unity's quit does)";
         /// <summary>A touch on the game's area (or on a named object): the pointer event the EventSystem sends, for one frame.</summary>
         static void Pointer(bool down, string target = null)
         {
-            var touch = target == null ? Scene.Get("game_input_touch") : Object(target).GetComponents<Component>().First(c => c is IPointerDownHandler);
+            var touch = target == null ? Scene.Get("game_input_touch")
+                : Object(target).GetComponents<Component>().FirstOrDefault(c => down ? c is IPointerDownHandler : c is IPointerUpHandler)
+                  ?? throw new ArgumentException("nothing to touch on " + target);
             var data = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
             if (down) { Input.PointerDown(data.position); ((IPointerDownHandler)touch).OnPointerDown(data); }
             else { Input.PointerUp(); ((IPointerUpHandler)touch).OnPointerUp(data); }
@@ -157,13 +159,14 @@ quit                     leave (saves, as Unity's quit does)";
             return false;
         }
 
-        /// <summary>The texts under an object, as the player reads them.</summary>
+        /// <summary>The texts under an object, as the player reads them, then whether the object itself is shown.</summary>
         public static string Print(string name)
         {
             var go = Object(name);
             return string.Join("\n", go.GetComponentsInChildren<Text>(true)
                 .Where(t => !string.IsNullOrEmpty(t.text))
-                .Select(t => $"{t.gameObject.name}: {t.text}{(t.gameObject.activeInHierarchy ? "" : " (hidden)")}"));
+                .Select(t => $"{t.gameObject.name}: {t.text}{(t.gameObject.activeInHierarchy ? "" : " (hidden)")}")
+                .Append($"{name} is {(go.activeInHierarchy ? "shown" : "hidden")}"));
         }
     }
 }

@@ -139,11 +139,14 @@ namespace Host
         public static T Get<T>() where T : Component => (T)Get(typeof(T).Name);
 
         /// <summary>A scene object by name (the first one found, active or not), or the object of a script by its type name,
-        /// or a list's cell by its script and the asset it shows (its Data): "map_place:place_field_001".</summary>
+        /// or a list's cell by its script and the asset it shows (its Data): "map_place:place_field_001",
+        /// or the n-th scene object of a name, counted from 1: "ui_bottom_page_inven_cell#3".</summary>
         public static GameObject Find(string name)
             => Loop.SceneObjects().FirstOrDefault(g => g.name == name)
                ?? (Game.GetType(name) != null ? Get(name)?.gameObject : null)
-               ?? Cell(name);
+               ?? Cell(name)
+               ?? (name.Split('#') is [var first, var n] && int.TryParse(n, out int i) && i > 0
+                   ? Loop.SceneObjects().Where(g => g.name == first).ElementAtOrDefault(i - 1) : null);
 
         /// <summary>A list's cell by the asset it shows: "&lt;cell script&gt;:&lt;asset name&gt;" (map_place:place_special_000).</summary>
         static GameObject Cell(string name)

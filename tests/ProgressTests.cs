@@ -315,6 +315,16 @@ public class ProgressTests : Play
     }
 
     [Fact]
+    public void Inventory_TapTheThirdCell()
+    {
+        Saved(j => { At(j, "place_harbor_000"); Items(j, ("000", false, 0), ("001", false, 0), ("002", false, 0)); });
+        Do("click ui_global_tab Open 3");
+        Tap("ui_bottom_page_inven_cell#3");                     // item_002: 200 gold
+        Assert.Equal(200, Num("cur_gold"));
+        Assert.Equal(new[] { "item_000", "item_001" }, System.Linq.Enumerable.Select(player.ins.inven.item_list, i => i.element.name));
+    }
+
+    [Fact]
     public void Inventory_AwayFromHarbourAndAutolock()
     {
         Saved(j => Items(j, ("004", false, 1)));

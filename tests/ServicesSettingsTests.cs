@@ -135,8 +135,14 @@ public class ServicesSettingsTests : Play
         Assert.True(ui.ins.warning.isOpened);                     // the mail's reward offers a cloud save
         Do("click ui_warning Click_No");
         Do("seconds 5");
-        Assert.False(ui.ins.warning.isOpened);                    // nobody is banned
+        Assert.False(ui.ins.warning.isOpened);                    // not banned: plays on
         Assert.Equal(2, player.ins.mail.list.Count);
+        File.WriteAllText(Server("banned.json"), "[\"someone\", \"local_player\"]");
+        Do("quit"); Start();                                      // the next server task
+        Assert.True(Until(() => ui.ins.warning.isOpened, 10));
+        Assert.Contains("This account (local_player) is banned.", Do("print ui_warning"));
+        Do("click ui_warning Click_Yes");
+        Assert.True(Loop.quitting);
     }
 
     [Fact]
@@ -282,7 +288,7 @@ public class ServicesSettingsTests : Play
         Do("tap"); Do("release");
         var popup = ui.ins.popup.tutorial;
         Assert.True(Until(() => popup.gameObject.activeSelf, 10));
-        Assert.Equal("text_title: Getting started\ntext_info: Welcome aboard! Tap to wake up and start fishing.", Do("print tutorial"));
+        Assert.Equal("text_title: Getting started\ntext_info: Welcome aboard! Tap to wake up and start fishing.\ntutorial is shown", Do("print tutorial"));
         Assert.False(popup.button_before.interactable);
         Do("click tutorial Next"); Do("click tutorial Next");
         Assert.Equal("When a fish bites, tap fast to reel it in.", popup.text_info.text);
@@ -303,7 +309,7 @@ public class ServicesSettingsTests : Play
         Rank(1);
         Do("click player_character Add_Rank");
         Assert.True(Until(() => popup.gameObject.activeSelf, 2));
-        Assert.Equal("text_title: Rank 2\ntext_info: A second turret joins your ship.", Do("print tutorial"));
+        Assert.Equal("text_title: Rank 2\ntext_info: A second turret joins your ship.\ntutorial is shown", Do("print tutorial"));
         Do("click tutorial Next");
         Assert.True(popup.button_close.activeSelf);
         Do("click tutorial Close");
@@ -440,6 +446,7 @@ public class ServicesSettingsTests : Play
     [Fact]
     public void PlayTest_Prototype()
     {
+        Assert.Equal("nothing to touch on Play_Test", Assert.Throws<System.ArgumentException>(() => Do("tap Play_Test")).Message);
         Do("click Play_Test PointerDown"); Do("seconds 1");
         Do("click Play_Test PointerUp");                             // shot, then wait
         Do("seconds 1.5"); Do("click Play_Test PointerUp");          // lifting the finger while waiting calls it off

@@ -6,7 +6,8 @@
 //    JSON answer encrypted the same way. Functions: getGooglePayLoad, verifyGooglePayLoad (always fails:
 //    nothing is paid), userDataBackup / userDataRestore (the save kept per user), confirmCoupon (coupons
 //    from <folder>/coupons.json, each usable once per user), getMailList / confirmMail (mail from
-//    <folder>/mail/<user id>.json, removed once confirmed), getBannedUser (nobody is banned).
+//    <folder>/mail/<user id>.json, removed once confirmed), getBannedUser (banned if the user id is listed in
+//    <folder>/banned.json: ["id", ...]).
 // Its state lives in files under a folder (default <UNITY_DATA_DIR>/server), so a restart keeps it.
 // Start sets GAME_SERVERS_URL, which points the HTTP stand-ins (WWW, MadHttpsObject) here.
 using System;
@@ -142,7 +143,7 @@ public static class GameServers
             "confirmCoupon" => Coupon(request),
             "getMailList" => MailList(request),
             "confirmMail" => ConfirmMail(request),
-            "getBannedUser" => new JsonObject { ["success"] = true, ["info"] = 1 },
+            "getBannedUser" => new JsonObject { ["success"] = true, ["info"] = Banned(request) ? 0 : 1 },
             _ => null,
         };
         if (answer == null) Reply(context, 404, "unknown function: " + function);
@@ -154,6 +155,10 @@ public static class GameServers
     static string UserFile(string folder, string user) => Path.Combine(Folder, folder, Uri.EscapeDataString(user) + ".json");
     static JsonNode Load(string file, JsonNode empty) => File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)) : empty;
     static void Keep(string file, JsonNode node) => File.WriteAllText(file, node.ToJsonString(indented));
+
+    /// <summary>{userId}: listed in banned.json (answered as info 0, banned; 1, good).</summary>
+    static bool Banned(JsonObject request)
+        => Load(Path.Combine(Folder, "banned.json"), new JsonArray()).AsArray().Any(id => Text(id) == Text(request["userId"]));
 
     /// <summary>{uid, data: the save} → {success}; the save is kept in backup/&lt;uid&gt;.json.</summary>
     static JsonObject Backup(JsonObject request)
