@@ -4,13 +4,14 @@
 // fields filled by reflection; then Awake/OnEnable.
 // The inspector's content (lists, numbers, asset references, arrays of parts) comes from the files
 // in src/Resources/Scene/ (each a part of the scene; their sections are merged): "children" puts parts no field reaches under a
-// scene object (a script's name, "name:Type" — Type may be an engine component — or {"name", "script", "active", "values"}
-// for a named part with its own field values), "components" adds the components a script's object holds (a Button, a
-// LineRenderer, a ui_button; "script.field" for the part a field holds), "names" names windows whose name is not "win_" +
+// scene object (a script's name — a singleton's moves its one object there —, "name:Type" — Type may be an engine component —
+// or {"name", "script", "active", "values"} for a named part with its own field values; a script's field of a component type
+// takes the part of its name placed under the script's object), "components" adds the components a script's object holds (a
+// Button, a LineRenderer, a ui_button; "script.field" for the part a field holds), "names" names windows whose name is not "win_" +
 // the script's suffix, "prefabs" lists what a missing prefab held, by its name ("Script" on the prefab itself, "child" or
 // "child:Script"), and "scripts" gives, per script (or per object name no script is named after), field values in the
 // data files' form (an array of objects for an array or list of scene parts makes one child per element, with those
-// fields; an array of GameObjects names scene objects).
+// fields; an array of GameObjects, or a GameObject inside a serializable class, names scene objects).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,7 +106,9 @@ namespace Host
             {
                 bool named = part.ValueKind == JsonValueKind.Object;
                 var split = (named ? part.GetProperty("script").GetString() : part.GetString()).Split(':');
-                var child = Child(parent, named && part.TryGetProperty("name", out var n) ? n.GetString() : split[0], Game.GetType(split.Last()) ?? Engine(split.Last()));
+                var type = Game.GetType(split.Last()) ?? Engine(split.Last());
+                if (!named && IsSingleton(type)) { shared[type].transform.SetParent(parent.transform, false); continue; }   // the scene's one object moves there
+                var child = Child(parent, named && part.TryGetProperty("name", out var n) ? n.GetString() : split[0], type);
                 if (named && part.TryGetProperty("values", out var values)) Apply(child, values);
                 if (named && part.TryGetProperty("active", out var active)) child.gameObject.SetActive(active.GetBoolean());
                 Share(child);
@@ -250,8 +253,20 @@ namespace Host
                 }
                 else if (f.FieldType == typeof(GameObject[]))
                     f.SetValue(target, v.Value.EnumerateArray().Select(n => Find(n.GetString()) ?? throw new ArgumentException("no scene object " + n)).ToArray());
-                else f.SetValue(target, Resources.Convert(v.Value, f.FieldType));
+                else f.SetValue(target, Parts(Resources.Convert(v.Value, f.FieldType), v.Value));
             }
+        }
+
+        /// <summary>A GameObject field inside a serializable class (an array's element too) names a scene object, as a GameObject[] field's names do.</summary>
+        static object Parts(object value, JsonElement json)
+        {
+            if (json.ValueKind == JsonValueKind.Array && value is System.Collections.IList list)
+                for (int i = 0; i < list.Count; i++) Parts(list[i], json[i]);
+            else if (json.ValueKind == JsonValueKind.Object && value?.GetType().Assembly == Game && !(value is Object))
+                foreach (var p in json.EnumerateObject())
+                    if (value.GetType().GetField(p.Name, Instance) is FieldInfo f)
+                        f.SetValue(value, f.FieldType == typeof(GameObject) ? Find(p.Value.GetString()) ?? throw new ArgumentException("no scene object " + p.Value) : Parts(f.GetValue(value), p.Value));
+            return value;
         }
 
         static object Value(FieldInfo field, Component owner)
@@ -270,6 +285,7 @@ namespace Host
             {
                 if (type.IsAbstract || type.IsInterface) return null;
                 if (IsGameScript(type) && shared.TryGetValue(type, out var part)) return part;
+                if (parts.FirstOrDefault(g => g.name == name && g.transform.IsChildOf(owner.transform))?.GetComponent(type) is Component placed) return placed;   // a part of its name placed under it
                 var c = Child(owner.gameObject, name, type);
                 AddComponents(c.gameObject, owner.GetType().Name + "." + name);
                 if (type.Assembly == Game) to_fill.Enqueue(c);

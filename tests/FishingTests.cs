@@ -196,7 +196,9 @@ public class FishingTests : Play
         Assert.Contains("text_rank: 1\ntext_fish_stat: Fish level 1 ~ 2\n", seen);
         Assert.Contains("text_lv: 2\ntext_dmg: 30 → 61\n", seen);
         Assert.Equal(data.ins.skill.fish.icon.name, unlocks);
-        Assert.Contains("text_rank: Rank 2 required", Do("print ui_win_rewards_rank"));   // what the next rank opens
+        Load("\"character\":{\"base\":{\"rank\":3}}");
+        Do("open win_rewards");
+        Assert.Contains("text_rank: Rank 4 required", Do("print win_rewards"));   // what the next rank opens, from the start
     }
 
     [Fact]

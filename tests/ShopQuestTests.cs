@@ -380,7 +380,7 @@ public class ShopQuestTests : Play
         Assert.Single(player.ins.mail.list);
     }
 
-    // 32: the event: its currency from catches, the event skin window (potion for candy, the skins' product), and its end
+    // 32: the event: its currency from catches, the event skin window (potion for candy, the skins' product), the exam event, and its end
     [Fact]
     public void Events_SkinWindow()
     {
@@ -404,6 +404,14 @@ public class ShopQuestTests : Play
         Do("click ui_win_events_skin Click_IAP");
         Assert.True(Until(() => Logged("event_002 Failed : PaymentDeclined"), 2));
         Assert.DoesNotContain(Skin("skin_hat_halloween"), player.ins.skin.dic[data_skin.Type.hat]);
+
+        Clock(11, 20, 9);                                             // the exam event: its side button, its panel's free hat and potions once
+        Assert.NotNull(Scene.Get<ui_side_event>().GetComponentInChildren<ui_win_events_002>());
+        Assert.NotNull(Scene.Find("win_events").GetComponentInChildren<ui_win_events_002>());
+        potion = player.ins.currency.potion.num;
+        Do("click ui_win_events_002 Click_Skin"); Do("click ui_win_events_002 Click_Skin");
+        Assert.Contains(Skin("skin_hat_exam"), player.ins.skin.dic[data_skin.Type.hat]);
+        Assert.Equal(potion + 10, (double)player.ins.currency.potion.num);
 
         Clock(12, 20, 9);
         Assert.Null(addon.ins.www.events_skin);

@@ -35,8 +35,11 @@ public static class GameServers
     static string env_before;
     public static string Url { get; private set; }
     public static string Folder { get; private set; }
-    /// <summary>The timer's time: now, unless a test sets another moment (reset on Stop).</summary>
-    public static Func<DateTimeOffset> Clock = () => DateTimeOffset.UtcNow;
+    /// <summary>The timer's time: $GAME_SERVERS_TIME (a date and time, UTC unless it names a zone: 2024-10-20T09:00) if set,
+    /// else now, unless a test sets another moment (reset on Stop).</summary>
+    public static Func<DateTimeOffset> Clock = Now;
+    static DateTimeOffset Now() => Environment.GetEnvironmentVariable("GAME_SERVERS_TIME") is string time && time != ""
+        ? DateTimeOffset.Parse(time, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal) : DateTimeOffset.UtcNow;
 
     /// <summary>Starts the servers (or keeps them running if they run on the same folder) and returns the base URL.</summary>
     public static string Start(string folder = null)
@@ -75,7 +78,7 @@ public static class GameServers
 
     public static void Stop()
     {
-        Clock = () => DateTimeOffset.UtcNow;
+        Clock = Now;
         if (listener == null) return;
         listener.Close();
         listener = null;
