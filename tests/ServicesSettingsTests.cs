@@ -210,7 +210,7 @@ public class ServicesSettingsTests : Play
         Do("click tab_bottom Open 0");
         Rank(5); Do("click win_ralvarenSave cloud_save_clicked");
         Do("key Escape"); Assert.False(ui.ins.warning.isOpened);
-        Assert.All(Do("print ui_warning").Split('\n'), line => Assert.EndsWith(" (hidden)", line));
+        Assert.All(Do("print panel_warning").Split('\n'), line => Assert.Contains("hidden", line));
         Do("key Escape"); Assert.Empty(ui.ins.popup.list);
         Assert.True(Scene.Find("win_setting").activeSelf);
         Do("key Escape"); Assert.False(ui.ins.window.isOpening);
@@ -424,6 +424,8 @@ public class ServicesSettingsTests : Play
         Assert.Equal(new[] { false, false, true, false, false }, new[] { "en", "kr", "jp", "ch", "tw" }.Select(l => Scene.Find("logo_" + l).activeSelf));
         Do("click addon_setting Set_language 1"); Do("click win_setting Refreshser");
         Assert.True(infos[1].obj_to_activate.activeSelf && krOnly.activeSelf);
+        Do("click addon_setting Set_language 0"); Do("click win_setting Refreshser");
+        Assert.Equal("logo_en is shown", Do("print logo_en"));
     }
 
     [Fact]

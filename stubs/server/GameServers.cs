@@ -36,11 +36,13 @@ public static class GameServers
     static string env_before;
     public static string Url { get; private set; }
     public static string Folder { get; private set; }
-    /// <summary>The timer's time: $GAME_SERVERS_TIME (a date and time, UTC unless it names a zone: 2024-10-20T09:00) if set,
-    /// else now, unless a test sets another moment (reset on Stop).</summary>
+    /// <summary>The timer's time: now, or running from $GAME_SERVERS_TIME (a date and time, UTC unless it names a zone:
+    /// 2024-10-20T09:00) at the start if set, unless a test sets another moment (reset on Stop).</summary>
     public static Func<DateTimeOffset> Clock = Now;
+    static readonly DateTimeOffset started = DateTimeOffset.UtcNow;
     static DateTimeOffset Now() => Environment.GetEnvironmentVariable("GAME_SERVERS_TIME") is string time && time != ""
-        ? DateTimeOffset.Parse(time, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal) : DateTimeOffset.UtcNow;
+        ? DateTimeOffset.Parse(time, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal) + (DateTimeOffset.UtcNow - started)
+        : DateTimeOffset.UtcNow;
 
     /// <summary>Starts the servers (or keeps them running if they run on the same folder) and returns the base URL.</summary>
     public static string Start(string folder = null)
