@@ -58,7 +58,7 @@ public class FishingTests : Play
         Assert.Equal(1, Record("record_fish_success"));
         Assert.Equal(1, Record("record_fish_nor_success"));
         Assert.True(player.ins.quest.doing.ContainsKey(data.ins.quest.Get_Quest_Element("quest_main_000", true)));   // given after the first catch
-        Assert.Contains("text_name: " + fish.name + "\n", Popups());   // the new fish's popup
+        Assert.Contains("text_name: " + stringFormat.get_language(fish.name) + "\n", Popups());   // the new fish's popup
     }
 
     [Fact]

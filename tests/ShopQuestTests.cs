@@ -1,6 +1,7 @@
 // Jobs 27-32: quests, the fish collection, skins, the in-app shop, ads, daily rewards and events.
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Host;
 using Xunit;
@@ -132,7 +133,26 @@ public class ShopQuestTests : Play
         Assert.False(cells[1].GetComponent<ui_button>().interactable);
         Do("click ui_win_rewards_fish_cell OnClick");
         Assert.True(Until(() => ui.ins.popup.fish.gameObject.activeSelf, 1));
-        Assert.Equal("fish_nor_000", ui.ins.popup.fish.text_name.text);
+        Assert.Equal("Bluegill", ui.ins.popup.fish.text_name.text);
+    }
+
+    // 4, 8, 12, 16, 18, 27-29: the screens show every fish, quest, skin, mastery and relic in words, never a data name or key
+    [Fact]
+    public void Screens_ShowNoDataNames()
+    {
+        Fish(() => player.ins.quest.doing.Count > 0);                 // a catch: its popup, the first quest
+        for (int i = 0; i < 7; i++) player.ins.character.Add_Rank();  // rank-up popups, the pet's quest, every relic open
+        Do("open win_rewards"); Do("click ui_win_rewards_fish_cell OnClick");
+        string Print(string screen) => Do("print " + screen) + "\n";
+        var texts = Print("ui_popup") + Print("win_rewards");
+        foreach (var f in data.ins.fish.list) texts += Do($"click ui_popup Add_Fish {f.name} none 1") + Print("ui_popup_fish");
+        foreach (var q in data.ins.quest.quest_list) texts += Do($"click ui_popup Add_Quest {q.name} none") + Print("ui_popup");
+        foreach (var s in data.ins.skin.list) texts += Do($"click ui_popup Add_Skin {s.name} none") + Print("ui_popup_skin");
+        Do("open win_skin"); Do("open win_mastery"); Do("click ui_global_tab Open 4");
+        foreach (var m in data.ins.mastery.dic.Keys) texts += Do($"click win_mastery Open {m}") + Print("win_mastery");
+        texts += Print("win_skin") + Print("ui_bottom_page_gem");
+        var words = Regex.Replace(texts, @"<[^>]*>|(?m)^[^:\n]*: ", "");   // the shown texts, without tags and object names
+        Assert.Empty(Regex.Matches(words, @"[a-z]+_\w+").Select(m => m.Value).Distinct());
     }
 
     // 29: a store skin bought with diamonds in its popup, worn from the skin window, previewed; saved and loaded
