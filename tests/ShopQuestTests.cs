@@ -151,7 +151,7 @@ public class ShopQuestTests : Play
         Do("open win_skin"); Do("open win_mastery"); Do("click ui_global_tab Open 4");
         foreach (var m in data.ins.mastery.dic.Keys) texts += Do($"click win_mastery Open {m}") + Print("win_mastery");
         texts += Print("win_skin") + Print("ui_bottom_page_gem");
-        var words = Regex.Replace(texts, @"<[^>]*>|(?m)^[^:\n]*: ", "");   // the shown texts, without tags and object names
+        var words = Regex.Replace(texts, @"<[^>]*>|(?m)^[^:\n]*: |(?m)^\S+ is (shown|hidden)$", "");   // the shown texts, without tags and object names
         Assert.Empty(Regex.Matches(words, @"[a-z]+_\w+").Select(m => m.Value).Distinct());
     }
 
