@@ -198,10 +198,12 @@ public class PlacesTests : Play
                 {
                     score = System.Math.Max(0, score + game.mole_types[game.cells[i].type].score);
                     Do($"click prefab_place_special_001 button_cell {i}");
+                    Do($"click prefab_place_special_001 button_cell {i}");   // a hit mole scores once
                     hits++;
                 }
             Do("frames 1");
         }
+        for (int i = 0; i < game.cells.Length; i++) Do($"click prefab_place_special_001 button_cell {i}");   // "Finish!": empty holes
         Assert.True(hits > 0 && score > 0);
         Assert.True(Until(() => Cur("cur_mastery").num > 0 || player.ins.record.Get_Dic("record_place_special_001").num > 0, 10));
         Assert.Equal(score, (double)Cur("cur_mastery").num);
@@ -210,6 +212,10 @@ public class PlacesTests : Play
         Do("click prefab_place_special_001 button_start");    // not charged again
         Do("frames 2");
         Assert.Contains("text_score: Waiting", Do("print prefab_place_special_001"));
+        godmod.ins.time_mult = 1;                              // the tester overlay's time slider (x301): a second game
+        Assert.True(Until(() => game.myPlace.charge_isReady, 10));
+        Do("click prefab_place_special_001 button_start");
+        Assert.True(Until(() => game.cells.Any(c => c.myAnim.GetBool("active")), 10));
     }
 
     [Fact]
@@ -354,12 +360,12 @@ public class PlacesTests : Play
         Tester(16);
         var farm = player.ins.farm;
         double gold = Cur("cur_gold").num;
-        Do("click player_farm Get_reward null true");         // under a minute: nothing yet
+        Do("open ui_bottom_page_amber");
+        var page = Scene.Get<ui_bottom_page_amber>();
+        Do("click ui_bottom_page_amber Click_Farm");           // the farm image, under a minute: nothing yet
         Assert.Equal(gold, (double)Cur("cur_gold").num);
         godmod.ins.time_mult = 1;                              // the tester overlay's time slider (x301)
         Do("seconds 50");
-        Do("open ui_bottom_page_amber");
-        var page = Scene.Get<ui_bottom_page_amber>();
         Do("frames 1");
         Assert.True(farm.reward_isFull);
         Assert.True(page.img_farm_glow.gameObject.activeSelf);
@@ -368,10 +374,13 @@ public class PlacesTests : Play
                           * data.ins.farm.reward_mult_base * (1 + farm.Get_status_sum(data_farm.Type.gold)) * farm.reward_time_max;
         int mark = log.Length;
         double now = player.ins.time.passed;
-        Do("click player_farm Get_reward null true");
+        Do("click ui_bottom_page_amber Click_Farm");
         Assert.Equal(gold + expected, (double)Cur("cur_gold").num, 6);   // the time counted is capped at the maximum
         Assert.Contains("You got", Since(mark));
         Assert.Equal(now, (double)farm.time_gold);
+        Do("click ui_bottom_page_amber Click_Farm");           // at once again: nothing
+        Assert.Equal(gold + expected, (double)Cur("cur_gold").num, 6);
+        Assert.Contains("Not charged yet.", Since(mark));
         Do("frames 1");
         Assert.False(page.img_farm_glow.gameObject.activeSelf);
         Assert.True(page.img_farm.fillAmount > 0.99f);

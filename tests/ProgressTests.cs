@@ -351,15 +351,24 @@ public class ProgressTests : Play
     [Fact]
     public void Inventory_DonateToCraft()
     {
-        Saved(j => { Rank(j, 2); At(j, "place_special_000"); Items(j, ("000", false, 0), ("003", false, 0)); });
+        Saved(j => { Rank(j, 3); At(j, "place_special_000"); Items(j, ("000", false, 2), ("001", false, 0)); });
         var craft = player.ins.craft.Get_element("craft_special_000");
         Do("click ui_global_tab Open 3");
         Assert.True(Scene.Find("ui_bottom_page_inven_cell").GetComponent<ui_bottom_page_inven_cell>().img_arrow.gameObject.activeSelf);
         Tap();
         Assert.Equal(1, craft.items.Get_num(data.ins.item.Get_element("000", false)));
-        Assert.Equal(1, Count);
-        Tap();                                                  // item_003 is not in this craft
+        Assert.True(Scene.Get<ui_side_farm>().button.interactable);
+        Do("click ui_side_farm Click");                        // level 1 needs 3 item_000
+        Assert.Contains("[alert] The craft still needs items.", Log);
+        Tap(); Tap();
+        Tap();                                                  // item_001 is not needed for level 1
         Assert.Contains("[alert] This item is not needed here.", Log);
-        Assert.Equal(1, Count);
+        Do("click ui_side_farm Click");
+        Assert.Equal(1, (int)craft.lv);
+        Tap();                                                  // level 2 needs it
+        Assert.Equal(0, Count);
+        Do("click prefab_place_special_000 Run");
+        Assert.True(Until(() => Num("cur_mastery") > 0, 30));
+        Assert.Equal(100 * 1.1, Num("cur_mastery"), 4);         // scores[0], +10% a craft level
     }
 }

@@ -127,10 +127,13 @@ public class SpecialFishTests : Play
     [Fact]
     public void Infinite_LevelReachedAndRewards()
     {
-        Tester("Set_Rank 5", "Set_AllLvMax");
+        // a release build, from a save at the Endless sea with its charge unused: the charge fish, then the infinite fish
+        UnityEngine.PlayerPrefs.SetString("player_data", "{\"version\":1.31,\"character\":{\"base\":{\"rank\":5,\"lv\":30,\"rod_lv\":30}},"
+            + "\"ship\":{\"base\":{\"position\":{\"x\":700,\"y\":110},\"place\":\"place_field_infinite\"}}}");
+        UnityEngine.PlayerPrefs.Save();
+        Start();
         Wake();
-        MoveTo("place_field_infinite");
-        Assert.Equal("fish_rare_003", Catch().name);
+        Assert.Equal("fish_rare_infinite", Catch().name);
         Assert.Equal("fish_infinite_000", Catch().name);
         int lv = game.ins.fish_infinite.lv_now;
         Assert.True(lv >= 50, lv.ToString());

@@ -16,7 +16,21 @@ namespace UnityEngine
         /// <summary>The state last played (Play/CrossFade), or the last trigger set.</summary>
         public string state { get; private set; } = "";
 
-        public void SetBool(string name, bool value) => parameters[name] = value;
+        /// <summary>The animation events of the controller's clips, as the scene files give them: a bool parameter turning false
+        /// leaves the state it held, and the clip played then calls its function on the scripts of the Animator's object
+        /// and of its parent (the scene holds a script's Animator in a child of the script's object).</summary>
+        public ClipEvent[] events { get; set; } = new ClipEvent[0];
+        [Serializable] public class ClipEvent { public string parameter, functionName; }
+
+        public void SetBool(string name, bool value)
+        {
+            bool left = GetBool(name) && !value;
+            parameters[name] = value;
+            if (left)
+                foreach (var e in events.Where(e => e.parameter == name))
+                    foreach (var t in new[] { transform, transform.parent })
+                        t?.gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+        }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;

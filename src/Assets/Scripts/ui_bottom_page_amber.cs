@@ -35,4 +35,10 @@ public class ui_bottom_page_amber : ui_win_base
     {
         ui.ins.alert.alert("alert_print", true, $"<quad class=\"amber\"> {player.ins.currency.amber.num:n0}");
     }
+
+    public void Click_Farm()
+    {
+        if (player.ins.farm.reward_canGet) player.ins.farm.Get_reward(img_farm.transform.position, false);
+        else ui.ins.alert.alert("alert_no_charge", true);
+    }
 }

@@ -31,4 +31,11 @@ public class ui_side_farm : MonoBehaviour
         }
         else return false;
     }
+
+    public void Click()
+    {
+        player_craft_element craft = player.ins.craft.Get_element(player.ins.place.Get_dic(player.ins.ship.place_now).craft);
+        if (craft != null && craft.isFull) craft.Done();
+        else ui.ins.alert.alert("alert_craft_notFull", true);
+    }
 }
