@@ -12,14 +12,6 @@ public class FishingTests : Play
     static double Gold => player.ins.currency.gold.num;
     static double Record(string name) => player.ins.record.Get_Dic(name).num;
 
-    /// <summary>The next start, from a save holding this progress (the current version's form).</summary>
-    void Load(string save)
-    {
-        Assert.Empty(Loop.exceptions);
-        PlayerPrefs.SetString("player_data", "{\"version\":1.31," + save + "}");
-        PlayerPrefs.Save();
-        Start();
-    }
     const string AtField000 = "\"ship\":{\"base\":{\"position\":{\"x\":460,\"y\":200},\"place\":\"place_field_000\"}}";
 
     /// <summary>The popups one after another, as the player reads and closes them: their shown texts.</summary>

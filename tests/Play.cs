@@ -30,6 +30,15 @@ public abstract class Play : IDisposable
         Loop.Frames(5);
     }
 
+    /// <summary>The next start, from a save holding this progress (the current version's form).</summary>
+    protected void Load(string save)
+    {
+        Assert.Empty(Loop.exceptions);
+        PlayerPrefs.SetString("player_data", "{\"version\":1.31," + save + "}");
+        PlayerPrefs.Save();
+        Start();
+    }
+
     /// <summary>Lets the game run until the condition holds (false if it never did within the time).</summary>
     protected static bool Until(Func<bool> condition, float seconds = 60)
     {

@@ -128,10 +128,7 @@ public class SpecialFishTests : Play
     public void Infinite_LevelReachedAndRewards()
     {
         // a release build, from a save at the Endless sea with its charge unused: the charge fish, then the infinite fish
-        UnityEngine.PlayerPrefs.SetString("player_data", "{\"version\":1.31,\"character\":{\"base\":{\"rank\":5,\"lv\":30,\"rod_lv\":30}},"
-            + "\"ship\":{\"base\":{\"position\":{\"x\":700,\"y\":110},\"place\":\"place_field_infinite\"}}}");
-        UnityEngine.PlayerPrefs.Save();
-        Start();
+        Load("\"character\":{\"base\":{\"rank\":5,\"lv\":30,\"rod_lv\":30}},\"ship\":{\"base\":{\"position\":{\"x\":700,\"y\":110},\"place\":\"place_field_infinite\"}}");
         Wake();
         Assert.Equal("fish_rare_infinite", Catch().name);
         Assert.Equal("fish_infinite_000", Catch().name);
