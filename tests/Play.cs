@@ -1,4 +1,4 @@
-// What every job test starts from: a fresh save folder, the servers' stand-in, the host's scene
+// What every job test starts from: a fresh save folder, the servers' stand-in at a set time, the host's scene
 // built and started, and the player's hand (the host's input commands).
 using System;
 using System.IO;
@@ -12,11 +12,14 @@ public abstract class Play : IDisposable
 {
     protected readonly string folder = Path.Combine(Path.GetTempPath(), "idlefishing-test-" + Guid.NewGuid().ToString("N"));
     protected readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+    /// <summary>The timer's time every test starts at (UTC): outside the hot-time hours and the events' dates.</summary>
+    protected static readonly DateTimeOffset Moment = new DateTimeOffset(2026, 1, 10, 9, 0, 0, TimeSpan.Zero);
 
     protected Play()
     {
         Environment.SetEnvironmentVariable("UNITY_DATA_DIR", folder);
         GameServers.Start(Path.Combine(folder, "server"));
+        GameServers.Clock = () => Moment;
         Debug.output = line => log.AppendLine(line);
         Start();
     }

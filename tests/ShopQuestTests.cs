@@ -27,7 +27,7 @@ public class ShopQuestTests : Play
     /// <summary>The timer server's clock at that moment (UTC), and the game reconnecting to it.</summary>
     void Clock(int month, int day, int hour)
     {
-        GameServers.Clock = () => new DateTimeOffset(2100, month, day, hour, 0, 0, TimeSpan.Zero); // later than any real start
+        GameServers.Clock = () => new DateTimeOffset(2100, month, day, hour, 0, 0, TimeSpan.Zero); // later than Play's Moment
         addon.ins.www.Connect(false, true);
         Assert.True(Until(() => addon.ins.www.time.Month == month && addon.ins.www.time.Day == day, 5));
     }

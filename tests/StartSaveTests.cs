@@ -23,7 +23,7 @@ public class StartSaveTests : Play
     {
         Assert.True(player.isLoaded);
         Assert.True(addon.ins.www.isConnected);                         // the timer server's time
-        Assert.True(Math.Abs((addon.ins.www.time - DateTime.UtcNow).TotalMinutes) < 1);
+        Assert.Equal(Moment.UtcDateTime, addon.ins.www.time);
         Assert.True(addon.ins.social.isConnected);                      // signed in
         Assert.True(ui.ins.myAnim.GetBool("loaded"));
         Assert.NotEmpty(data.ins.fish.list);
