@@ -33,14 +33,16 @@ public abstract class Play : IDisposable
         Loop.Frames(5);
     }
 
-    /// <summary>The next start, from a save holding this progress (the current version's form).</summary>
-    protected void Load(string save)
+    /// <summary>The next start, from this save if given.</summary>
+    protected void Restart(string save = null, bool tester = false)
     {
         Assert.Empty(Loop.exceptions);
-        PlayerPrefs.SetString("player_data", "{\"version\":1.31," + save + "}");
-        PlayerPrefs.Save();
-        Start();
+        if (save != null) { PlayerPrefs.SetString("player_data", save); PlayerPrefs.Save(); }
+        Start(tester);
     }
+
+    /// <summary>The next start, from a save holding this progress (the current version's form).</summary>
+    protected void Load(string save) => Restart("{\"version\":1.31," + save + "}");
 
     /// <summary>Lets the game run until the condition holds (false if it never did within the time).</summary>
     protected static bool Until(Func<bool> condition, float seconds = 60)

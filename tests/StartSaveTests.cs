@@ -1,6 +1,5 @@
 // Jobs 1-3: the start, saving and loading (with the old saves' migration and the newer-version
 // alert), and the tester build's reset; driven by the host's input, checked in the game's state and save.
-using System;
 using Host;
 using SimpleJSON_Ex;
 using UnityEngine;
@@ -10,13 +9,6 @@ public class StartSaveTests : Play
 {
     /// <summary>The save as it is on disk.</summary>
     static JSONNode Saved(string key = "player_data") { PlayerPrefs.Reload(); return JSON.Parse(PlayerPrefs.GetString(key, "{}")); }
-
-    void Restart(string save = null, bool tester = false)
-    {
-        Assert.Empty(Loop.exceptions);
-        if (save != null) { PlayerPrefs.SetString("player_data", save); PlayerPrefs.Save(); }
-        Start(tester);
-    }
 
     [Fact]
     public void Start_asleep_until_the_first_tap()
