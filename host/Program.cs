@@ -40,7 +40,7 @@ quit                     leave (saves, as Unity's quit does)";
                 {
                     string answer;
                     try { answer = Commands.Run(line); }
-                    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { answer = e.Message; }
+                    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is OverflowException) { answer = e.Message; }
                     if (answer.Length > 0) Console.WriteLine(answer);
                 }
             }
@@ -101,8 +101,12 @@ quit                     leave (saves, as Unity's quit does)";
                 : Object(target).GetComponents<Component>().FirstOrDefault(c => down ? c is IPointerDownHandler : c is IPointerUpHandler)
                   ?? throw new ArgumentException("nothing to touch on " + target);
             var data = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
-            if (down) { Input.PointerDown(data.position); ((IPointerDownHandler)touch).OnPointerDown(data); }
-            else { Input.PointerUp(); ((IPointerUpHandler)touch).OnPointerUp(data); }
+            try   // as the EventSystem does, a handler that throws is logged and the game goes on
+            {
+                if (down) { Input.PointerDown(data.position); ((IPointerDownHandler)touch).OnPointerDown(data); }
+                else { Input.PointerUp(); ((IPointerUpHandler)touch).OnPointerUp(data); }
+            }
+            catch (Exception e) { Loop.exceptions.Add(e); Debug.LogException(e); }
             Loop.Frame();
         }
 
@@ -153,7 +157,7 @@ quit                     leave (saves, as Unity's quit does)";
             if (type == typeof(double) && double.TryParse(text, NumberStyles.Float, inv, out var d)) { value = d; return true; }
             if (type == typeof(bool) && bool.TryParse(text, out var b)) { value = b; return true; }
             if (type.IsEnum && Enum.TryParse(type, text, out var e)) { value = e; return true; }
-            if (text == "null" && Nullable.GetUnderlyingType(type) != null) return true;
+            if (text == "null" && (!type.IsValueType || Nullable.GetUnderlyingType(type) != null)) return true;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) { value = Resources.LoadNamed(text, type); return value != null; }
             if (typeof(Component).IsAssignableFrom(type)) { value = Scene.Find(text)?.GetComponent(type); return value != null; }
             return false;

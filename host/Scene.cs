@@ -188,6 +188,9 @@ namespace Host
                         yield return f;
         }
 
+        /// <summary>A field the scene file names: a serialized one of the script or of a class it derives from, else one of its own.</summary>
+        static FieldInfo Field(Type t, string name) => SerializedFields(t).FirstOrDefault(f => f.Name == name) ?? t.GetField(name, Instance);
+
         /// <summary>Sets a field from a plain value (Obscured fields through their conversion).</summary>
         public static void Set(object target, string field, object value)
         {
@@ -229,7 +232,7 @@ namespace Host
         {
             foreach (var v in values.EnumerateObject())
             {
-                var f = target.GetType().GetField(v.Name, Instance) ?? throw new ArgumentException($"{target.GetType().Name} has no field {v.Name}");
+                var f = Field(target.GetType(), v.Name) ?? throw new ArgumentException($"{target.GetType().Name} has no field {v.Name}");
                 bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
                 var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : null;
                 if (e != null && typeof(Component).IsAssignableFrom(e))
@@ -267,7 +270,7 @@ namespace Host
                 for (int i = 0; i < list.Count; i++) Parts(list[i], json[i]);
             else if (json.ValueKind == JsonValueKind.Object && value?.GetType().Assembly == Game && !(value is Object))
                 foreach (var p in json.EnumerateObject())
-                    if (value.GetType().GetField(p.Name, Instance) is FieldInfo f)
+                    if (Field(value.GetType(), p.Name) is FieldInfo f)
                         f.SetValue(value, f.FieldType == typeof(GameObject) ? Find(p.Value.GetString()) ?? throw new ArgumentException("no scene object " + p.Value) : Parts(f.GetValue(value), p.Value));
             return value;
         }

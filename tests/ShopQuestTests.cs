@@ -328,17 +328,21 @@ public class ShopQuestTests : Play
         Assert.False(player.ins.www.Can_Get_Ads());
     }
 
-    // 31: full potions refused, the daily ad limit and its reset, the legend bonus ad, interstitials and the banner
+    // 31: full potions refuse the potion ad but not the buff ad, the daily ad limit and its reset, the legend bonus ad,
+    // interstitials and the banner
     [Fact]
     public void Ads_Rules()
     {
         Clock(11, 20, 9);
         player.ins.currency.potion.Add(player.ins.currency.potion.element.max);
         Do("click ui_side_ads OnClick");
+        Assert.Contains("Watch an ad to get a", Do("print ui_warning"));
+        Do("click ui_warning Click_No");
+        player.ins.www.Set_Ads_Cooltime(player_www.Ads_Type.buff);
+        Do("click ui_side_ads OnClick");
         Assert.True(Logged("No more potions can be used today."));
         Assert.False(addon.ins.ads.showing);
 
-        player.ins.www.Set_Ads_Cooltime(player_www.Ads_Type.buff);
         player.ins.www.ads_potion_num = player_www.ADS_POTION_NUM_MAX;
         Assert.False(player.ins.www.Can_Get_Ads());
         Clock(11, 21, 9);

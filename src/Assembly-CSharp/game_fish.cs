@@ -386,6 +386,7 @@ public class game_fish : MonoBehaviour
 				{
 					mult_lv = 3f;
 				}
+				mult *= mult_lv;
 
 				// character exp
 				player.ins.character.Add_Exp(data.ins.setting.Get_exp(game.ins.fish_legend.lv_now, player.ins.character.lv) 

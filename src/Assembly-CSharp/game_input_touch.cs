@@ -44,7 +44,7 @@ public class game_input_touch : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			return;
 		}
 
-		if (eventData.pointerId >= 3)
+		if (eventData.pointerId >= 2)
 		{
 			return;
 		}

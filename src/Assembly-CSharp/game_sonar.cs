@@ -51,7 +51,7 @@ public class game_sonar : MonoBehaviour
 				Refresh_Sonar();
 			}
 			
-			time_sonar_now = 5;
+			time_sonar_now = time_sonar;
 		}
 		
 		time_sonar_now -= Time.deltaTime;

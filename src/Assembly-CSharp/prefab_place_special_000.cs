@@ -109,6 +109,7 @@ public class prefab_place_special_000 : MonoBehaviour
     void OnDisable()
     {
         Refresher.Sec.RemoveListener(Refresh_Sec);
+        isRunning = false;
     }
     void Refresh_Sec()
     {

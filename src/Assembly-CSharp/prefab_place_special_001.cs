@@ -158,6 +158,8 @@ public class prefab_place_special_001 : MonoBehaviour
         sound.ins.Stop_Channel("special_001");
         Refresher.Sec.RemoveListener(Refresh_Sec);
         ui.ins.alert.pause = false;
+        playing = false;
+        game.ins.balloon.pause = false;
     }
 
     void Refresh_Sec()

@@ -125,6 +125,9 @@ public class prefab_place_special_alchemy : MonoBehaviour
     {
         Refresher.UI.RemoveListener(Refresh);
         Refresher.Sec.RemoveListener(Refresh);
+        for (int i = 0; i < button_play.Count; i++)
+            button_play[i].interactable = true;
+        cor = null;
     }
 
     int time_left;

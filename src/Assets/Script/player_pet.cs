@@ -87,12 +87,12 @@ public class player_pet : MonoBehaviour {
 		float exp_result = exp + exp_input * player.ins.status.exp_overLv_penalty;
 		if (exp_result < 0) exp_result = exp_input;
 		while (exp_result > exp_need) {
+			exp_result -= exp_need;
 			Add_Lv();
 			if (lv >= player.ins.status.overLv_max_now()) {
 				exp_result = 0;
 				break;
 			}
-			exp_result -= exp_need;
 		}
 		exp = exp_result;
 	}

@@ -8,7 +8,7 @@ public static class CurrencyCodeMapper
 
     static CurrencyCodeMapper()
     {
-        foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => new RegionInfo(x.LCID)))
+        foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => new RegionInfo(x.Name)))
         {
             if (!SymbolsByCode.ContainsKey(culture.ISOCurrencySymbol))
             {

@@ -83,7 +83,7 @@ public static class stringFormat
         if (Math.Abs(num) < 1000) return Math.Floor(num).ToString("0", CultureInfo.InvariantCulture);
 
         int no = 0;
-        while (Math.Abs(num) >= 1000)
+        while (Math.Abs(num) >= 999.5)   // what would show as 1000 moves to the next unit
         {
             num /= 1000;
             no++;

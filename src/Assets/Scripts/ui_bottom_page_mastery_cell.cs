@@ -43,6 +43,7 @@ public class ui_bottom_page_mastery_cell : SimplePool_element<data_mastery_eleme
                 img_lvLock.gameObject.SetActive(false);
 
                 text_lv.text = $"Lv.{level}";
+                text_price.text = string.Empty;
                 button_upgrade.interactable = false;
             }
 

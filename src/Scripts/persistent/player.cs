@@ -43,6 +43,7 @@ public class player : MonoBehaviour
 	public SimpleJSON_Ex.JSONNode json = new JSONClass();
 
 	public ObscuredBool isCheated;
+	bool isNewerSave;	// the stored save is from a newer version: it is kept, and nothing is saved over it
 
     void Awake()
     {
@@ -80,7 +81,7 @@ public class player : MonoBehaviour
 	}
 
 	public void Save() {
-		if(! isLoaded)
+		if(! isLoaded || isNewerSave)
 			return;
         if(isCheated)
             return;
@@ -100,6 +101,7 @@ public class player : MonoBehaviour
 
 	public void Load() {
 		json = new JSONClass();
+		isNewerSave = false;
 
 		var temp_string = ObscuredPrefs.GetString(player_data);
         if(!string.IsNullOrEmpty(temp_string))
@@ -110,6 +112,7 @@ public class player : MonoBehaviour
             if(json["version"].AsFloat > Main.ins.BuildOptions.Version)
             {
                 json = new JSONClass();
+                isNewerSave = true;
                 ui.ins.alert.alert("alert_version_error", true);
             }
         }
@@ -345,8 +348,8 @@ public class player : MonoBehaviour
 
 			while(temp_exp > exp_need)
 			{
-				Add_Lv();
 				temp_exp -= exp_need;
+				Add_Lv();
 				
 				if(lv >= player.ins.status.overLv_max_now())
 				{
@@ -675,7 +678,9 @@ public class player : MonoBehaviour
             if (!godmod.ins.isGodmod)
                 return;
 
-            items = element.needs[lv];
+            items = new ItemNumPair_List();
+            foreach (var need in element.needs[lv].lists)
+                items.Add(need);
         }
         #endregion
     }

@@ -138,9 +138,10 @@ public class ui_godmod : MonoBehaviour
 
     public void Input_rank()
     {
-        if (!string.IsNullOrEmpty(input_rank.text))
+        int rank;
+        if (int.TryParse(input_rank.text, out rank))
         {
-            godmod.ins.Set_Rank(int.Parse(input_rank.text));
+            godmod.ins.Set_Rank(rank);
         }
 
         input_rank.text = string.Empty;

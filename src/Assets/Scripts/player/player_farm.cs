@@ -180,6 +180,7 @@ public class player_farm : MonoBehaviour {
 
 		//경험치 보상
 		double exp = data.ins.setting.Get_exp(player.ins.fish.bestRecord, (int)player.ins.character.lv) * player.ins.status.exp_mult * reward_mult;
+		player.ins.character.Add_Exp((float)exp);
 
 		//알림
 		ui.ins.alert.alert("alert_currency_get", true, gold.currency.toStringFormat(gold.num));

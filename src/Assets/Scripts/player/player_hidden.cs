@@ -100,7 +100,7 @@ public class player_hidden : MonoBehaviour {
 			if(num_modify > 0) {
 				elements_canUse = elements_canUse.Except(temp).ToList();
 				for(int i=0; i<num_modify; i++) {
-					data_hidden_element newbie = elements_canUse[Mathf.FloorToInt(rand * (elements_canUse.Count -1))];
+					data_hidden_element newbie = elements_canUse[Mathf.Min(Mathf.FloorToInt(rand * elements_canUse.Count), elements_canUse.Count - 1)];
 					rand = UnityEngine.Random.value;
 
 					elements.Add(newbie);

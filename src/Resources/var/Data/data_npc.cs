@@ -67,7 +67,8 @@ public class data_npc_element : ScriptableObject {
         if (key.StartsWith(data_npc_elem_name + "_")) {
             string temp = key.Replace(data_npc_elem_name + "_", string.Empty);
             string[] splits = temp.Split('_');
-            if (splits == null || splits.Length < 2) return null;
+            int rank;
+            if (splits == null || splits.Length < 2 || !int.TryParse(splits[0], out rank)) return null;
             return splits;
         } else {
             return null;

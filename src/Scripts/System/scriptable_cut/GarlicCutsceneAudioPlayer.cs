@@ -101,7 +101,9 @@ public class GarlicCutsceneAudioPlayer : MonoBehaviour
 
 	public void initAudioNames(string path)
 	{
+		audioSourcePath = path;
 		audioClips = Resources.LoadAll<AudioClip>(audioSourcePath);
+		setupAudioDict();
 	}
 
 	public void fadeOutAll()

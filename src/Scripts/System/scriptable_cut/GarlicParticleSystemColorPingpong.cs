@@ -21,7 +21,7 @@ public class GarlicParticleSystemColorPingpong : MonoBehaviour
 		for (int i = 0; i < particleCount; i++)
 		{
 			ParticleSystem.Particle particle = particles[i];
-			float normTime = Mathf.PingPong(particle.lifetime, 1f);
+			float normTime = Mathf.PingPong(particle.lifetime, pingTime) / pingTime;
 			particle.startColor = from + ((to - from) * normTime);
 			particles[i] = particle;
 		}

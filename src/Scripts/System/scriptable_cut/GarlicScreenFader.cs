@@ -59,8 +59,8 @@ public class GarlicScreenFader : MonoBehaviour
 			{
 				var result = fadeMode == FadeMode.FadeIn ? 0 : 1;
 				faderUIImage.color = new Color(0, 0, 0, result);
-				fadeFinished();
 				startFade = false;
+				fadeFinished();
 			}
 		}
 	}
@@ -69,9 +69,10 @@ public class GarlicScreenFader : MonoBehaviour
 	{
 		if (onFadeFinished != null)
 		{
-			onFadeFinished();
+			System.Action action = onFadeFinished;
 			// void-void 지향형인 System.Action을 사용하기 때문에 불필요한 호출을 방지하기 위함
 			onFadeFinished = null;
+			action();
 		}
 	}
 }

@@ -25,7 +25,7 @@ public class GarlicCreditController : MonoBehaviour {
 
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.P))
+        if(Main.ins.BuildOptions.TesterMod && Input.GetKeyDown(KeyCode.P))
         {
             startCreditCutscene();
         }

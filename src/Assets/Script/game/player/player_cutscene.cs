@@ -95,7 +95,7 @@ public class player_cutscene : MonoBehaviour
         yield return new WaitForSeconds(3f);
         
         addon.ins.gc.GC();
-        sound.ins.sfx.volume = 1;
+        sound.ins.sfx.volume = 0;
         player.ins.setting.Set_Admob();
         var fader = ui.ins.loading.Panel_Fader.GetComponent<Image>();
         var color_target = new Color(0,0,0,0);

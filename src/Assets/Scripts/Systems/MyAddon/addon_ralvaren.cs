@@ -78,6 +78,8 @@ public class addon_ralvaren : MonoBehaviour
 
         if (resJson == null || resJson.Length <= 0)
         {
+            if (_action != null)
+                _action(responseStatusCode, resJson);
             return;
         }
 
@@ -112,6 +114,8 @@ public class addon_ralvaren : MonoBehaviour
         if (resJson == null || resJson.Length <= 0)
         {
             MyDebug.Log("Result() response fail 1");
+            if (_action != null)
+                _action(responseStatusCode, resJson);
             return;
         }
 
@@ -343,6 +347,7 @@ public class addon_ralvaren : MonoBehaviour
         {
             if (alert)
                 ui.ins.alert.alert("alert_addon_gpgs_wrongId");
+            return;
         }
 
         json = new JSONClass();

@@ -50,7 +50,7 @@ public class addon_ralvaren_notice
                     player.ins.mail.Add(new CurNumPair(data.ins.currecny.Get_Dic(item), q), dct);
                 }
 
-                player.ins.www.last_gift_received = current_key;
+                player.ins.www.last_gift_received = System.Math.Max(current_key, (int)player.ins.www.last_gift_received);
                 Refresher.UI.Invoke();
             }
         }

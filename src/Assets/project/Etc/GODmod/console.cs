@@ -44,6 +44,7 @@ public class player_time : MonoBehaviour {
         get;
         protected set;
     }
+    float realtime_saved;   // Time.realtimeSinceStartup at the last save
 
     public double dateTime_now {
         get {
@@ -73,8 +74,9 @@ public class player_time : MonoBehaviour {
         if(dateTime_now > saved) {
             saved = dateTime_now;
         } else {
-            saved += Time.realtimeSinceStartup;
+            saved += Time.realtimeSinceStartup - realtime_saved;
         }
+        realtime_saved = Time.realtimeSinceStartup;
         
         //----------------------------------------
         // save

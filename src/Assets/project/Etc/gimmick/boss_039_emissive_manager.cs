@@ -58,11 +58,9 @@ public class boss_039_emissive_manager : MonoBehaviour {
 				}
 				break;
 			} else {
-				float percentage = timeCount / lerpTime;
 				for(int i=0;i<targetEmissives.Length;i ++){
 					GarlicSlowEmissive emissive = targetEmissives[i];
-					float direction = Mathf.Sign(targetMinEmissive - emissive.emissiveMin);
-					float value = emissive.emissiveMin + direction * targetMinEmissive * percentage;
+					float value = Mathf.Lerp(emissive.emissiveMin, targetMinEmissive, Time.deltaTime / (lerpTime - timeCount));
 					emissive.emissiveMin = value ;
 					emissive.emissiveMax = value + emissiveRangeSize; 
 				}

@@ -29,9 +29,11 @@ public class ui_popup_tutorial : MonoBehaviour
         }
         else
         {
+            ui.ins.popup.Next();
+            els.Reverse();
             foreach(var el in els)
             {
-                Open(el.name);
+                ui.ins.popup.Add_tutorial(el.name);
             }
         }
     }

@@ -8,6 +8,10 @@ public class ActivateBySystemLanguage_krOnly : MonoBehaviour {
             this.Refresh_UI();
         }
     }
+    void OnDestroy()
+    {
+        Refresher.UI.RemoveListener(this.Refresh_UI);
+    }
 
 	void Refresh_UI () {
         if (addon_setting.language == stringFormat.lang_type.kr) {

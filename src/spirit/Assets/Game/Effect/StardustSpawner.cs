@@ -43,7 +43,7 @@ public class StardustSpawner : MonoBehaviour {
 		
 		spawn_time_count += Time.deltaTime;
 		if (spawn_time_count >= next_spawn_time_interval) {
-			int spawn_count = UnityEngine.Random.Range(min_spawn_count,max_spawn_count);
+			int spawn_count = UnityEngine.Random.Range(min_spawn_count,max_spawn_count + 1);
 			spawn_dust(spawn_count);
 
 			spawn_time_count = 0;

@@ -105,8 +105,8 @@ public class player_skill : MonoBehaviour
 	{
 		time_mana += Time.deltaTime * player.ins.status.mana_regen;
 		if (time_mana > 1) {
-			player.ins.currency.mana.Add (1);
-			time_mana = 0;
+			player.ins.currency.mana.Add ((int)time_mana);
+			time_mana -= (int)time_mana;
 
 			Refresher.UI.Invoke ();
 		}

@@ -154,7 +154,7 @@ public class player_skin : MonoBehaviour
 	{
 		if (!dic [element.type].Contains (element)) { return; }
 
-		selected [element.type] = element;
+		_selected [element.type] = element;
 		player.ins.quest.Add_Task(element.name, 1);
 
 		Refresher.Skin.Invoke ();

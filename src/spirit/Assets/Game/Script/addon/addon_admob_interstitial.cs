@@ -60,6 +60,8 @@ public class addon_admob_interstitial : MonoBehaviour {
         string adUnitIdInterstitial = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
 
         //Create new interstitial
+        if (this.interstitial != null)
+            this.interstitial.Destroy();
         this.interstitial = new InterstitialAd(adUnitIdInterstitial);
 
         // Called when an ad request has successfully loaded.

@@ -72,12 +72,6 @@ public class ui_side_ads : MonoBehaviour
         if (addon.ins.ads.showing) return;
         if (!player.ins.www.Can_Get_Ads(player_www.Ads_Type.buff)) return;
 
-        if (player.ins.currency.potion.isFull)
-        {
-            ui.ins.alert.alert("alert_max_potion_consume", true);
-            return;
-        }
-
         double time_buff = 1200;
         Action action_reward = delegate ()
         {
