@@ -47,6 +47,8 @@ public class ui_godmod_simulator : MonoBehaviour
 
     public void Click_Submit()
     {
+        if (inputDic.Values.Any(input => !int.TryParse(input.text, out _)))   // a field empty or not a number: nothing is written
+            return;
         player.ins.character.lv = int.Parse(inputDic["input_lv"].text);
         player.ins.character.rod_lv = int.Parse(inputDic["input_rod"].text);
         player.ins.pet.lv = int.Parse(inputDic["input_pet"].text);
