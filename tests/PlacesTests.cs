@@ -167,6 +167,9 @@ public class PlacesTests : Play
         Tester(10);
         Sail("place_special_000");
         Assert.Contains("text_time: Ready", Do("print prefab_place_special_000"));
+        Do("click prefab_place_special_000 Run");             // hidden mid-spin and shown again: the next spin still runs
+        Do("frames 5");
+        Do("close prefab_place_special_000"); Do("open prefab_place_special_000");
         Do("click prefab_place_special_000 Run");
         Assert.True(Until(() => Cur("cur_mastery").num > 0, 30));
         Assert.Equal(100, (double)Cur("cur_mastery").num);    // the first spin stops on scores[0]
@@ -216,6 +219,12 @@ public class PlacesTests : Play
         Assert.True(Until(() => game.myPlace.charge_isReady, 10));
         Do("click prefab_place_special_001 button_start");
         Assert.True(Until(() => game.cells.Any(c => c.myAnim.GetBool("active")), 10));
+        Do("close prefab_place_special_001"); Do("open prefab_place_special_001");   // hidden mid-game: reset
+        Assert.False(global::game.ins.balloon.pause);
+        Do("click prefab_place_special_001 button_start");    // still charged: a new game starts
+        Assert.Contains("text_score: Ready", Do("print prefab_place_special_001"));
+        Sail("place_special_000");                            // left mid-game (the object goes): balloons free too
+        Assert.False(global::game.ins.balloon.pause);
     }
 
     [Fact]
@@ -224,6 +233,8 @@ public class PlacesTests : Play
         Tester(10);
         Sail("place_special_alchemy");
         Assert.Contains("text_time: Free", Do("print prefab_place_special_alchemy"));
+        Do("click prefab_place_special_alchemy Play_all cur_mastery");  // hidden during the wait and shown again: playable anew
+        Do("close prefab_place_special_alchemy"); Do("open prefab_place_special_alchemy");
         Do("click prefab_place_special_alchemy Play_all cur_mastery");  // charged: three potions' worth, free
         Do("seconds 6");
         Assert.Equal(60, (double)Cur("cur_mastery").num);
@@ -374,8 +385,11 @@ public class PlacesTests : Play
                           * data.ins.farm.reward_mult_base * (1 + farm.Get_status_sum(data_farm.Type.gold)) * farm.reward_time_max;
         int mark = log.Length;
         double now = player.ins.time.passed;
+        var character = player.ins.character;
+        var (lv, exp) = ((int)character.lv, (float)character.exp);
         Do("click ui_bottom_page_amber Click_Farm");
         Assert.Equal(gold + expected, (double)Cur("cur_gold").num, 6);   // the time counted is capped at the maximum
+        Assert.True(character.lv > lv || character.exp > exp);           // and exp is paid too
         Assert.Contains("You got", Since(mark));
         Assert.Equal(now, (double)farm.time_gold);
         Do("click ui_bottom_page_amber Click_Farm");           // at once again: nothing
