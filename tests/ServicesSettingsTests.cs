@@ -426,6 +426,11 @@ public class ServicesSettingsTests : Play
         Assert.True(infos[1].obj_to_activate.activeSelf && krOnly.activeSelf);
         Do("click addon_setting Set_language 0"); Do("click win_setting Refreshser");
         Assert.Equal("logo_en is shown", Do("print logo_en"));
+        int listeners = Refresher.UI.GetListenerCount();
+        Object.Destroy(krOnly); Do("frames 1");                   // the kr-only object goes (as at a scene change): its listener with it
+        Do("click addon_setting Set_language 1"); Do("click win_setting Refreshser");
+        Assert.Equal(listeners - 1, Refresher.UI.GetListenerCount());
+        Assert.False(krOnly.activeSelf);                          // the refresh no longer reaches the destroyed object
     }
 
     [Fact]
