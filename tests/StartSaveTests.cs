@@ -46,6 +46,12 @@ public class StartSaveTests : Play
         Assert.Equal(1, player.ins.record.Get_Dic("record_fish_success").num);
         Assert.Equal("place_field_000", player.ins.ship.place.name);
         Assert.Equal(game.state.sleep, game.ins.state_now);
+
+        // the host's input: a number too big for frames is refused, and the quit after it still saves
+        Assert.Empty(Loop.exceptions);
+        System.Console.SetIn(new System.IO.StringReader("click player_ship Set_Place place_field_001\nframes 99999999999\nquit\n"));
+        Assert.Equal(0, Program.Main(new[] { "--stdin" }));
+        Assert.Equal("place_field_001", Saved()["ship"]["base"]["place"].Value);
     }
 
     [Fact]
@@ -87,6 +93,8 @@ public class StartSaveTests : Play
         Assert.Contains("[alert] The save is from a newer version. Starting fresh.", log.ToString());
         Assert.Equal(0, (int)player.ins.character.rank);
         Assert.Equal(1, (int)player.ins.character.lv);
+        Do("pause");                                                    // the newer save is kept, not saved over
+        Assert.Equal(99, Saved()["version"].AsInt);
     }
 
     [Fact]
