@@ -217,13 +217,11 @@ public class addon_social : MonoBehaviour
                 if(player.ins.setting.Check_GPGS_id(id) == false)
                 {
                     ui.ins.alert.alert("alert_addon_gpgs_wrongId", true);
-                    ui.ins.loading.Panel_Load.SetActive(false);
                     return;
                 }
                 if(player.ins.setting.godmod)
                 {
                     ui.ins.alert.alert("alert_godmod", true);
-                    ui.ins.loading.Panel_Load.SetActive(false);
                     return;
                 }
                 player.ins.Save();
