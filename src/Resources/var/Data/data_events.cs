@@ -50,9 +50,10 @@ public class data_events_element : ScriptableObject {
     public MonthDatePair date_end;
     
     public bool isOn(DateTime date) {
-        if (date_end.Get_DateTime(date.Year) < date_start.Get_DateTime(date.Year))   // runs over the new year
-            return date_start.Get_DateTime(date.Year) <= date || date_end.Get_DateTime(date.Year) > date;
-        return date_start.Get_DateTime(date.Year) <= date && date_end.Get_DateTime(date.Year) > date;
+        DateTime start = date_start.Get_DateTime(date.Year), end = date_end.Get_DateTime(date.Year);
+        if (end < start)   // runs over the new year
+            return start <= date || end > date;
+        return start <= date && end > date;
     }
 
     /// <summary>보상 quest</summary>

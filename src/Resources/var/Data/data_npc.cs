@@ -67,8 +67,7 @@ public class data_npc_element : ScriptableObject {
         if (key.StartsWith(data_npc_elem_name + "_")) {
             string temp = key.Replace(data_npc_elem_name + "_", string.Empty);
             string[] splits = temp.Split('_');
-            int rank;
-            if (splits == null || splits.Length < 2 || !int.TryParse(splits[0], out rank)) return null;
+            if (splits == null || splits.Length < 2 || !int.TryParse(splits[0], out _)) return null;
             return splits;
         } else {
             return null;
