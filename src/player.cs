@@ -394,7 +394,7 @@ public class player : MonoBehaviour
 
 		public void Add_Rank()
 		{
-			if(rank >= 47)
+			if(rank >= data_setting.MAX_RANK)
 				return;
 			
 			rank++;
@@ -454,7 +454,7 @@ public class player : MonoBehaviour
             if (!godmod.ins.isGodmod)
                 return;
             
-            this.rank = Mathf.Min(rank, 47);
+            this.rank = Mathf.Min(rank, data_setting.MAX_RANK);
             player.ins.hidden.Set_elements();
 
             Refresher.UI.Invoke();
