@@ -528,8 +528,7 @@ public class player : MonoBehaviour
 
         public int Get_level_sum(List<data_craft_element> list)
         {
-            var temp_list = elements.Where(element => list.Contains(element.element)).Select(element => (int)element.lv);
-            return temp_list.Sum();
+            return elements.Where(element => list.Contains(element.element)).Select(element => (int)element.lv).Sum();
         }
 
         #region Godmod

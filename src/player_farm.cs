@@ -63,8 +63,7 @@ public class player_farm : MonoBehaviour {
 	//능력치 - 레벨 총합
 	public int Get_level_sum(data_farm.Type type) {
 		List<data_craft_element> craft_list = data.ins.farm.elements.Where(element => element.type == type).Select(element => element.craft).ToList();
-		int lv = player.ins.craft.Get_level_sum(craft_list);
-		return lv;
+		return player.ins.craft.Get_level_sum(craft_list);
 	}
 
 	//능력치 - 성능 총합

@@ -188,8 +188,7 @@ public class player_refiner
             if(json_new["fish"]["boss"]["000"] != null)
             {
                 JSONNode exFish = new JSONNode();
-                string temp_str = json_new["fish"].ToString();
-                exFish = JSONNode.Parse(temp_str);
+                exFish = JSONNode.Parse(json_new["fish"].ToString());
 
                 json_new.Remove("fish");
                 json_new["fish"]["base"] = exFish;

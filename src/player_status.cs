@@ -61,7 +61,7 @@ public class player_status
 	}
 	public float exp_mult_questgroup
 	{
-		get { float val = player.ins.quest_group.Get_Buff_Stat_Sum(); return 1f + val; }
+		get { return 1f + player.ins.quest_group.Get_Buff_Stat_Sum(); }
 	}
 	#endregion
 
@@ -116,7 +116,7 @@ public class player_status
 	}
 	public float gold_mult_questgroup
 	{
-		get { float val = player.ins.quest_group.Get_Buff_Stat_Sum(); return 1f + val; }
+		get { return 1f + player.ins.quest_group.Get_Buff_Stat_Sum(); }
 	}
 	#endregion
 	#endregion
