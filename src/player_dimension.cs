@@ -96,19 +96,18 @@ public class player_dimension : MonoBehaviour
     {
         if (this.is_base_dimension(true)) 
             return 1;
-        var case1 = Mathf.Pow( fish_hp_mult_factor, (this.current_dimension_difficulty-1));
-        var case2 = Mathf.Pow(case1, lv);
-        var case3 = Mathf.Pow(2, this.current_dimension_difficulty-1);
-        return case2 * case3;
+        var lv_factor = Mathf.Pow( fish_hp_mult_factor, (this.current_dimension_difficulty-1));
+        var lv_mult = Mathf.Pow(lv_factor, lv);
+        var difficulty_mult = Mathf.Pow(2, this.current_dimension_difficulty-1);
+        return lv_mult * difficulty_mult;
     }
     public float get_dimension_currency_mult(int boss_fish_lv)
     {
         if (is_base_dimension() == true)
             return 0;
-        var case1 = Mathf.Pow( dimension_currency_factor_a, (this.current_dimension_difficulty-1));
-        var case2 = Mathf.Pow( dimension_currency_factor_b, boss_fish_lv);
-        var case3 = boss_fish_lv * case1 * case2;
-        return case3;
+        var difficulty_mult = Mathf.Pow( dimension_currency_factor_a, (this.current_dimension_difficulty-1));
+        var lv_mult = Mathf.Pow( dimension_currency_factor_b, boss_fish_lv);
+        return boss_fish_lv * difficulty_mult * lv_mult;
     }
 
     void Awake()
