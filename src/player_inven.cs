@@ -107,9 +107,9 @@ public class player_inven : MonoBehaviour {
 		} else if (place_now != null && place_now.type == data_place.Type.farm) {
 			if (addon.ins.setting.tip > 0) ui.ins.alert.alert("alert_item_needCraft", true);
 		} else {
-			List<string> need_1 = new List<string>();
-			for (int n = 0; n < item.element.reward.Count; n++) need_1.Add(item.element.reward[n].currency.quad + " " + item.element.reward[n].num);
-			ui.ins.alert.alert("alert_need_harbor_price", true, String.Join("  ", need_1.ToArray()));
+			List<string> price_texts = new List<string>();
+			for (int n = 0; n < item.element.reward.Count; n++) price_texts.Add(item.element.reward[n].currency.quad + " " + item.element.reward[n].num);
+			ui.ins.alert.alert("alert_need_harbor_price", true, String.Join("  ", price_texts.ToArray()));
 		}
 	}
 	public void Sell_All_Button_Clicked(Vector3? effect_pos, bool isWorldPos) {
@@ -126,26 +126,26 @@ public class player_inven : MonoBehaviour {
 			return false;
 		}
 		int temp_itemNum = 0;
-		List<CurNumPair> need_0 = new List<CurNumPair>();
+		List<CurNumPair> rewards = new List<CurNumPair>();
 		for (int n = 0; n < toRemoveSize; n++) {
-			need_0.AddRange(toRemove[n].Get_Reward_sum());
+			rewards.AddRange(toRemove[n].Get_Reward_sum());
 			temp_itemNum += toRemove[n].Get_num();
 		}
 		if (player.ins.ship.isHarbor) {
-			player.ins.currency.Adds(need_0, effect_pos, isWorldPos);
+			player.ins.currency.Adds(rewards, effect_pos, isWorldPos);
 			item_list = item_list.Except(toRemove).ToList();
 			player.ins.record.Add_num("record_item_sold", temp_itemNum);
 			Refresher.UI.Invoke();
 			return true;
 		} else {
-			Dictionary<data_currency_element, double> id_element_sum = new Dictionary<data_currency_element, double>();
-			foreach (CurNumPair temp_item_data in need_0) {
-				if (!id_element_sum.ContainsKey(temp_item_data.currency)) id_element_sum.Add(temp_item_data.currency, temp_item_data.num);
-				else id_element_sum[temp_item_data.currency] += temp_item_data.num;
+			Dictionary<data_currency_element, double> currency_sum = new Dictionary<data_currency_element, double>();
+			foreach (CurNumPair reward in rewards) {
+				if (!currency_sum.ContainsKey(reward.currency)) currency_sum.Add(reward.currency, reward.num);
+				else currency_sum[reward.currency] += reward.num;
 			}
-			List<string> need_1 = new List<string>();
-			foreach (KeyValuePair<data_currency_element, double> pair in id_element_sum) need_1.Add(pair.Key.quad + " " + pair.Value);
-			ui.ins.alert.alert("alert_need_harbor_sum", true, String.Join("  ", need_1.ToArray()));
+			List<string> price_texts = new List<string>();
+			foreach (KeyValuePair<data_currency_element, double> pair in currency_sum) price_texts.Add(pair.Key.quad + " " + pair.Value);
+			ui.ins.alert.alert("alert_need_harbor_sum", true, String.Join("  ", price_texts.ToArray()));
 			return false;
 		}
 	}
