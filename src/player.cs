@@ -103,10 +103,10 @@ public class player : MonoBehaviour
 		json = new JSONClass();
 		isNewerSave = false;
 
-		var temp_string = ObscuredPrefs.GetString(player_data);
-        if(!string.IsNullOrEmpty(temp_string))
+		var saved_data = ObscuredPrefs.GetString(player_data);
+        if(!string.IsNullOrEmpty(saved_data))
         {
-            json = player_refiner.Refine(temp_string);
+            json = player_refiner.Refine(saved_data);
 
 
             if(json["version"].AsFloat > Main.ins.BuildOptions.Version)

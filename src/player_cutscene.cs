@@ -23,9 +23,9 @@ public class player_cutscene : MonoBehaviour
             var count = player.ins.json["cutscene"].Count;
             for (int i = 0; i < count; i++)
             {
-                var get = data.ins.cutscene.Get_element(player.ins.json["cutscene"][i].Value, false);
-                if(get!=null)
-                    this.list.Add(get);
+                var cutscene = data.ins.cutscene.Get_element(player.ins.json["cutscene"][i].Value, false);
+                if(cutscene!=null)
+                    this.list.Add(cutscene);
             }
         }
     }

@@ -93,12 +93,12 @@ public class player_hidden : MonoBehaviour {
 
 		//획득개수가 있을 경우
 		if(num > 0) {
-			List<data_hidden_element> temp = elements.Where(el => el.group == group).ToList();
-			int num_modify = num - temp.Count;
+			List<data_hidden_element> elements_inGroup = elements.Where(el => el.group == group).ToList();
+			int num_modify = num - elements_inGroup.Count;
 
 			//부족한 양이 있을경우 : 추가로 보강
 			if(num_modify > 0) {
-				elements_canUse = elements_canUse.Except(temp).ToList();
+				elements_canUse = elements_canUse.Except(elements_inGroup).ToList();
 				for(int i=0; i<num_modify; i++) {
 					data_hidden_element newbie = elements_canUse[Mathf.Min(Mathf.FloorToInt(rand * elements_canUse.Count), elements_canUse.Count - 1)];
 					rand = UnityEngine.Random.value;

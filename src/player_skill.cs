@@ -81,8 +81,8 @@ public class player_skill : MonoBehaviour
 		if (charge_skill != null) { Charge_skill (charge_skill); }
 		
 		bool isEnd = false;
-		foreach (KeyValuePair<data_skill_element, player_skill_element> item0 in dic) {
-			player_skill_element item = item0.Value;
+		foreach (KeyValuePair<data_skill_element, player_skill_element> pair in dic) {
+			player_skill_element item = pair.Value;
 			if (item.time_now > 0) {
 				item.time_now -= Time.deltaTime * (item.boost_enabled ? 2 : 1);
 				if (item.time_now <= 0) {
