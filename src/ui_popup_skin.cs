@@ -55,7 +55,7 @@ public class ui_popup_skin : MonoBehaviour
         else
         {
             button_select.SetActive(false);
-            rank = (int)skin.rank_min;
+            rank = skin.rank_min;
 
             if (state == State.buy)
             {
@@ -81,7 +81,7 @@ public class ui_popup_skin : MonoBehaviour
 
         for(int i = 0, cnt = icon_rank.Length; i<cnt; i++)
         {
-            if(i <= (int)skin.rank_max)
+            if(i <= skin.rank_max)
             {
                 icon_rank[i].gameObject.SetActive(true);
 

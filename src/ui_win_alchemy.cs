@@ -54,8 +54,8 @@ public class ui_win_alchemy : ui_win_base
             var num = (int)slider_potion.value;
             ui.ins.warning.Add("warning_place_special_alchemy", "continue", "cancel", () =>
             {
-                action((int)num);
-            }, (int)num, (int)player.ins.currency.potion.num);
+                action(num);
+            }, num, (int)player.ins.currency.potion.num);
 
             ui.ins.window.CloseAll();
         }

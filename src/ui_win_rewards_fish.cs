@@ -75,7 +75,7 @@ public class ui_win_rewards_fish_cell : MonoBehaviour {
         this.fish = fish;
 
         img_icon.sprite = data.ins.fish.dic[fish.name].icon;
-        if (!player.ins.fish.dic.ContainsKey(fish) || (int)player.ins.fish.dic[fish] <= 0) {
+        if (!player.ins.fish.dic.ContainsKey(fish) || player.ins.fish.dic[fish] <= 0) {
             img_icon.gameObject.SetActive(false);
             img_locked.SetActive(true);
 
@@ -91,6 +91,6 @@ public class ui_win_rewards_fish_cell : MonoBehaviour {
     }
 
     public void OnClick() {
-        ui.ins.popup.Add_Fish(fish, ui_popup.State.none, (int)player.ins.fish.dic[fish]);
+        ui.ins.popup.Add_Fish(fish, ui_popup.State.none, player.ins.fish.dic[fish]);
     }
 }

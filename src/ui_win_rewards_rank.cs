@@ -22,7 +22,7 @@ public class ui_win_rewards_rank : MonoBehaviour {
 
     void OnEnable() {
         if (player.isLoaded) {
-            Refresh_Target_UI((int)player.ins.character.base_rank);
+            Refresh_Target_UI(player.ins.character.base_rank);
         }
     }
 
