@@ -41,9 +41,7 @@ public class ui_popup_infinite_reward_cell : SimplePool_element<data_fish_infini
             img_skin.sprite = Data.reward.icon;
         }
 
-        int lv_origin = ui.ins.popup.infinite.lv_origin;
-
-        isDone = Data.target_level <= lv_origin;
+        isDone = Data.target_level <= ui.ins.popup.infinite.lv_origin;
 
     }
 

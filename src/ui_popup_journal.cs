@@ -79,8 +79,7 @@ public class ui_popup_journal : MonoBehaviour
 
     private void setup_current_page()
     {
-        string new_content = paged_content_strings[current_page];
-        text_contents.text = new_content;
+        text_contents.text = paged_content_strings[current_page];
     }
 
     private void setup_arrow_button_state()

@@ -59,10 +59,9 @@ public class ui_popup_quest : MonoBehaviour
         option_task.gameObject.SetActive(quest.task.isExist);
         if (quest.task.isExist)
         {
-            bool task_player_at_target_dimension = quest.task.player_in_target_dimension;
             option_task.Refresh(quest.task.Get_Language(player.ins.quest.Get_task_num(quest)),
                 isdone,
-                quest.task.place, task_player_at_target_dimension);
+                quest.task.place, quest.task.player_in_target_dimension);
         }
 
 

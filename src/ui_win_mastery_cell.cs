@@ -11,8 +11,7 @@ public class ui_win_mastery_cell : SimplePool_element<ui_win_mastery.MasteryLvPa
     public override void Instantiate() {
         text_lv.text = string.Format("<green>LV</green> <size=16>{0}</size>", Data.lv + 1);
 
-        string text_data = string.Format("info_{0}_{1:000}", Data.mastery.name, Data.lv);
-        text_info.text = stringFormat.get_language(text_data);
+        text_info.text = stringFormat.get_language(string.Format("info_{0}_{1:000}", Data.mastery.name, Data.lv));
 
         tutorial = Data.mastery.Get_tutorial(Data.lv);
         if (tutorial != null) {
