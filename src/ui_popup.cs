@@ -67,10 +67,10 @@ public class ui_popup : MonoBehaviour
         });
     }
 
-    public void Add_Fish(data_fish_element fish, State isNew, int lv)
+    public void Add_Fish(data_fish_element fish, State state, int lv)
     {
         Add(() => {
-            this.fish.Open(fish, isNew, lv);
+            this.fish.Open(fish, state, lv);
         });
     }
     public void Add_legend(double amber_num, Vector3 effect_pos)

@@ -44,10 +44,10 @@ public class ui_win_events_skin : MonoBehaviour {
         cell_potion.SetAsLastSibling();
         text_potion_price.text = events.currency.toStringFormat(POTION_EVENTS_PRICE);
 
-        int today = DateTime.Now.Year;
+        int year = DateTime.Now.Year;
         text_date.text = stringFormat.get_language("events_date",
-            events.date_start.Get_DateTime(today),
-            events.date_end.Get_DateTime(today).AddDays(-1));
+            events.date_start.Get_DateTime(year),
+            events.date_end.Get_DateTime(year).AddDays(-1));
 
         text_iap.text = stringFormat.get_language(events.name + "_iap");
     }

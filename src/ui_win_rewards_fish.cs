@@ -47,10 +47,10 @@ public class ui_win_rewards_fish : MonoBehaviour {
         int nowNum = fishes.Count;
         if (nowNum > preNum) {
             for (int i = 0; i < nowNum - preNum; i++) {
-                GameObject create = Instantiate(cell_prefab); 
-                create.transform.SetParent(cell_parent, false);
+                GameObject cell = Instantiate(cell_prefab); 
+                cell.transform.SetParent(cell_parent, false);
 
-                cells.Add(create.GetComponent<ui_win_rewards_fish_cell>());
+                cells.Add(cell.GetComponent<ui_win_rewards_fish_cell>());
             }
         } else if (nowNum < preNum) {
             for (int i = nowNum; i < preNum; i++) {

@@ -37,9 +37,9 @@ public class ui_win_shop_special : MonoBehaviour {
         img_daily_vip_done.gameObject.SetActive(player.ins.www.daily_vip_date >= addon.ins.www.date);
         text_diamond.text = player.ins.currency.diamond.toStringFormat(false);
 
-        int maxPlayer = player.ins.www.skin_store.Count;
+        int store_count = player.ins.www.skin_store.Count;
         for (int i = 0, max = button_store_skins.Count; i < max; i++) {
-            if (maxPlayer > i) {
+            if (store_count > i) {
                 button_store_skins[i].gameObject.SetActive(true);
                 button_store_skins[i].Refresh(player.ins.www.skin_store[i]);
             } else {

@@ -47,9 +47,9 @@ public class ui_win_skin : ui_win_base {
     }
 
     void Refresh_UI () {
-        int ints = (int)type;
+        int type_index = (int)type;
         for (int i = 0, max = buttons.Count; i < max; i++) {
-            buttons[i].interactable = ints != i;
+            buttons[i].interactable = type_index != i;
 
             CanvasGroup group = buttons[i].GetComponent<CanvasGroup>();
             if (group != null) {

@@ -29,15 +29,15 @@ public class ui_win_skinrank : ui_win_base {
         List<data_skin_element> list = data.ins.skin.list.Where(s => player.ins.skin.dic[s.type].Contains(s) && player.ins.skin.Get_Rank(s) < s.rank_max && s.price.currency == data.ins.currecny.gem).OrderBy(s => s.price_upgrade(player.ins.skin.Get_Rank(s)).num).ToList();
 
         if (!toggle_filter.isOn) {
-            List<data_skin_element> list2 = new List<data_skin_element>();
+            List<data_skin_element> cheapest_per_type = new List<data_skin_element>();
             foreach (data_skin.Type type in System.Enum.GetValues(typeof(data_skin.Type))) {
                 data_skin_element el = list.Where(skin => skin.type == type).FirstOrDefault();
                 if (el != null) {
-                    list2.Add(el);
+                    cheapest_per_type.Add(el);
                 }
             }
 
-            list = list2;
+            list = cheapest_per_type;
         }
 
         int listMax = list.Count;
@@ -50,9 +50,9 @@ public class ui_win_skinrank : ui_win_base {
             for (int i = 0, count = Mathf.Max(listMax, max); i < count; i++) {
 
                 if (i >= max) {
-                    GameObject game = Instantiate(cell_prefab);
-                    game.transform.SetParent(cell_parent, false);
-                    cells.Add(game.GetComponent<ui_win_skinrank_cell>());
+                    GameObject cell = Instantiate(cell_prefab);
+                    cell.transform.SetParent(cell_parent, false);
+                    cells.Add(cell.GetComponent<ui_win_skinrank_cell>());
 
                     max++;
                 }
