@@ -47,10 +47,10 @@ public class ui_win_rewards_fish : MonoBehaviour {
         int nowNum = fishes.Count;
         if (nowNum > preNum) {
             for (int i = 0; i < nowNum - preNum; i++) {
-                GameObject create = Instantiate(cell_prefab); 
-                create.transform.SetParent(cell_parent, false);
+                GameObject cell = Instantiate(cell_prefab); 
+                cell.transform.SetParent(cell_parent, false);
 
-                cells.Add(create.GetComponent<ui_win_rewards_fish_cell>());
+                cells.Add(cell.GetComponent<ui_win_rewards_fish_cell>());
             }
         } else if (nowNum < preNum) {
             for (int i = nowNum; i < preNum; i++) {
@@ -75,7 +75,7 @@ public class ui_win_rewards_fish_cell : MonoBehaviour {
         this.fish = fish;
 
         img_icon.sprite = data.ins.fish.dic[fish.name].icon;
-        if (!player.ins.fish.dic.ContainsKey(fish) || (int)player.ins.fish.dic[fish] <= 0) {
+        if (!player.ins.fish.dic.ContainsKey(fish) || player.ins.fish.dic[fish] <= 0) {
             img_icon.gameObject.SetActive(false);
             img_locked.SetActive(true);
 
@@ -91,6 +91,6 @@ public class ui_win_rewards_fish_cell : MonoBehaviour {
     }
 
     public void OnClick() {
-        ui.ins.popup.Add_Fish(fish, ui_popup.State.none, (int)player.ins.fish.dic[fish]);
+        ui.ins.popup.Add_Fish(fish, ui_popup.State.none, player.ins.fish.dic[fish]);
     }
 }
