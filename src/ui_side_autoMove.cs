@@ -21,9 +21,9 @@ public class ui_side_autoMove : MonoBehaviour
 
     private void Refresh_UI()
     {
-        bool t1 = player.ins.mastery.dic["mastery_move"] > 0;
-        obj_activated.SetActive(t1);
-        obj_disactivated.SetActive(!t1);
+        bool isLearned = player.ins.mastery.dic["mastery_move"] > 0;
+        obj_activated.SetActive(isLearned);
+        obj_disactivated.SetActive(!isLearned);
 
         isPlaying = game.ins.automove.state_now != game_automove.State.off;
         myParticle.SetActive(isPlaying);

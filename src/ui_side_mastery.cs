@@ -14,8 +14,7 @@ public class ui_side_mastery : MonoBehaviour
 
     private void Refresh_UI()
     {
-        player_currency_element t1 = player.ins.currency.Get_dic("cur_mastery");
-        if (t1.num == 0 && data.ins.setting.mastery_need_rank > player.ins.character.base_rank) Panel.SetActive(false);
+        if (player.ins.currency.Get_dic("cur_mastery").num == 0 && data.ins.setting.mastery_need_rank > player.ins.character.base_rank) Panel.SetActive(false);
         else Panel.SetActive(true);
     }
 }

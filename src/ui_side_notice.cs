@@ -39,8 +39,7 @@ public class ui_side_notice : MonoBehaviour
         button_mail.SetActive(player.ins.mail.list.Count > 0);
         button_quest.SetActive(player.ins.quest_group.Has_completedGroup());
         button_record.SetActive(player.ins.record.Has_Can_reward);
-        bool t1 = !player.ins.dimension.is_base_dimension();
-        button_parallel.SetActive(t1);
+        button_parallel.SetActive(!player.ins.dimension.is_base_dimension());
         img_parallel_isDone.gameObject.SetActive(player.ins.character.rank >= 40);
         button_ads.SetActive(player.ins.www.Can_Get_Ads());
     }

@@ -26,13 +26,13 @@ public class ui_side_right : MonoBehaviour
         icon_isOff.SetActive(!On);
         if (!On)
         {
-            bool t1 = !player.ins.dimension.is_base_dimension() && player.ins.character.rank >= 40;
+            bool parallel_isDone = !player.ins.dimension.is_base_dimension() && player.ins.character.rank >= 40;
             icon_isOff_new.SetActive(player.ins.www.can_daily_reward
                 || player.ins.www.can_daily_vip_reward
                 || player.ins.mail.list.Count > 0
                 || player.ins.place.place_legend != null
                 || player.ins.www.Can_Get_Ads()
-                || t1
+                || parallel_isDone
             || player.ins.quest_group.Has_completedGroup()
             || player.ins.record.Has_Can_reward);
         }

@@ -22,10 +22,10 @@ public class ui_top_character : MonoBehaviour
     private void Refresh_UI()
     {
         text_rank.text = player.ins.character.rank.ToString();
-        bool t1 = player.ins.dimension.dimension_state == player_dimension.Dimension_State.Parallel;
-        img_parallel.gameObject.SetActive(t1);
-        text_parallel.gameObject.SetActive(t1);
-        if (t1) text_parallel.text = player.ins.dimension.current_dimension_difficulty.ToString();
+        bool isParallel = player.ins.dimension.dimension_state == player_dimension.Dimension_State.Parallel;
+        img_parallel.gameObject.SetActive(isParallel);
+        text_parallel.gameObject.SetActive(isParallel);
+        if (isParallel) text_parallel.text = player.ins.dimension.current_dimension_difficulty.ToString();
         img_new.gameObject.SetActive(player.ins.quest_group.Has_completedGroup() || player.ins.record.Has_Can_reward);
     }
 }
