@@ -29,15 +29,15 @@ public class ui_quest : MonoBehaviour
     {
         List<data_quest_element> list = player.ins.quest.doing.OrderBy((KeyValuePair<data_quest_element, ObscuredInt> quest) => quest.Key.info_type).Select((KeyValuePair<data_quest_element, ObscuredInt> quest) => quest.Key).ToList();
         int count = list.Count();
-        int count2 = cell_pool.Count;
-        for (int i = Mathf.Max(count, count2), j = 0; j < i; j++)
+        int cell_count = cell_pool.Count;
+        for (int i = Mathf.Max(count, cell_count), j = 0; j < i; j++)
         {
-            if (j >= count2)
+            if (j >= cell_count)
             {
-                GameObject gameObject = Instantiate(cell_prefab);
-                gameObject.transform.SetParent(cell_parent, false);
-                cell_pool.Add(gameObject.GetComponent<ui_quest_cell>());
-                count2++;
+                GameObject obj = Instantiate(cell_prefab);
+                obj.transform.SetParent(cell_parent, false);
+                cell_pool.Add(obj.GetComponent<ui_quest_cell>());
+                cell_count++;
             }
 
             if (j < count)

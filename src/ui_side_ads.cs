@@ -57,14 +57,14 @@ public class ui_side_ads : MonoBehaviour
         {
             player.ins.www.Get_Ads(player_www.Ads_Type.potion, 1);
         };
-        Action _action = delegate ()
+        Action action_continue = delegate ()
         {
             player.ins.www.Set_Ads_Cooltime(player_www.Ads_Type.potion);
             addon.ins.ads.Show(action_reward, true, true);
             Refresher.UI.Invoke();
         };
         
-        ui.ins.warning.Add("warning_ads_potion", "continue", "cancel", _action);
+        ui.ins.warning.Add("warning_ads_potion", "continue", "cancel", action_continue);
     }
 
     private void OnClick_Buff()
@@ -77,13 +77,13 @@ public class ui_side_ads : MonoBehaviour
         {
             player.ins.www.Get_Ads(player_www.Ads_Type.buff, time_buff);
         };
-        Action _action = delegate ()
+        Action action_continue = delegate ()
         {
             player.ins.www.Set_Ads_Cooltime(player_www.Ads_Type.buff);
             addon.ins.ads.Show(action_reward, true, true);
             Refresher.UI.Invoke();
         };
 
-        ui.ins.warning.Add("warning_ads_buff", "continue", "cancel", _action, stringFormat.sec_toTime_short(time_buff));
+        ui.ins.warning.Add("warning_ads_buff", "continue", "cancel", action_continue, stringFormat.sec_toTime_short(time_buff));
     }
 }
