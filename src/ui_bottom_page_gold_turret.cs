@@ -43,7 +43,7 @@ public class ui_bottom_page_gold_turret : MonoBehaviour
             text_lv.text = player.ins.turret[no].lv.ToString();
             text_title.text = stringFormat.get_language($"turret_{no}");
             text_dps.text = $"<quad class=\"stat_dmg\"> {stringFormat.bigNum_toString(player.ins.turret[no].dps((int)player.ins.turret[no].lv))} <size=10>/{stringFormat.get_language("second")}</size>";
-            text_info.text = $"{stringFormat.get_language($"stat_dps")} ×{System.Math.Round((double)(player.ins.turret[no].dps_mult((int)player.ins.turret[no].lv) * 1000))/10}<size=6>%</size> <green> → {stringFormat.get_language($"stat_dps")} ×{System.Math.Round((double)(player.ins.turret[no].dps_mult((int)player.ins.turret[no].lv + 1) * 1000)) / 10}<size=6>%</size></green>";
+            text_info.text = $"{stringFormat.get_language($"stat_dps")} ×{System.Math.Round(player.ins.turret[no].dps_mult((int)player.ins.turret[no].lv) * 1000)/10}<size=6>%</size> <green> → {stringFormat.get_language($"stat_dps")} ×{System.Math.Round(player.ins.turret[no].dps_mult((int)player.ins.turret[no].lv + 1) * 1000) / 10}<size=6>%</size></green>";
 
             if ((int)player.ins.turret[no].lv >= player.ins.status.overLv_max_now())
             {

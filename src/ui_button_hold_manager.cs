@@ -63,7 +63,7 @@ public class ui_button_hold_manager : MonoBehaviour, IPointerDownHandler, IPoint
     {
         if (down)
         {
-            float current_tick_time = Tick_Time * Mathf.Pow(Tick_Inertia_Factor, Mathf.Clamp(Mathf.Ceil((float)invoke_count / (float)Tick_Inertia_Count_Tick), 0f, (float)Tick_Inertia_MaxStep));
+            float current_tick_time = Tick_Time * Mathf.Pow(Tick_Inertia_Factor, Mathf.Clamp(Mathf.Ceil((float)invoke_count / Tick_Inertia_Count_Tick), 0f, Tick_Inertia_MaxStep));
             tick_time_count += Time.deltaTime;
 
             if (tick_time_count > current_tick_time)

@@ -81,7 +81,7 @@ public class ui_top_place : MonoBehaviour
             }
             else
             {
-                sp = sp = player.ins.ship.place.icon;
+                sp = player.ins.ship.place.icon;
             }
         }
         else
