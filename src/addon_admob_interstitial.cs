@@ -28,7 +28,7 @@ public class addon_admob_interstitial : MonoBehaviour {
     }
 
     void Update() {
-        if ((bool)player.ins.setting.removeAd)
+        if (player.ins.setting.removeAd)
         {
             return;
         }
@@ -116,7 +116,7 @@ public class addon_admob_interstitial : MonoBehaviour {
     /// </summary>
     public bool ShowInterstitial()
     {
-        if ((bool)player.ins.setting.removeAd || player.ins.character.base_rank <= Character.Rank.D)
+        if (player.ins.setting.removeAd || player.ins.character.base_rank <= Character.Rank.D)
         {
             return false;
         }

@@ -31,7 +31,7 @@ public class addon_ralvaren_notice
         JSONNode gifts = notice["gift"];
 
         int last_received_key;
-        last_received_key = (int)player.ins.www.last_gift_received;
+        last_received_key = player.ins.www.last_gift_received;
 
         foreach (string key in gifts.Keys)
         {

@@ -33,7 +33,7 @@ public class data_fish_infinite_element : data_fish_element {
     }
     
     public void check_reward() {
-        int lv_public = (int)player.ins.fish.dic[this];
+        int lv_public = player.ins.fish.dic[this];
         for (int i = 0; i < reward_list.Count; i++) {
             int target_level = reward_list[i].target_level;
             if (lv_public >= target_level) continue;

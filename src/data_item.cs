@@ -42,7 +42,7 @@ public class data_item_element : ScriptableObject {
                 double result = 0;               
                      
                 foreach (var re in reward)
-                    result += (double)re.num;
+                    result += re.num;
 
                 return result;
             }

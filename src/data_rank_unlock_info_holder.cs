@@ -67,7 +67,7 @@ public class data_rank_unlock_info_holder : MonoBehaviour
     {
         foreach (data_skill_element skill in player.ins.skill.dic.Keys)
         {
-            int rank = (int)skill.need_rank;
+            int rank = skill.need_rank;
 
             List<RankUnlockObject> rank_contents = get_or_init_dict_by_rank(rank);
             rank_contents.Add(new RankUnlockObject(RankUnlockObject.Type.Skill, skill, skill.icon));

@@ -59,7 +59,7 @@ public class data_setting : ScriptableObject
 
 	public int exp_lvDiff_max{
 		get{
-			int lv_diff_max = Mathf.RoundToInt((Get_lvMax((int)player.ins.character.rank) - Get_lvMin((int)player.ins.character.rank)) * 0.75f);
+			int lv_diff_max = Mathf.RoundToInt((Get_lvMax(player.ins.character.rank) - Get_lvMin(player.ins.character.rank)) * 0.75f);
             int decisevie_lv = 20;
             return Mathf.Max(lv_diff_max, decisevie_lv);
 		}
@@ -108,7 +108,7 @@ public class data_setting : ScriptableObject
 	}
     public int max_lv
     {
-        get { return Get_lvMax((int)player.ins.character.rank); }
+        get { return Get_lvMax(player.ins.character.rank); }
     }
 
     public float place_special_002_rate
