@@ -58,15 +58,13 @@ public class data_npc_element : ScriptableObject {
     }
 
     private static bool validity_check(string key, string data_npc_elem_name) {
-        string[] t = parse_rank_and_index(key, data_npc_elem_name);
-        if (t == null) return false;
+        if (parse_rank_and_index(key, data_npc_elem_name) == null) return false;
         return true;
     }
 
     private static string[] parse_rank_and_index(string key, string data_npc_elem_name) {
         if (key.StartsWith(data_npc_elem_name + "_")) {
-            string temp = key.Replace(data_npc_elem_name + "_", string.Empty);
-            string[] splits = temp.Split('_');
+            string[] splits = key.Replace(data_npc_elem_name + "_", string.Empty).Split('_');
             if (splits == null || splits.Length < 2 || !int.TryParse(splits[0], out _)) return null;
             return splits;
         } else {

@@ -11,7 +11,6 @@ public class data_relic
 
     public void LoadAll()
     {
-        Object[] list = Resources.LoadAll("SO/relic", typeof(data_relic_element)); ;
-        this.list = list.Cast<data_relic_element>().ToList();
+        this.list = Resources.LoadAll("SO/relic", typeof(data_relic_element)).Cast<data_relic_element>().ToList();
     }
 }

@@ -97,8 +97,7 @@ public class data_setting : ScriptableObject
 
 	public double skill_potion_correction{
 		get{
-            double correction = Mathf.Clamp01((float)(0.0002 * player.ins.currency.potion.num_used));
-			return correction;
+            return Mathf.Clamp01((float)(0.0002 * player.ins.currency.potion.num_used));
 		}
 	}
 	public double skill_potion_mana{
