@@ -41,13 +41,13 @@ public class addon_ralvaren_notice
             if (current_key > last_received_key)
             {
                 //Message
-                string dct = (string)gifts[key]["info"][addon_setting.lang_type_string];
+                string message = gifts[key]["info"][addon_setting.lang_type_string];
                 foreach (string item in gifts[key]["reward"].Keys)
                 {
                     //Compensation
-                    int q = gifts[key]["reward"][item].AsInt;
+                    int num = gifts[key]["reward"][item].AsInt;
 
-                    player.ins.mail.Add(new CurNumPair(data.ins.currecny.Get_Dic(item), q), dct);
+                    player.ins.mail.Add(new CurNumPair(data.ins.currecny.Get_Dic(item), num), message);
                 }
 
                 player.ins.www.last_gift_received = System.Math.Max(current_key, (int)player.ins.www.last_gift_received);
