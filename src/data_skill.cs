@@ -13,12 +13,12 @@ public class data_skill
 
     public void Set_Dic()
     {
-        Object[] list = Resources.LoadAll ("SO/skill", typeof(data_skill_element));
+        Object[] array = Resources.LoadAll ("SO/skill", typeof(data_skill_element));
 
         this.list = new List<data_skill_element> ();
         dic = new Dictionary<string, data_skill_element> ();
 
-        foreach (data_skill_element skill in list) {
+        foreach (data_skill_element skill in array) {
             this.list.Add (skill);
             if (!dic.ContainsKey (skill.name)) {
                 dic.Add (skill.name, skill);
