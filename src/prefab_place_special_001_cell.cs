@@ -46,12 +46,12 @@ public class prefab_place_special_001_cell : MonoBehaviour
         if (type == 0)
         {
             sound.ins.Play_Sfx("sfx_fx_fail");
-            anim.ins.particle.Play(transform.position + Vector3.back * 0.1f, 2);
+            anim.ins.particle.Play(transform.position + Vector3.back * 0.1f, particle_type.fail);
         }
         else
         {
             sound.ins.Play_Sfx("sfx_pop_pos");
-            anim.ins.particle.Play(transform.position + Vector3.back * 0.1f, 1);
+            anim.ins.particle.Play(transform.position + Vector3.back * 0.1f, particle_type.success);
         }
         Stop();
     }

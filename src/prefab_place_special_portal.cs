@@ -48,7 +48,7 @@ public class prefab_place_special_portal : MonoBehaviour
     void activate_door()
     {
         text_difficulty.gameObject.SetActive(true);
-        if(player.ins.dimension.current_dimension_difficulty==8) 
+        if(player.ins.dimension.current_dimension_difficulty==player_dimension.MAX_DIFFICULTY) 
         {
             text_max.gameObject.SetActive(true);
         }
