@@ -20,7 +20,6 @@ public class boss_039_state_prepareattack : StateMachineBehaviour {
 
 	private Boss_039_Attack_Type getRandomAttackType(){
 		int rand = UnityEngine.Random.Range (0, System.Enum.GetValues (typeof(Boss_039_Attack_Type)).Length);
-		Boss_039_Attack_Type attackType =(Boss_039_Attack_Type) rand;
-		return attackType;
+		return (Boss_039_Attack_Type) rand;
 	}
 }

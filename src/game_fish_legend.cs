@@ -60,8 +60,7 @@ public class game_fish_legend : MonoBehaviour
                 * (player.ins.place.place_legend_upgrade ? 3f : 1f);
 
             // dimension bonus
-            double multiplier = player.ins.dimension.highest_cleared_dimension + 1;
-            amber_num *= multiplier;
+            amber_num *= player.ins.dimension.highest_cleared_dimension + 1;
 
 			yield return null;
 		}

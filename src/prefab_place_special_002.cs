@@ -39,8 +39,7 @@ public class prefab_place_special_002 : MonoBehaviour
         {
             text_time.gameObject.SetActive(false);
             text_ready.gameObject.SetActive(true);
-            float rate = data.ins.setting.place_special_002_rate;
-            text_ready.text = string.Format("{0}<size=30>%</size>", rate * 100f);
+            text_ready.text = string.Format("{0}<size=30>%</size>", data.ins.setting.place_special_002_rate * 100f);
         }
     }
 
