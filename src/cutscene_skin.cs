@@ -40,7 +40,7 @@ public class cutscene_skin : MonoBehaviour
 	void Set_Ship()
 	{
 		data_skin_element skin = player.ins.skin.selected[data_skin.Type.ship];
-		GameObject ship = GameObject.Instantiate(skin.prefab) as GameObject;
+		GameObject ship = GameObject.Instantiate(skin.prefab);
 		Transform[] transArray = ship.GetComponentsInChildren<Transform>(true);
 		ship.layer = 11;
 		foreach(Transform result in transArray)
@@ -55,7 +55,7 @@ public class cutscene_skin : MonoBehaviour
 	void Set_inven()
 	{
 		data_skin_element skin = player.ins.skin.selected[data_skin.Type.inven];
-		GameObject inven = GameObject.Instantiate(skin.prefab) as GameObject;
+		GameObject inven = GameObject.Instantiate(skin.prefab);
 		Transform[] transArray = inven.GetComponentsInChildren<Transform>(true);
 		inven.layer = 11;
 		foreach(Transform result in transArray)
@@ -69,7 +69,7 @@ public class cutscene_skin : MonoBehaviour
 	void Set_skill()
 	{
 		data_skin_element skin = player.ins.skin.selected[data_skin.Type.skill];
-		GameObject skill = GameObject.Instantiate(skin.prefab) as GameObject;
+		GameObject skill = GameObject.Instantiate(skin.prefab);
 		Transform[] transArray = skill.GetComponentsInChildren<Transform>(true);
 		skill.layer = 11;
 		foreach(Transform result in transArray)
@@ -95,18 +95,18 @@ public class cutscene_skin : MonoBehaviour
 			case 3: type = data_skin.Type.turret_03; break;
 			}
 			data_skin_element skin = player.ins.skin.selected[type];
-			GameObject ilo_turretObject = GameObject.Instantiate(skin.prefab) as GameObject;
-			Transform[] transArray = ilo_turretObject.GetComponentsInChildren<Transform>(true);
-			ilo_turretObject.layer = 11;
+			GameObject turret = GameObject.Instantiate(skin.prefab);
+			Transform[] transArray = turret.GetComponentsInChildren<Transform>(true);
+			turret.layer = 11;
 			foreach(Transform result in transArray)
 			{
 				result.gameObject.layer = 11;
 			}
-			ilo_turretObject.transform.parent = pos_turrets[i];
-			ilo_turretObject.transform.localPosition = Vector3.zero;
+			turret.transform.parent = pos_turrets[i];
+			turret.transform.localPosition = Vector3.zero;
 
 			// 보유하지 않은 터렛 비활성화
-			ilo_turretObject.GetComponent<prefab_turret>().Anim_activate((int) player.ins.character.base_rank >= (int) data.ins.setting.turret[i].need_rank);
+			turret.GetComponent<prefab_turret>().Anim_activate(player.ins.character.base_rank >= data.ins.setting.turret[i].need_rank);
 		}
 	}
 
@@ -130,7 +130,7 @@ public class cutscene_skin : MonoBehaviour
 		data_skin_element hat = player.ins.skin.selected[data_skin.Type.hat];
 		if(hat.prefab != null)
 		{
-			GameObject obj = GameObject.Instantiate(hat.prefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(hat.prefab);
 			obj.layer = 11;
 			obj.transform.SetParent(hat_parent);
 			obj.transform.localPosition = Vector3.zero;
