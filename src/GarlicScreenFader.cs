@@ -57,8 +57,7 @@ public class GarlicScreenFader : MonoBehaviour
 			// 전체 페이드 시간을 초과했다면 페이드 종료
 			if (fadeTimeCount >= fadeTime)
 			{
-				var result = fadeMode == FadeMode.FadeIn ? 0 : 1;
-				faderUIImage.color = new Color(0, 0, 0, result);
+				faderUIImage.color = new Color(0, 0, 0, fadeMode == FadeMode.FadeIn ? 0 : 1);
 				startFade = false;
 				fadeFinished();
 			}

@@ -13,8 +13,7 @@ public class GarlicSlowEmissive : MonoBehaviour {
 	}
 	void Update () {
 		Material material = this.myRenderer.material;
-		float time = this.getCurrentEmissiveValue();
-		Color color = this.baseColor * time;
+		Color color = this.baseColor * this.getCurrentEmissiveValue();
 		material.SetColor("_EmissionColor", color);
 	}
 	private float getCurrentEmissiveValue() {
@@ -22,7 +21,6 @@ public class GarlicSlowEmissive : MonoBehaviour {
 		float PI2 = 2 * Mathf.PI;
 		float PI2overCycleTime = PI2 / this.emissiveCycleTime;	//when Time.time == emissiveCycleTime, we want (time * PI2overCycleTime) to equal PI2
 		float halfdiff = (diff / 2);
-		float result = this.emissiveMin + (Mathf.Sin((Time.time - this.startTime) * PI2overCycleTime) * halfdiff) + halfdiff;
-		return result;
+		return this.emissiveMin + (Mathf.Sin((Time.time - this.startTime) * PI2overCycleTime) * halfdiff) + halfdiff;
 	}
 }

@@ -63,7 +63,6 @@ public class cutscene_event_holder_06 : MonoBehaviour
 	private cutscene_event_06 getActualCutEventScript()
 	{
 		var cutsceneController = GameObject.FindGameObjectWithTag("CutsceneController").GetComponent<GarlicCutsceneController>();
-		var ilo_ce = cutsceneController.cutsceneEventObject.GetComponent<cutscene_event_06>();
-		return ilo_ce;
+		return cutsceneController.cutsceneEventObject.GetComponent<cutscene_event_06>();
 	}
 }
