@@ -19,10 +19,10 @@ public class ConditionalEnumShowAttribute : PropertyAttribute {
 	}
 
 	Enum[] castEnums(object[] enums) {
-		Enum[] eeq = new Enum[enums.Length];
+		Enum[] result = new Enum[enums.Length];
 		for (int i = 0; i < enums.Length; i++) {
-			eeq[i] = (Enum)enums[i];
+			result[i] = (Enum)enums[i];
 		}
-		return eeq;
+		return result;
 	}
 }
