@@ -1,5 +1,6 @@
-// Stand-in for Unity's UI package (UnityEngine.UI), UnityEngine.Events and UnityEngine.EventSystems:
-// the components keep their values; a Button's onClick runs its listeners when clicked; nothing is drawn.
+// Stand-in for Unity's UI package (UnityEngine.UI), UnityEngine.Events, UnityEngine.EventSystems and the
+// engine's own UI types (Canvas, CanvasGroup, Font, TextAnchor, RectTransformUtility...): the components keep
+// their values; a Button's onClick runs its listeners when clicked; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -100,11 +101,6 @@ namespace UnityEngine.UI
     }
 
     public class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
-    public class Font : Object { }
 
     public class Text : MaskableGraphic
     {
@@ -245,6 +241,11 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public class Font : Object { }
+
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
