@@ -209,7 +209,7 @@ namespace UnityEngine
         public float time { get; set; }
         public float spatialBlend { get; set; }
         public bool isPlaying { get; private set; }
-        /// <summary>The clips played one-shot, last first (nothing is heard).</summary>
+        /// <summary>The clip last played one-shot (nothing is heard).</summary>
         public AudioClip lastOneShot { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void PlayDelayed(float delay) => Play();
