@@ -72,7 +72,7 @@ namespace UnityEngine
             if (cache.TryGetValue(key, out var o)) return o;
             string name = path.Split('/').Last();
             if (type == typeof(GameObject)) { o = GameObject.CreateAsset(name); prefab_filler?.Invoke(name, (GameObject)o); }
-            else if (typeof(Component).IsAssignableFrom(type)) o = (GameObject.CreateAsset(name)).GetComponent(type);
+            else if (typeof(Component).IsAssignableFrom(type)) o = GameObject.CreateAsset(name).GetComponent(type);
             else { o = (Object)Activator.CreateInstance(type, true); o.name = name; }
             cache[key] = o;
             // a prefab named as its script holds that script (prefab_place_special_000)
