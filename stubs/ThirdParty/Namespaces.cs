@@ -1,5 +1,5 @@
 // Stand-ins for namespaces of outside packages that the game's scripts import and take nothing
-// from (Unity's template project, scene tools, AeLa, Ricimi, Kino, MadUtil): just enough that `using` compiles.
+// from (Unity's template project, scene, AeLa, Ricimi, Kino, MadUtil): just enough that `using` compiles.
 namespace UnityTemplateProjects { internal static class Placeholder { } }
 namespace scene { internal static class Placeholder { } }
 namespace AeLa { internal static class Placeholder { } }
