@@ -1,5 +1,4 @@
-// Rank thresholds compared with player.ins.character.base_rank.
-// The numbers were chosen from how the code uses them:
+// Rank thresholds compared with player.ins.character.base_rank:
 // - CARINA: the rank from which the server tasks run (ban check, mail, notice gifts;
 //   addon_ralvaren.Update). Low, so a new player gets them after a few rank-ups: 3.
 // - ARCHELON: the rank needed for the cloud save (addon_ralvaren.Cloud_Save*), when there

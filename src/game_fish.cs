@@ -48,7 +48,7 @@ public class game_fish : MonoBehaviour
 	}
 
 
-	// called at game_rod
+	// called at game
 	public void Set_Fish (float charge)
 	{
 		fish = null;

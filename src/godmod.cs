@@ -12,13 +12,13 @@ public class godmod : MonoBehaviour {
 		ins = this;
 	}
 
-	#region ptr consoletv3
+	#region gpgs
 	public string GPGS_ID;
 	public string GPGS_NICKNAME;
 	#endregion
 
 
-	#region was
+	#region tools
 
 	float time_rate = 300;
 	float _time_mult;
