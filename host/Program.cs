@@ -124,7 +124,8 @@ quit                     leave (saves, as Unity's quit does)";
                     var values = new object[ps.Length];
                     bool ok = true;
                     for (int i = 0; i < ps.Length && ok; i++)
-                        ok = i < args.Length ? TryArg(args[i], ps[i].ParameterType, out values[i]) : (values[i] = ps[i].DefaultValue) != null || true;
+                        if (i < args.Length) ok = TryArg(args[i], ps[i].ParameterType, out values[i]);
+                        else values[i] = ps[i].DefaultValue;
                     if (!ok) continue;
                     try { m.Invoke(m.IsStatic ? null : c, values); }
                     catch (TargetInvocationException e) { Loop.exceptions.Add(e.InnerException); Debug.LogException(e.InnerException); }
