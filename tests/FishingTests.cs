@@ -1,4 +1,4 @@
-// Jobs 4-8: fishing (wake, cast, hook, fight, catch), auto-resolved and failed catches, cancel,
+// Fishing (wake, cast, hook, fight, catch), auto-resolved and failed catches, cancel,
 // turrets, rod, level and rank up; driven by the host's input, checked in the game's own state.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 22-26: mail, the map and places, the place mini-games, the parallel dimension, the farm.
+// Mail, the map and places, the place mini-games, the parallel dimension, the farm.
 using System.Linq;
 using Host;
 using Xunit;
@@ -22,7 +22,7 @@ public class PlacesTests : Play
         Assert.True(Until(() => player.ins.ship.place_now?.name == place, 30), log.ToString());
     }
 
-    // ---- 22. Mail
+    // ---- Mail
 
     [Fact]
     public void Mail_ListAndClaim()
@@ -60,7 +60,7 @@ public class PlacesTests : Play
         Assert.Equal(("cur_gem", 100.0, "Mail reward overflow"), (rest.reward.currency.name, (double)rest.reward.num, rest.text));
     }
 
-    // ---- 23. Map and places
+    // ---- Map and places
 
     [Fact]
     public void Map_MoveShortcutPortal()
@@ -159,7 +159,7 @@ public class PlacesTests : Play
         Assert.Equal(2, (int)place.lv);
     }
 
-    // ---- 24. Place mini-games
+    // ---- Place mini-games
 
     [Fact]
     public void Roulette()
@@ -285,7 +285,7 @@ public class PlacesTests : Play
         Assert.True(Until(() => Do("print ui_popup").Contains("text_title: Help"), 5));
     }
 
-    // ---- 25. Parallel dimension
+    // ---- Parallel dimension
 
     void AtPortal()
     {
@@ -363,7 +363,7 @@ public class PlacesTests : Play
         Assert.Contains("text_difficulty_record: Best difficulty: 1", Do("print win_parallel"));
     }
 
-    // ---- 26. Farm
+    // ---- Farm
 
     [Fact]
     public void Farm_RewardTimer()

@@ -1,4 +1,4 @@
-// What every job test starts from: a fresh save folder, the servers' stand-in at a set time, the host's scene
+// What every test starts from: a fresh save folder, the servers' stand-in at a set time, the host's scene
 // built and started, and the player's hand (the host's input commands).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 16-21: mastery, enhance, relics, skills, the time buff and the inventory, driven through the
+// Mastery, enhance, relics, skills, the time buff and the inventory, driven through the
 // bottom tab's pages (ui.tab_bottom: 1 mastery, 2 skill, 3 inven, 4 gem, 5 dimension) and their windows.
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -26,7 +26,7 @@ public class ProgressTests : Play
     static double Num(string currency) => player.ins.currency.Get_dic(currency).num;
     string Log => log.ToString();
 
-    // ---- 16. Mastery ----
+    // ---- Mastery ----
 
     [Fact]
     public void Mastery_BuyALevel()
@@ -80,7 +80,7 @@ public class ProgressTests : Play
         Assert.Equal(1, Num("cur_mastery"));
     }
 
-    // ---- 17. Enhance (dimension page) ----
+    // ---- Enhance (dimension page) ----
 
     [Fact]
     public void Enhance_Upgrade()
@@ -118,7 +118,7 @@ public class ProgressTests : Play
         Assert.Equal(100, Num("cur_dimension"));
     }
 
-    // ---- 18. Relics (gem page) ----
+    // ---- Relics (gem page) ----
 
     [Fact]
     public void Relics_GemPageLevels()
@@ -149,7 +149,7 @@ public class ProgressTests : Play
         Assert.All(player.ins.relic.list, r => Assert.Equal(0, (int)r.lv));
     }
 
-    // ---- 19. Skills ----
+    // ---- Skills ----
 
     static player_skill_element Lure => player.ins.skill.dic[data.ins.skill.fish];
 
@@ -223,7 +223,7 @@ public class ProgressTests : Play
         Assert.True((bool)Lure.boost_enabled);
     }
 
-    // ---- 20. Time buff ----
+    // ---- Time buff ----
 
     static double BuffHours => (player.ins.www.time_buff - addon.ins.www.time).TotalHours;
 
@@ -268,7 +268,7 @@ public class ProgressTests : Play
         Assert.False(player.ins.www.Check_Buff());
     }
 
-    // ---- 21. Inventory ----
+    // ---- Inventory ----
 
     static void Items(JSONNode j, params (string e, bool locked, int stack)[] items)
     {

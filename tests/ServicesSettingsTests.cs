@@ -1,4 +1,4 @@
-// Jobs 33-41: coupon, cloud save/load, server tasks, settings, tester tools, tutorials, social, looks, Play_Test.
+// Coupon, cloud save/load, server tasks, settings, tester tools, tutorials, social, looks, Play_Test.
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -14,7 +14,7 @@ public class ServicesSettingsTests : Play
     string Server(params string[] path) => Path.Combine(new[] { folder, "server" }.Concat(path).ToArray());
     static double Gem => player.ins.currency.gem.num;
 
-    // 33. Coupon
+    // Coupon
     [Fact]
     public void Coupon()
     {
@@ -39,7 +39,7 @@ public class ServicesSettingsTests : Play
         Assert.Equal(posted, log.ToString().Split("Posting").Length);
     }
 
-    // 34. Cloud save and load on the game's server
+    // Cloud save and load on the game's server
     [Fact]
     public void CloudSave_Load()
     {
@@ -104,7 +104,7 @@ public class ServicesSettingsTests : Play
         Assert.Contains("\"rank\":5", PlayerPrefs.GetString("player_data_tester"));
     }
 
-    // 33, 34, 39 in a tester build: the server services and the social reports stay shut
+    // In a tester build: the server services and the social reports stay shut
     [Fact]
     public void TesterBuild_NoCouponCloudSaveOrReports()
     {
@@ -120,7 +120,7 @@ public class ServicesSettingsTests : Play
         Assert.DoesNotContain("leaderboard Cg", log.ToString());
     }
 
-    // 35. Server tasks: mail, notice gifts, ban check
+    // Server tasks: mail, notice gifts, ban check
     [Fact]
     public void ServerTasks()
     {
@@ -162,7 +162,7 @@ public class ServicesSettingsTests : Play
         Assert.Single(player.ins.mail.list, m => m.text.StartsWith("Welcome aboard"));   // the notice's gift is given once
     }
 
-    // 36. Settings window, credits, back key, screensaver
+    // Settings window, credits, back key, screensaver
     [Fact]
     public void Settings()
     {
@@ -240,7 +240,7 @@ public class ServicesSettingsTests : Play
         Assert.True(!cam.ins.obj_screensaver.activeSelf && cam.ins.game.myCam.enabled);
     }
 
-    // 37. Tester tools (tester build)
+    // Tester tools (tester build)
     [Fact]
     public void TesterTools()
     {
@@ -282,7 +282,7 @@ public class ServicesSettingsTests : Play
         Assert.Equal(1f, godmod.ins.time_mult);
     }
 
-    // 38. Tutorials and helper hints
+    // Tutorials and helper hints
     [Fact]
     public void Tutorial_FirstStart()
     {
@@ -343,7 +343,7 @@ public class ServicesSettingsTests : Play
         Assert.False(helper.panel.activeSelf);
     }
 
-    // 39. Leaderboards and achievements
+    // Leaderboards and achievements
     [Fact]
     public void LeaderboardsAndAchievements()
     {
@@ -369,7 +369,7 @@ public class ServicesSettingsTests : Play
         Assert.Contains("shows the achievements", log.ToString());
     }
 
-    // 40. Ambient and looks
+    // Ambient and looks
     [Fact]
     public void DayCycleAndWeather()
     {
@@ -450,7 +450,7 @@ public class ServicesSettingsTests : Play
         Assert.True(Until(() => spawner.transform.childCount > made, 4));
     }
 
-    // 41. The fishing prototype scene
+    // The fishing prototype scene
     [Fact]
     public void PlayTest_Prototype()
     {

@@ -1,4 +1,4 @@
-// Jobs 27-32: quests, the fish collection, skins, the in-app shop, ads, daily rewards and events.
+// Quests, the fish collection, skins, the in-app shop, ads, daily rewards and events.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -32,7 +32,7 @@ public class ShopQuestTests : Play
         Assert.True(Until(() => addon.ins.www.time.Month == month && addon.ins.www.time.Day == day, 5));
     }
 
-    // 27: a quest from the first catch, its cell and popup, its task by fishing, finish and reward, the next quest's shortcut
+    // A quest from the first catch, its cell and popup, its task by fishing, finish and reward, the next quest's shortcut
     [Fact]
     public void Quest_FromCatchToReward()
     {
@@ -63,7 +63,7 @@ public class ShopQuestTests : Play
         Assert.Equal("place_field_000", player.ins.ship.place.name);
     }
 
-    // 27: no reward before the task (or away from the reward place); shortcut refusals; journal, quest group, records; save
+    // No reward before the task (or away from the reward place); shortcut refusals; journal, quest group, records; save
     [Fact]
     public void Quest_Rules()
     {
@@ -118,7 +118,7 @@ public class ShopQuestTests : Play
         Assert.Equal(10, (double)player.ins.record.Get_Dic("record_fish_success").num);
     }
 
-    // 28: the collection shows caught fish by type; a caught fish's cell opens its popup, others are locked
+    // The collection shows caught fish by type; a caught fish's cell opens its popup, others are locked
     [Fact]
     public void FishCollection()
     {
@@ -136,7 +136,7 @@ public class ShopQuestTests : Play
         Assert.Equal("Bluegill", ui.ins.popup.fish.text_name.text);
     }
 
-    // 4, 8, 12, 16, 18, 27-29: the screens show every fish, quest, skin, mastery and relic in words, never a data name or key
+    // The screens show every fish, quest, skin, mastery and relic in words, never a data name or key
     [Fact]
     public void Screens_ShowNoDataNames()
     {
@@ -155,7 +155,7 @@ public class ShopQuestTests : Play
         Assert.Empty(Regex.Matches(words, @"[a-z]+_\w+").Select(m => m.Value).Distinct());
     }
 
-    // 29: a store skin bought with diamonds in its popup, worn from the skin window, previewed; saved and loaded
+    // A store skin bought with diamonds in its popup, worn from the skin window, previewed; saved and loaded
     [Fact]
     public void Skin_BuySelectPreview()
     {
@@ -196,7 +196,7 @@ public class ShopQuestTests : Play
         Assert.Contains(skin.name, player.ins.skin.dic[skin.type].Select(s => s.name));
     }
 
-    // 29: refusals (no currency, owned, type locked), the rank window's upgrade with gems, the store refill, the VIP login skin
+    // Refusals (no currency, owned, type locked), the rank window's upgrade with gems, the store refill, the VIP login skin
     [Fact]
     public void Skin_Rules()
     {
@@ -253,7 +253,7 @@ public class ShopQuestTests : Play
         Assert.Contains(vip, player.ins.skin.dic[vip.type]);
     }
 
-    // 30: the shop's cells show the store's prices; a purchase is answered unpaid and gives nothing
+    // The shop's cells show the store's prices; a purchase is answered unpaid and gives nothing
     [Fact]
     public void Shop_PricesAndUnpaidPurchase()
     {
@@ -268,7 +268,7 @@ public class ShopQuestTests : Play
         Assert.Empty(player.ins.iap.purchased);
     }
 
-    // 30: a paid product is refused by the platform's verification; its rewards (once only), remove-ads, the VIP product
+    // A paid product is refused by the platform's verification; its rewards (once only), remove-ads, the VIP product
     [Fact]
     public void Shop_PaidProduct()
     {
@@ -306,7 +306,7 @@ public class ShopQuestTests : Play
         Assert.True((bool)player.ins.setting.removeAd);
     }
 
-    // 31: the side ad button: a buff ad first, then a potion ad on the buff's cooltime, then none
+    // The side ad button: a buff ad first, then a potion ad on the buff's cooltime, then none
     [Fact]
     public void Ads_BuffThenPotion()
     {
@@ -328,7 +328,7 @@ public class ShopQuestTests : Play
         Assert.False(player.ins.www.Can_Get_Ads());
     }
 
-    // 31: full potions refuse the potion ad but not the buff ad, the daily ad limit and its reset, the legend bonus ad,
+    // Full potions refuse the potion ad but not the buff ad, the daily ad limit and its reset, the legend bonus ad,
     // interstitials and the banner
     [Fact]
     public void Ads_Rules()
@@ -369,7 +369,7 @@ public class ShopQuestTests : Play
         Assert.False(addon.ins.admob_interstitial.ShowInterstitial());
     }
 
-    // 32: the daily reward once a day, the VIP daily reward for a VIP day, the hot-time gift in its hours
+    // The daily reward once a day, the VIP daily reward for a VIP day, the hot-time gift in its hours
     [Fact]
     public void Daily_VipAndHottime()
     {
@@ -404,7 +404,7 @@ public class ShopQuestTests : Play
         Assert.Single(player.ins.mail.list);
     }
 
-    // 32: the event: its currency from catches, the event skin window (potion for candy, the skins' product), the exam event, and its end
+    // The event: its currency from catches, the event skin window (potion for candy, the skins' product), the exam event, and its end
     [Fact]
     public void Events_SkinWindow()
     {

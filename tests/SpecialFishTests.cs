@@ -1,4 +1,4 @@
-// Jobs 9-15: legend fish, infinite fish, sonar and hidden fish, pet, auto-fight and rampage,
+// Legend fish, infinite fish, sonar and hidden fish, pet, auto-fight and rampage,
 // auto-move with auto-sell, story cutscene.
 using System.Linq;
 using Host;
@@ -55,7 +55,7 @@ public class SpecialFishTests : Play
 
     double Num(string currency) => player.ins.currency.Get_dic(currency).num;
 
-    // 9. Legend fish
+    // Legend fish
     [Fact]
     public void Legend_FightAmberAndAdBonus()
     {
@@ -123,7 +123,7 @@ public class SpecialFishTests : Play
         Assert.Equal(legend.rate_now * System.Math.Pow(game_fish_legend.LV_MULT, legend.lv_now) * (1 + stat) * 3, Num("cur_amber"), 6);
     }
 
-    // 10. Infinite fish
+    // Infinite fish
     [Fact]
     public void Infinite_LevelReachedAndRewards()
     {
@@ -164,7 +164,7 @@ public class SpecialFishTests : Play
         Assert.Equal(best, player.ins.fish.get_fish_bestrecord("fish_infinite_000"));
     }
 
-    // 11. Sonar and hidden fish
+    // Sonar and hidden fish
     [Fact]
     public void Sonar_HiddenPointOnTheMapAndItsFish()
     {
@@ -207,7 +207,7 @@ public class SpecialFishTests : Play
         Assert.Equal(0, player.ins.record.Get_Dic("record_fish_hidden_success").num);
     }
 
-    // 12. Pet
+    // Pet
     [Fact]
     public void Pet_UnlockedByQuest_LevelsUp_RaisesDps()
     {
@@ -234,7 +234,7 @@ public class SpecialFishTests : Play
         Assert.Contains(stringFormat.get_language("info_pet", (player.ins.pet.dps_mult - 1f) * 100f), Do("print ui_bottom_page_gold_pet"));
     }
 
-    // 13. Auto-fight and rampage
+    // Auto-fight and rampage
     [Fact]
     public void AutoFight_FightsWithoutATap_AndIsSaved()
     {
@@ -275,7 +275,7 @@ public class SpecialFishTests : Play
         Assert.Equal(0, (int)game.ins.character.rampage_lv);
     }
 
-    // 14. Auto-move with auto-sell
+    // Auto-move with auto-sell
     [Fact]
     public void AutoMove_SellsAtAHarbourWithACharge()
     {
@@ -333,7 +333,7 @@ public class SpecialFishTests : Play
         Assert.Equal((double)data.ins.currecny.autosell.max, Num("cur_autosell"));
     }
 
-    // 15. Story cutscene
+    // Story cutscene
     [Fact]
     public void Cutscene_AfterTheBossCatch_PlayedOnceAndRemembered()
     {

@@ -1,4 +1,4 @@
-// Jobs 1-3: the start, saving and loading (with the old saves' migration and the newer-version
+// The start, saving and loading (with the old saves' migration and the newer-version
 // alert), and the tester build's reset; driven by the host's input, checked in the game's state and save.
 using Host;
 using SimpleJSON_Ex;
