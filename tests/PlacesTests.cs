@@ -190,23 +190,23 @@ public class PlacesTests : Play
     {
         Tester(10);
         Sail("place_special_001");
-        var game = Scene.Find("prefab_place_special_001").GetComponent<prefab_place_special_001>();
+        var whackAMole = Scene.Find("prefab_place_special_001").GetComponent<prefab_place_special_001>();
         Do("click prefab_place_special_001 button_cell 0");   // not playing: nothing
         Do("click prefab_place_special_001 button_start");
         int score = 0, hits = 0;
-        for (int frame = 0; frame < 30 * 25 && game.myPlace.charge_isReady; frame++)
+        for (int frame = 0; frame < 30 * 25 && whackAMole.myPlace.charge_isReady; frame++)
         {
-            for (int i = 0; i < game.cells.Length; i++)
-                if (game.cells[i].myAnim.GetBool("active"))
+            for (int i = 0; i < whackAMole.cells.Length; i++)
+                if (whackAMole.cells[i].myAnim.GetBool("active"))
                 {
-                    score = System.Math.Max(0, score + game.mole_types[game.cells[i].type].score);
+                    score = System.Math.Max(0, score + whackAMole.mole_types[whackAMole.cells[i].type].score);
                     Do($"click prefab_place_special_001 button_cell {i}");
                     Do($"click prefab_place_special_001 button_cell {i}");   // a hit mole scores once
                     hits++;
                 }
             Do("frames 1");
         }
-        for (int i = 0; i < game.cells.Length; i++) Do($"click prefab_place_special_001 button_cell {i}");   // "Finish!": empty holes
+        for (int i = 0; i < whackAMole.cells.Length; i++) Do($"click prefab_place_special_001 button_cell {i}");   // "Finish!": empty holes
         Assert.True(hits > 0 && score > 0);
         Assert.True(Until(() => Cur("cur_mastery").num > 0 || player.ins.record.Get_Dic("record_place_special_001").num > 0, 10));
         Assert.Equal(score, (double)Cur("cur_mastery").num);
@@ -216,15 +216,15 @@ public class PlacesTests : Play
         Do("frames 2");
         Assert.Contains("text_score: Waiting", Do("print prefab_place_special_001"));
         godmod.ins.time_mult = 1;                              // the tester overlay's time slider (x301): a second game
-        Assert.True(Until(() => game.myPlace.charge_isReady, 10));
+        Assert.True(Until(() => whackAMole.myPlace.charge_isReady, 10));
         Do("click prefab_place_special_001 button_start");
-        Assert.True(Until(() => game.cells.Any(c => c.myAnim.GetBool("active")), 10));
+        Assert.True(Until(() => whackAMole.cells.Any(c => c.myAnim.GetBool("active")), 10));
         Do("close prefab_place_special_001"); Do("open prefab_place_special_001");   // hidden mid-game: reset
-        Assert.False(global::game.ins.balloon.pause);
+        Assert.False(game.ins.balloon.pause);
         Do("click prefab_place_special_001 button_start");    // still charged: a new game starts
         Assert.Contains("text_score: Ready", Do("print prefab_place_special_001"));
         Sail("place_special_000");                            // left mid-game (the object goes): balloons free too
-        Assert.False(global::game.ins.balloon.pause);
+        Assert.False(game.ins.balloon.pause);
     }
 
     [Fact]
