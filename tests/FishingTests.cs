@@ -100,8 +100,7 @@ public class FishingTests : Play
 
         Assert.True(Reach(game.state.found));
         Hook();                                                       // then no taps: time runs out
-        var fish_time = (float)game.ins.fish.time;
-        Assert.True(Until(() => State != game.state.fight, fish_time + 1));
+        Assert.True(Until(() => State != game.state.fight, (float)game.ins.fish.time + 1));
         Assert.False(game.ins.success);
         Assert.True(game.ins.life_left > 0);
         Assert.True(Reach(game.state.done));
