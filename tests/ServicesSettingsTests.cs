@@ -152,7 +152,7 @@ public class ServicesSettingsTests : Play
         Rank(2);
         Do("seconds 3");
         Assert.Empty(player.ins.mail.list);
-        Rank(3);
+        Rank(global::Rank.CARINA);
         Assert.True(Until(() => player.ins.mail.list.Count == 2, 10));
         File.WriteAllText(Server("mail", "local_player.json"), "[{\"item\":{\"cur_gem\":40},\"message\":\"m2\"}]");
         Do("seconds 10");

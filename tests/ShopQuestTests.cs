@@ -232,7 +232,7 @@ public class ShopQuestTests : Play
         player.ins.www.store_refill();
         Do("click ui_warning Click_Yes");
         Assert.True(Logged("Not enough currency."));
-        player.ins.currency.diamond.Add(50);
+        player.ins.currency.diamond.Add(player_www.STORE_DIAMOND_REFILL);
         player.ins.www.store_refill();
         Do("click ui_warning Click_Yes");
         Assert.Equal(0, (double)player.ins.currency.diamond.num);
